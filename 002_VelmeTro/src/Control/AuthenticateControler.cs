@@ -1,0 +1,152 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using VelmeTro.DAO.ADONET;
+using VelmeTro.Framework;
+using VelmeTro.Framework.Ultility;
+using VelmeTro.UI;
+
+namespace VelmeTro.Control
+{
+    public class AuthenticateControler
+    {
+        /// <summary>
+        /// Idle handler that shows the unlock dialog and keeps reshowing it until the master
+        /// password is accepted or the user cancels. Utils.LockEnabledShow is the guard that stops
+        /// a second dialog from opening while one is already up.
+        /// </summary>
+        public static void ApplicationIdleIdle(Object sender, EventArgs e)
+        {
+            // A new local each call, so the null checks below always pass and a fresh dialog is
+            // built every time.
+            UnLockDlg dlg = null;
+
+            if (Program.MainForm.CheckWindowState)
+            {
+                // The idle timer is restarted first, so the lock is not raised again while the
+                // dialog is being prepared.
+                Program.MainForm.SetIdleTime();
+
+                if (dlg == null)
+                {
+                    dlg = new UnLockDlg();
+                    dlg.DialogTitle = "Enter master password to unlock VelmeTro";
+                    dlg.DialogLoginButtonText = "Unlock";
+                    dlg.DialogCancelButtonText = "Exit";
+                    if (Program.MainForm != null)
+                    {
+                        dlg.StartPosition = FormStartPosition.CenterScreen;
+                        dlg.WindowState = Program.MainForm.WindowState;
+                    }
+                }
+
+                if (!Framework.Ultility.Utils.LockEnabledShow)
+                {
+                    Framework.Ultility.Utils.LockEnabledShow = true;
+                    // This blocks until the dialog closes; the flag stays true for that whole span
+                    // so re-entrant idle events skip the dialog.
+                    DialogResult dialogResult = dlg.ShowDialog(Program.MainForm);
+                    bool check = false;
+                    while (!check)
+                    {
+                        // Cleared on every pass, so by the time the first result is examined the
+                        // guard is already off.
+                        Framework.Ultility.Utils.LockEnabledShow = false;
+                        // Forces both windows back to Normal so the dialog stays visible even if
+                        // the main form was minimized.
+                        dlg.WindowState = Program.MainForm.WindowState = FormWindowState.Normal;
+                        if (dialogResult == DialogResult.Cancel)
+                        {
+                            dlg.Exit();
+                            break;
+                        }
+                        var pass = dlg.Password;
+                        check = DbAccess.Default.Login(pass);
+                        // The typed password is cleared straight after the login attempt, whether
+                        // it succeeds or fails.
+                        dlg.Password = string.Empty;//reset the password
+                        if (check)
+                        {
+                            break;
+                        }
+                        //incorrect data
+                        dlg.Message = Language.Default.LoadText("LOGIN_FAIL_MSG");
+                        dialogResult = dlg.ShowDialog(Program.MainForm);
+                    }
+                    // The timer restarts only after a successful unlock; cancelling takes the Exit
+                    // path instead.
+                    if ((Program.MainForm != null) && (dialogResult != DialogResult.Cancel) && !Program.MainForm.CheckWindowState)
+                    {
+                        Program.MainForm.SetIdleTime();
+                        return;
+
+                    }
+
+                }
+            }
+            else
+            {
+
+                Program.MainForm.SetIdleTime();
+
+
+                if (dlg == null)
+                {
+                    dlg = new UnLockDlg();
+                    dlg.DialogTitle = "Enter master password to unlock VelmeTro";
+                    dlg.DialogLoginButtonText = "Unlock";
+                    dlg.DialogCancelButtonText = "Exit";
+
+                }
+                if (Program.MainForm != null)
+                {
+                    // Centers the dialog over the main form by hand. Example: form at X=100 with
+                    // width 800 and dialog width 300 gives X = 100 + 400 - 150 = 350.
+                    dlg.StartPosition = FormStartPosition.Manual;
+                    dlg.Location = new Point(Program.MainForm.Location.X + Program.MainForm.Width / 2 -
+                                             dlg.Width / 2,
+                                             Program.MainForm.Location.Y + Program.MainForm.Height / 2 -
+                                             dlg.Height / 2);
+
+                }
+                if (!Framework.Ultility.Utils.LockEnabledShow)
+                {
+                    Framework.Ultility.Utils.LockEnabledShow = true;
+                    DialogResult dialogResult = dlg.ShowDialog(Program.MainForm);
+
+                    bool check = false;
+                    while (!check)
+                    {
+                        Framework.Ultility.Utils.LockEnabledShow = false;
+
+                        if (dialogResult == DialogResult.Cancel)
+                        {
+                            dlg.Exit();
+                            break;
+                        }
+                        var pass = dlg.Password;
+                        check = DbAccess.Default.Login(pass);
+                        dlg.Password = string.Empty;//reset the password
+                        if (check)
+                        {
+
+                            break;
+                        }
+
+
+                        //incorrect data
+                        dlg.Message = Language.Default.LoadText("LOGIN_FAIL_MSG");
+                        dialogResult = dlg.ShowDialog(Program.MainForm);
+                    }
+                    if ((Program.MainForm != null) && (dialogResult != DialogResult.Cancel) && !Program.MainForm.CheckWindowState)
+                    {
+                        Program.MainForm.SetIdleTime();
+
+                    }
+
+                }
+            }
+
+        }
+    }
+}

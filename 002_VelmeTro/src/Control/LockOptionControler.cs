@@ -1,0 +1,159 @@
+using System;
+using System.Windows.Forms;
+using VelmeTro.Framework;
+using VelmeTro.Framework.Ultility;
+using VelmeTro.UI;
+
+namespace VelmeTro.Control
+{
+    // ReSharper disable once InconsistentNaming
+    internal class LockOptionControler
+    {
+        static private LockOptionControler _default;
+        private LockOption _lockOptionDlg;
+        public static LockOptionControler Default
+        {
+            get { return _default ?? (_default = new LockOptionControler()); }
+        }
+        private void LockOptionOk(object sender, EventArgs e)
+        {
+            string strInterval = _lockOptionDlg.Interval;
+
+            int interval;
+
+            // A failed parse leaves interval at 0, so empty or non-numeric text falls below 15 and
+            // is rejected by the range check.
+            int.TryParse(strInterval, out interval);
+
+            // Accepted range is 15 to 360 seconds inclusive; on rejection the dialog stays open so
+            // the user can correct the value.
+            if(interval< 15 || interval > 360)
+            {
+                MsgBox.Show("The value must be greater than or equal to 15(s), and less than or equal to 360(s)", Language.Default.LoadText(Language.MessageBoxClose));
+
+                return;
+            }
+
+            Config.Default.SetInterval(interval);
+
+            if (_lockOptionDlg.SetCheck)
+            {
+                Utils.LockEnabled = "1";
+            }
+            else
+            {
+                Utils.LockEnabled = "0";
+            }
+
+
+            // The idle timer is re-armed only when the main form exists; the new interval and lock
+            // flag are already saved either way.
+            if(Program.MainForm != null)
+            Program.MainForm.SetIdleTime();
+
+            _lockOptionDlg.Close();
+            // Cleared so the handler can't act on a closed dialog; each show creates a fresh one.
+            _lockOptionDlg = null;
+        }
+
+        public void ShowLockOptionDlg(object sender,EventArgs e)
+        {
+            try
+            {
+                int interval = Config.Default.Interval;
+
+                // Clamps the stored value for display only; zero or negative shows as 1, which
+                // would still fail the 15-second check if submitted unchanged.
+                if(interval <= 0)
+                {
+                    interval = 1;
+                }
+                else if(interval > 360)
+                {
+                    interval = 360;
+                }
+
+                _lockOptionDlg = new LockOption();
+
+                _lockOptionDlg.DialogLoginButtonText = "OK";
+                _lockOptionDlg.DialogCancelText = "Cancel";
+                _lockOptionDlg.Interval = interval.ToString();
+
+                _lockOptionDlg.MapEventOkClick(LockOptionOk);
+
+                _lockOptionDlg.ShowDialog(Program.MainForm);
+            }
+            catch (Exception ex)
+            {
+                // Any failure building or showing the dialog is logged and swallowed, so the menu
+                // action never throws.
+                Log.FileLog.Write(ex);
+            }
+        }
+    }
+
+    internal class FaceSettingControler
+    {
+        static private FaceSettingControler _default;
+        private FrmFaceSeting _lockOptionDlg;
+        public static FaceSettingControler Default
+        {
+            get { return _default ?? (_default = new FaceSettingControler()); }
+        }
+        private void LockOptionOk(object sender, EventArgs e)
+        {
+            string strInterval = _lockOptionDlg.Interval;
+
+            float interval;
+
+            // Unparseable text leaves 0, which lies inside 0 to 1, so it is saved as a threshold
+            // of 0.
+            float.TryParse(strInterval, out interval);
+
+            if (interval < 0 || interval > 1)
+            {
+                MsgBox.Show("The value must be greater than or equal to 0.0, and less than or equal to 1.", Language.Default.LoadText(Language.MessageBoxClose));
+
+                return;
+            }
+
+            Config.Default.SetThreshold(interval);
+
+
+            _lockOptionDlg.Close();
+            _lockOptionDlg = null;
+        }
+
+        public void ShowLockOptionDlg(object sender, EventArgs e)
+        {
+            try
+            {
+                // Clamped to 0..1 so the dialog opens with a value the OK check would accept.
+                double interval = Config.Default.Threshold;
+
+                if (interval < 0)
+                {
+                    interval = 0;
+                }
+                else if (interval > 1)
+                {
+                    interval = 1;
+                }
+
+                _lockOptionDlg = new FrmFaceSeting();
+
+                _lockOptionDlg.DialogLoginButtonText = "OK";
+                _lockOptionDlg.DialogCancelText = "Cancel";
+                _lockOptionDlg.Interval = interval.ToString();
+
+                _lockOptionDlg.MapEventOkClick(LockOptionOk);
+
+                _lockOptionDlg.ShowDialog(Program.MainForm);
+            }
+            catch (Exception ex)
+            {
+                Log.FileLog.Write(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using VelmeTro.BL.Entity;
+
+namespace VelmeTro.DAO.Interfaces
+{
+    public interface ICurrencyDao
+    {
+        List<Currency> GetAllCurrency();
+    }
+}

@@ -1,0 +1,104 @@
+namespace VelmeTro.Framework.Ultility
+{
+    using System;
+    using System.Net.Mail;
+    using System.IO;
+    using System.Reflection;
+    using System.Linq.Expressions;
+    using Microsoft.Win32;
+
+    public static class ExtensionMethods
+    {
+
+        /// <summary>
+        /// Writes the message in the MIME form SmtpClient would send by driving the framework's
+        /// internal MailWriter through reflection, and overwrites any existing file. The lookups
+        /// depend on internal member names and signatures; when one is absent, the null result
+        /// makes the call throw.
+        /// </summary>
+        public static void Save(this MailMessage message, string fileName)
+        {
+            Assembly assembly = typeof(SmtpClient).Assembly;
+            Type _mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
+
+            using (var _fileStream = new FileStream(fileName, System.IO.FileMode.Create))
+            {
+                var _mailWriterContructor = _mailWriterType.GetConstructor(
+                    BindingFlags.Instance | BindingFlags.NonPublic, null,
+                    new[] { typeof(System.IO.Stream) }, null);
+
+                var _mailWriter = _mailWriterContructor.Invoke(new object[] { _fileStream });
+
+                var _sendMethod = typeof(MailMessage).GetMethod(
+                    "Send",
+                    BindingFlags.Instance | BindingFlags.NonPublic);
+
+                // The argument list must match the internal Send signature exactly, or Invoke
+                // throws.
+                _sendMethod.Invoke(message,
+                    BindingFlags.Instance | BindingFlags.NonPublic, null,
+                    new object[] { _mailWriter, true },
+                    null);
+
+                // Close runs inside the using block so the writer flushes its last output before
+                // the file stream is disposed.
+                var _closeMethod = _mailWriter.GetType().GetMethod(
+                    "Close",
+                    BindingFlags.Instance | BindingFlags.NonPublic);
+
+                _closeMethod.Invoke(_mailWriter,
+                    BindingFlags.Instance | BindingFlags.NonPublic, null,
+                    new object[] { }, null);
+            }
+        }
+
+    }
+
+    public class ConvertUtility
+    {
+        public static int ConvertToInt(object valueFromDb)
+        {
+            try
+            {
+                // The unboxing cast accepts only a boxed int. DBNull, null, a boxed long such as
+                // 5L, and a string all give 0.
+                return valueFromDb == DBNull.Value ? 0 : (int)valueFromDb;
+            }
+            catch { return 0; }
+        }
+        public static int ConvertToInt32(object valueFromTextbox)
+        {
+            try
+            {
+                // Null gives 0 because ToString throws and is caught. "" gives 0 and "12" gives
+                // 12, while "abc" or a value beyond int range gives 0.
+                return (valueFromTextbox.ToString() == "" ? 0 : Convert.ToInt32(valueFromTextbox));
+            }
+            catch { return 0; }
+        }
+
+        public static DateTime ToDateTime(object obj)
+        {
+            DateTime result;
+            try
+            {
+                // Null converts to DateTime.MinValue, which the check below turns into the current
+                // time. Values that do not convert also give the current time.
+                result = Convert.ToDateTime(obj);
+            }
+            catch
+            {
+                result = DateTime.Now;
+            }
+
+            // Any input equal to midnight on 0001-01-01, not only null, is replaced by the current
+            // time.
+            if (result == new DateTime(1, 1, 1))
+            {
+                return DateTime.Now;
+            }
+
+            return result;
+        }
+    }
+}
