@@ -8,7 +8,6 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml.Serialization;
-using VelmeTro.BusinessObjects;
 using VelmeTro.Framework.Log;
 using Newtonsoft.Json;
 
@@ -196,7 +195,7 @@ namespace VelmeTro.Framework
                         if (!File.Exists(_file))
                             System.IO.File.Copy(_appFolder + "\\Config.cfg", _file, true);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         // Failures here are only logged. If no file ends up at _file, the Load
                         // below throws and the constructor fails.
@@ -227,7 +226,20 @@ namespace VelmeTro.Framework
                 // The interval falls back to 120 only when the element or attribute is missing; a
                 // value that does not parse gives 0.
                 _interval = GetIntervalIdle();
+
+                try
+                {
+                    // ConfigFace.cfg is handled like ConfigApp.cfg: copied from the app folder when
+                    // missing, and a failure leaves the face settings at their defaults.
+                    _fileFace = _dbFolder + "\\" + "Config" + "\\" + "ConfigFace.cfg";
+                    if (!File.Exists(_fileFace))
+                        System.IO.File.Copy(_appFolder + "\\ConfigFace.cfg", _fileFace, true);
+                    _configFileFace.Load(_fileFace);
+                }
+                catch { }
+
                 _threshold = GetThreshold();
+                _EnforceFREnabled = PGetEnforcFeREnabled();
 
                 try
                 {
@@ -253,10 +265,10 @@ namespace VelmeTro.Framework
                 }
                 catch { }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 FileLog.Write(ex);
-                throw new Exception("ERROR_CONFIG_LOAD_FAIL");
+                throw new System.Exception("ERROR_CONFIG_LOAD_FAIL");
             }
         }
 
@@ -675,7 +687,7 @@ namespace VelmeTro.Framework
 
                 return System.Text.Encoding.UTF8.GetString(buffer, 0, buffer.Length);
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 VelmeTro.Framework.Log.FileLog.Write(ex);
                 return string.Empty;
@@ -699,7 +711,7 @@ namespace VelmeTro.Framework
 
                 return System.Convert.ToBase64String(encryptedData);
             }
-            catch(Exception ex)
+            catch(System.Exception ex)
             {
                 VelmeTro.Framework.Log.FileLog.Write(ex);
                 return string.Empty;

@@ -859,7 +859,7 @@ namespace VelmeTro.Framework
             {
                 // Any failure, such as a missing file or malformed XML, turns into this one
                 // message key, and the original exception is discarded.
-                throw new Exception("ERROR_LANGUAGE_LOAD_FAIL");
+                throw new System.Exception("ERROR_LANGUAGE_LOAD_FAIL");
             }
         }
 

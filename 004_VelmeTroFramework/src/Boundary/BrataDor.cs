@@ -105,7 +105,7 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnList = xmldoc.GetElementsByTagName("GetSaltResult");
             if (xnList == null || xnList.Count <= 0)
             {
-                throw new Exception("BRATADOR_GET_SALT_FAIL");
+                throw new System.Exception("BRATADOR_GET_SALT_FAIL");
             }
             var xn = xnList[0];
             int nResult;
@@ -114,7 +114,7 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnList2 = xmldoc.GetElementsByTagName("sSalt");
             if (xnList2 == null || xnList2.Count <= 0)
             {
-                throw new Exception("BRATADOR_GET_SALT_FAIL");
+                throw new System.Exception("BRATADOR_GET_SALT_FAIL");
             }
             var xn2 = xnList2[0];
             salt = xn2.InnerText;
@@ -123,7 +123,7 @@ namespace VelmeTro.Framework.Boundary
             var xn3 = (xnList3 != null && xnList3.Count > 0) ? xnList3[0] : null;
             var result = xn3 != null ? xn3.InnerText : string.Empty;
 
-            if (nResult != 0) throw new Exception(result);
+            if (nResult != 0) throw new System.Exception(result);
         }
 
         // Step 4.
@@ -170,7 +170,7 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnList = xmldoc.GetElementsByTagName("HashedUsernamePasswordAuthenticationResult");
             if (xnList == null || xnList.Count <= 0)
             {
-                throw new Exception("BRATADOR_LOGON_FAIL");
+                throw new System.Exception("BRATADOR_LOGON_FAIL");
             }
             var xn = xnList[0];
             int nResult;
@@ -179,7 +179,7 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnList2 = xmldoc.GetElementsByTagName("sToken");
             if (xnList2 == null || xnList2.Count <= 0)
             {
-                throw new Exception("BRATADOR_LOGON_FAIL");
+                throw new System.Exception("BRATADOR_LOGON_FAIL");
             }
             var xn2 = xnList2[0];
             sToken = xn2.InnerText;
@@ -188,7 +188,7 @@ namespace VelmeTro.Framework.Boundary
             var xn3 = (xnList3 != null && xnList3.Count > 0) ? xnList3[0] : null;
             var result = (xn3 != null) ? xn3.InnerText : string.Empty;
 
-            if (nResult != 0) throw new Exception(result);
+            if (nResult != 0) throw new System.Exception(result);
         }
 
         #endregion
@@ -199,7 +199,7 @@ namespace VelmeTro.Framework.Boundary
         {
             if (string.IsNullOrEmpty(loginId) || string.IsNullOrEmpty(email))
             {
-                throw new Exception("BRATADOR_INPUT_PARAM_IS_NULL_OR_EMPTY");
+                throw new System.Exception("BRATADOR_INPUT_PARAM_IS_NULL_OR_EMPTY");
             }
 
             password = string.IsNullOrEmpty(password) ? "" : password;
@@ -246,14 +246,14 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnList = xmldoc.GetElementsByTagName("Token");
             if (xnList == null || xnList.Count <= 0)
             {
-                throw new Exception(message);
+                throw new System.Exception(message);
             }
             var xn = xnList[0];
             String token = xn.InnerText;
 
             if (string.IsNullOrEmpty(token))
             {
-                throw new Exception("BRATADOR_CREATE_ACCOUNT_FAIL");
+                throw new System.Exception("BRATADOR_CREATE_ACCOUNT_FAIL");
             }
 
             return true;
@@ -295,7 +295,7 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnList = xmldoc.GetElementsByTagName("SubmitRequestResult");
             if (xnList == null || xnList.Count <= 0)
             {
-                throw new Exception("BRATADOR_DOWNLOAD_CERTIFICATE_FAIL");
+                throw new System.Exception("BRATADOR_DOWNLOAD_CERTIFICATE_FAIL");
             }
             var xn = xnList[0];
             int nResult;
@@ -304,7 +304,7 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnList2 = xmldoc.GetElementsByTagName("sCertificate");
             if (xnList2 == null || xnList2.Count <= 0)
             {
-                throw new Exception("BRATADOR_DOWNLOAD_CERTIFICATE_FAIL");
+                throw new System.Exception("BRATADOR_DOWNLOAD_CERTIFICATE_FAIL");
             }
             var xn2 = xnList2[0];
             sCertificate = xn2.InnerText;
@@ -377,13 +377,13 @@ namespace VelmeTro.Framework.Boundary
             XmlNodeList xnGetProflieResult = xmldoc.GetElementsByTagName("GetProfileResult");
             if (xnGetProflieResult == null || xnGetProflieResult.Count <= 0)
             {
-                throw new Exception("GET_PROFILE_FAIL");
+                throw new System.Exception("GET_PROFILE_FAIL");
             }
             var xnGetPrfResult = xnGetProflieResult[0];
             int nResult;
             int.TryParse(xnGetPrfResult.InnerText, out nResult);
 
-            if (nResult != 0) throw new Exception("GET_PROFILE_FAIL");
+            if (nResult != 0) throw new System.Exception("GET_PROFILE_FAIL");
 
             XmlNodeList xnErrMsg = xmldoc.GetElementsByTagName("ErrorMessage");
             if (xnErrMsg != null && xnErrMsg.Count > 0)
@@ -392,21 +392,21 @@ namespace VelmeTro.Framework.Boundary
                 String errorMessge = xnErrMessge.InnerText;
                 if (!string.IsNullOrEmpty(errorMessge))
                 {
-                    throw new Exception(errorMessge);
+                    throw new System.Exception(errorMessge);
                 }
             }
 
             XmlNodeList xnProfile = xmldoc.GetElementsByTagName("Profile");
             if (xnProfile == null || xnProfile.Count <= 0)
             {
-                throw new Exception("GET_PROFILE_FAIL");
+                throw new System.Exception("GET_PROFILE_FAIL");
             }
             var xnProflie = xnProfile[0];
             String profile = xnProflie.InnerText;
 
             if (string.IsNullOrEmpty(profile))
             {
-                throw new Exception("GET_PROFILE_FAIL");
+                throw new System.Exception("GET_PROFILE_FAIL");
             }
 
             return profile;
@@ -451,9 +451,9 @@ namespace VelmeTro.Framework.Boundary
             }
             if (!string.IsNullOrEmpty(sMessage))
             {
-                throw new Exception(sMessage);
+                throw new System.Exception(sMessage);
             }
-            throw new Exception("SUBMIT_LICENSE_REQUEST_FAIL");
+            throw new System.Exception("SUBMIT_LICENSE_REQUEST_FAIL");
         }
 
         public string GetLicenseSyns(string sToken, string sRequest, string sHashed)
@@ -500,7 +500,7 @@ namespace VelmeTro.Framework.Boundary
                 String sMessage = xnMsg.InnerText;
                 if (!string.IsNullOrEmpty(sMessage))
                 {
-                    throw new Exception(sMessage);
+                    throw new System.Exception(sMessage);
                 }
             }
 

@@ -33,7 +33,7 @@ namespace VelmeTro.Framework.Boundary
         /// </summary>
         public String BuildAuthorizeUrl(out String requestToken, out String requestTokenSecret)
         {
-            DropNetClient client = new DropNetClient(BL.Entity.Config.Default.DropboxAppKey, BL.Entity.Config.Default.DropboxAppSecret);
+            DropNetClient client = new DropNetClient(Config.Default.DropboxAppKey, Config.Default.DropboxAppSecret);
             UserLogin login = client.GetToken();
 
             String url = client.BuildAuthorizeUrl();
@@ -48,7 +48,7 @@ namespace VelmeTro.Framework.Boundary
         /// </summary>
         public void GetAccessToken(String requestToken, String requestTokenSecret, out String accessToken, out String accessTokenSecret)
         {
-            DropNetClient client = new DropNetClient(BL.Entity.Config.Default.DropboxAppKey, BL.Entity.Config.Default.DropboxAppSecret);
+            DropNetClient client = new DropNetClient(Config.Default.DropboxAppKey, Config.Default.DropboxAppSecret);
             UserLogin login = new UserLogin();
             login.Token = requestToken;
             login.Secret = requestTokenSecret;
@@ -69,7 +69,7 @@ namespace VelmeTro.Framework.Boundary
             {
                 return false;
             }
-            DropNetClient client = new DropNetClient(BL.Entity.Config.Default.DropboxAppKey, BL.Entity.Config.Default.DropboxAppSecret);
+            DropNetClient client = new DropNetClient(Config.Default.DropboxAppKey, Config.Default.DropboxAppSecret);
             UserLogin login = new UserLogin();
             login.Token = accessToken;
             login.Secret = accessTokenSecret;
@@ -111,7 +111,7 @@ namespace VelmeTro.Framework.Boundary
                 return false;
             }
 
-            DropNetClient client = new DropNetClient(BL.Entity.Config.Default.DropboxAppKey, BL.Entity.Config.Default.DropboxAppSecret);
+            DropNetClient client = new DropNetClient(Config.Default.DropboxAppKey, Config.Default.DropboxAppSecret);
             UserLogin login = new UserLogin();
             login.Token = accessToken;
             login.Secret = accessTokenSecret;
@@ -131,7 +131,7 @@ namespace VelmeTro.Framework.Boundary
                 return null;
             }
 
-            DropNetClient client = new DropNetClient(BL.Entity.Config.Default.DropboxAppKey, BL.Entity.Config.Default.DropboxAppSecret);
+            DropNetClient client = new DropNetClient(Config.Default.DropboxAppKey, Config.Default.DropboxAppSecret);
             UserLogin login = new UserLogin();
             login.Token = accessToken;
             login.Secret = accessTokenSecret;

@@ -34,7 +34,7 @@ namespace VelmeTro.Framework.Log
                     msg = msg + Environment.NewLine + EndLine + Environment.NewLine;
                 }
                 // Append mode creates the file when it is missing and keeps earlier entries.
-                FileStream fs = new FileStream(BL.Entity.Config.Default.DbFolder + LogFileName, FileMode.Append, FileAccess.Write);
+                FileStream fs = new FileStream(Config.Default.DbFolder + LogFileName, FileMode.Append, FileAccess.Write);
                 StreamWriter m_streamWriter = new StreamWriter(fs);                
                 m_streamWriter.WriteLine(msg);
                 m_streamWriter.Close();

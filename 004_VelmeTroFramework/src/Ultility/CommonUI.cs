@@ -132,7 +132,7 @@ namespace VelmeTro.Framework.Ultility
                                                      IntPtr.Zero);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Handle Exception                 
                 FileLog.Write(ex);

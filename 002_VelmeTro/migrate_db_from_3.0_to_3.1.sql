@@ -1,0 +1,2 @@
+-- Store version 3.0 to 3.1: sets the version row.
+update settings set value='3.1' where id='3B2C589B';

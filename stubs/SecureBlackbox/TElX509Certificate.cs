@@ -1,0 +1,77 @@
+// Stands in for the X.509 certificate class of the commercial security toolkit the first commit
+// used: loads a certificate (DER or PEM) and its private key and writes a real PKCS#12 file through
+// BouncyCastle.
+using System;
+using System.IO;
+using System.Text;
+using Org.BouncyCastle.Asn1.Pkcs;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+
+namespace SBX509
+{
+    public class TElX509Certificate
+    {
+        private X509Certificate _cert;
+        private AsymmetricKeyParameter _key;
+
+        /// <summary>Loads a DER or PEM certificate.</summary>
+        public void LoadFromBuffer(byte[] buffer)
+        {
+            _cert = new X509CertificateParser().ReadCertificate(buffer);
+            if (_cert == null)
+            {
+                throw new ArgumentException("No certificate in the buffer.");
+            }
+        }
+
+        /// <summary>Loads a private key: PKCS#8 or PKCS#1 DER, or PEM.</summary>
+        public void LoadKeyFromBuffer(byte[] buffer)
+        {
+            string text = Encoding.ASCII.GetString(buffer);
+            if (text.Contains("-----BEGIN"))
+            {
+                object pem = new PemReader(new StringReader(text)).ReadObject();
+                _key = pem is AsymmetricCipherKeyPair ? ((AsymmetricCipherKeyPair)pem).Private : (AsymmetricKeyParameter)pem;
+            }
+            else
+            {
+                try
+                {
+                    _key = PrivateKeyFactory.CreateKey(buffer);
+                }
+                catch (System.Exception)
+                {
+                    _key = PrivateKeyFactory.CreateKey(new PrivateKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), Org.BouncyCastle.Asn1.Asn1Object.FromByteArray(buffer)));
+                }
+            }
+        }
+
+        /// <summary>Writes the certificate, with its key when loaded, as a password-protected PKCS#12.</summary>
+        public void SaveToStreamPFX(Stream stream, string password)
+        {
+            if (_cert == null)
+            {
+                throw new InvalidOperationException("No certificate loaded.");
+            }
+            Pkcs12Store store = new Pkcs12StoreBuilder()
+                .SetKeyAlgorithm(PkcsObjectIdentifiers.PbeWithShaAnd3KeyTripleDesCbc)
+                .SetCertAlgorithm(PkcsObjectIdentifiers.PbeWithShaAnd3KeyTripleDesCbc)
+                .Build();
+            X509CertificateEntry entry = new X509CertificateEntry(_cert);
+            const string alias = "VelmeTro";
+            if (_key != null)
+            {
+                store.SetKeyEntry(alias, new AsymmetricKeyEntry(_key), new[] { entry });
+            }
+            else
+            {
+                store.SetCertificateEntry(alias, entry);
+            }
+            store.Save(stream, (password ?? "").ToCharArray(), new SecureRandom());
+        }
+    }
+}
