@@ -3,10 +3,8 @@
 // BouncyCastle.
 using System;
 using System.IO;
-using System.Text;
-using Org.BouncyCastle.Asn1.Pkcs;
 using Org.BouncyCastle.Crypto;
-using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Asn1.Pkcs;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
@@ -28,26 +26,10 @@ namespace SBX509
             }
         }
 
-        /// <summary>Loads a private key: PKCS#8 or PKCS#1 DER, or PEM.</summary>
+        /// <summary>Loads the private key, as PKCS#8 DER bytes (what TElCertificateRequest.SaveKeyToBuffer gives).</summary>
         public void LoadKeyFromBuffer(byte[] buffer)
         {
-            string text = Encoding.ASCII.GetString(buffer);
-            if (text.Contains("-----BEGIN"))
-            {
-                object pem = new PemReader(new StringReader(text)).ReadObject();
-                _key = pem is AsymmetricCipherKeyPair ? ((AsymmetricCipherKeyPair)pem).Private : (AsymmetricKeyParameter)pem;
-            }
-            else
-            {
-                try
-                {
-                    _key = PrivateKeyFactory.CreateKey(buffer);
-                }
-                catch (System.Exception)
-                {
-                    _key = PrivateKeyFactory.CreateKey(new PrivateKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), Org.BouncyCastle.Asn1.Asn1Object.FromByteArray(buffer)));
-                }
-            }
+            _key = PrivateKeyFactory.CreateKey(buffer);
         }
 
         /// <summary>Writes the certificate, with its key when loaded, as a password-protected PKCS#12.</summary>

@@ -104,22 +104,22 @@ namespace VelmeTro.Tests
         }
 
         /// <summary>All controls of type TC under root, depth first.</summary>
-        public static IEnumerable<TC> All<TC>(Control root) where TC : Control
+        public static IEnumerable<TC> All<TC>(System.Windows.Forms.Control root) where TC : System.Windows.Forms.Control
         {
-            foreach (Control c in root.Controls)
+            foreach (System.Windows.Forms.Control c in root.Controls)
             {
                 if (c is TC) yield return (TC)c;
                 foreach (TC inner in All<TC>(c)) yield return inner;
             }
         }
 
-        public static TC Find<TC>(Control root, string name) where TC : Control
+        public static TC Find<TC>(System.Windows.Forms.Control root, string name) where TC : System.Windows.Forms.Control
         {
             return All<TC>(root).First(c => c.Name == name);
         }
 
         /// <summary>Clicks the button whose text is text.</summary>
-        public static void Click(Control root, string text)
+        public static void Click(System.Windows.Forms.Control root, string text)
         {
             All<Button>(root).First(b => b.Text == text).PerformClick();
         }

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using VelmeTro.DataObjects;
 using VelmeTro.Framework;
-using VelmeTro.Framework.Event;
-using VelmeTro.Framework.EventArgument;
 using VelmeTro.Framework.Log;
 using VelmeTro.Framework.Ultility;
 using VelmeTro.UI;

@@ -437,8 +437,7 @@ namespace VelmeTro.Control
                         certificateString = Format(certificateString);
 
                         byte[] cert = System.Convert.FromBase64String(certificateString);
-                        System.Security.Cryptography.X509Certificates.X509Certificate2 cer = new System.Security.Cryptography.X509Certificates.X509Certificate2();
-                        cer.Import(cert);
+                        System.Security.Cryptography.X509Certificates.X509Certificate2 cer = new System.Security.Cryptography.X509Certificates.X509Certificate2(cert);
 
                         // The generated password only protects the PKCS#12 buffer between building
                         // it and installing it.

@@ -13,6 +13,7 @@ using VelmeTro.Framework;
 using VelmeTro.Framework.Log;
 using VelmeTro.Framework.Ultility;
 using VelmeTro.UI;
+using Image = System.Drawing.Image;
 
 namespace VelmeTro.Control
 {
@@ -306,7 +307,7 @@ namespace VelmeTro.Control
                     {
                         // This path only closes the wait box when its handle already exists.
                         // Otherwise Invoke would throw from this worker thread.
-                        ProgressBox.MethodClose d = WaitingBox.Close;
+                        WaitBox.DelegateClose d = WaitingBox.Close;
 
                         if (WaitingBox.IsHandleCreated)
                             WaitingBox.Invoke(d);
@@ -328,7 +329,7 @@ namespace VelmeTro.Control
         {
             // The wait box is closed first, whatever happens next, so the modal wait ends even if
             // the icon download fails below.
-            ProgressBox.MethodClose d = WaitingBox.Close;
+            WaitBox.DelegateClose d = WaitingBox.Close;
 
             if (WaitingBox.IsHandleCreated)
                 WaitingBox.Invoke(d);

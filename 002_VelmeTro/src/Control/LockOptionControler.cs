@@ -87,7 +87,7 @@ namespace VelmeTro.Control
             {
                 // Any failure building or showing the dialog is logged and swallowed, so the menu
                 // action never throws.
-                Log.FileLog.Write(ex);
+                Framework.Log.FileLog.Write(ex);
             }
         }
     }
@@ -152,7 +152,7 @@ namespace VelmeTro.Control
             }
             catch (Exception ex)
             {
-                Log.FileLog.Write(ex);
+                Framework.Log.FileLog.Write(ex);
             }
         }
     }

@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Collections.Generic;
 using System.Linq;
-using VelmeTro.Components;
 using VelmeTro.DAO;
 using VelmeTro.DAO.ADONET;
 using VelmeTro.DAO.Interfaces;
@@ -204,7 +203,7 @@ namespace VelmeTro.Control
                             {
                                 if (categories[i].Image.Value.ToString().Length > 0)
                                 {
-                                    image = Convert.ToBase64String(categories[i].Image.Value);
+                                    image = Convert.ToBase64String((byte[])categories[i].Image.Value);
                                 }
                                 else
                                 {
@@ -262,7 +261,7 @@ namespace VelmeTro.Control
                                 I.Image cardImage = item.Image;
                                 string image = string.Empty;
                                 // An item without image bytes gets an empty image string.
-                                if (cardImage.Value != null) image = Convert.ToBase64String(cardImage.Value);
+                                if (cardImage.Value != null) image = Convert.ToBase64String((byte[])cardImage.Value);
                                 string subTitle = item.SubTitle;
 
                                 // CreditCard
@@ -316,8 +315,8 @@ namespace VelmeTro.Control
 
                         _startupScreen.StartTimer(1, TimerStartupTick);
 
-                        // Blocks this thread until the startup screen closes. TimerStartupTick
-                        // closes it, which ends Run.
+                        // Blocks this thread until the user closes the main window, which ends
+                        // Run.
                         System.Windows.Forms.Application.Run(_startupScreen);
                     }
                     catch
@@ -375,7 +374,7 @@ namespace VelmeTro.Control
                         // the detail display.
                         try
                         {
-                            img = Utils.BytesToImage(image.Value);
+                            img = Utils.BytesToImage((byte[])image.Value);
                         }
                         catch
                         {
@@ -511,9 +510,8 @@ namespace VelmeTro.Control
         #endregion ItemDetail
 
         /// <summary>
-        /// Fired once shortly after start. It stops the timer so it cannot fire again, shows the
-        /// nag screen when no online login is stored, then closes the startup screen, which ends
-        /// its message loop.
+        /// Fired once shortly after start. It stops the timer so it cannot fire again and shows
+        /// the nag screen when no online login is stored.
         /// </summary>
         private static void TimerStartupTick(object sender, EventArgs e)
         {
@@ -523,8 +521,6 @@ namespace VelmeTro.Control
             {
                 DigitalIdControler.Default.ShowNagScreen();
             }
-            _startupScreen.Close();
-            _startupScreen = null;
         }
 
         public void ActiveLicense(object sender, EventArgs e)

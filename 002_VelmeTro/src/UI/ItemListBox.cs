@@ -5,6 +5,11 @@ using VelmeTro.Framework.Ultility;
 
 namespace VelmeTro.UI
 {
+    /// <summary>
+    /// Sort direction of the item list; Asc (A to Z) is the default.
+    /// </summary>
+    internal enum SortOrder { Asc, Desc }
+
     internal class ItemListBox : ListBox
     {
         /// <summary>

@@ -209,6 +209,11 @@ namespace VelmeTro.UI
         }
 
         /// <summary>
+        /// The DialogEndFlag values of the four sign-up choices.
+        /// </summary>
+        public enum NagReturn { SendAnEmail = 1, RegNow, HaveAccount, RegLate }
+
+        /// <summary>
         /// Choice that closed the dialog: 1 e-mail, 2 new account, 3 existing account, 4 later, 5
         /// activate.
         /// </summary>

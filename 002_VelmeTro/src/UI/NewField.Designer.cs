@@ -7,6 +7,7 @@ namespace VelmeTro.UI
     using System.Drawing;
     using VelmeTro.BL.Entity;
     using VelmeTro.Framework.Ultility;
+    using Image = System.Drawing.Image;
 
     public class NewField : Form
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using VelmeTro.DataObjects;
 using VelmeTro.Framework.Ultility;
 
 namespace VelmeTro.UI

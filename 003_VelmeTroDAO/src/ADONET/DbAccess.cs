@@ -103,8 +103,8 @@ namespace VelmeTro.DAO.ADONET
         {
             try
             {
-                // Returns false for a missing file before trying to open it. True means only that
-                // Open did not throw. Every exception, including a bad password, becomes false.
+                // Returns false for a missing file before trying to open it. Open does not check
+                // the key; the read after it does. Any exception, a bad key included, gives false.
                 if (!File.Exists(DbFile))
                 {
                     return false;
@@ -116,6 +116,7 @@ namespace VelmeTro.DAO.ADONET
                     conn.ConnectionString = ConnectionString;
                     ((SQLiteConnection)conn).SetPassword(password);
                     conn.Open();
+                    using (var check = new SQLiteCommand("select count(*) from sqlite_master", (SQLiteConnection)conn)) check.ExecuteScalar();
                 }
             }
             catch
@@ -138,6 +139,7 @@ namespace VelmeTro.DAO.ADONET
                     conn.ConnectionString = ConnectionSyncString;
                     ((SQLiteConnection)conn).SetPassword(pass);
                     conn.Open();
+                    using (var check = new SQLiteCommand("select count(*) from sqlite_master", (SQLiteConnection)conn)) check.ExecuteScalar();
                 }
             }
             catch
@@ -158,6 +160,7 @@ namespace VelmeTro.DAO.ADONET
                     conn.ConnectionString = ConnectionString;
                     ((SQLiteConnection)conn).SetPassword(pass);
                     conn.Open();
+                    using (var check = new SQLiteCommand("select count(*) from sqlite_master", (SQLiteConnection)conn)) check.ExecuteScalar();
                 }
             }
             catch

@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using VelmeTro.Control;
+using VelmeTro.DAO.ADONET;
+
+[assembly: InternalsVisibleTo("VelmeTro.Tests")]
+
+namespace VelmeTro
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main window; null until a login opens it.
+        /// </summary>
+        public static FrmMainScreen MainForm;
+
+        /// <summary>
+        /// Makes the store on first run, then shows the login, which opens the main window.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            DbAccess.Default.CheckAndCreateDatabase();
+            LoginControler.Default.ShowLoginDlg();
+        }
+    }
+}

@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using VelmeTro.BL.Entity;
+using VelmeTro.Control;
+using VelmeTro.DAO;
+using VelmeTro.DAO.ADONET;
+using VelmeTro.Framework;
+using VelmeTro.UI;
+using Xunit;
+using Ctl = System.Windows.Forms.Control;
+
+namespace VelmeTro.Tests
+{
+    /// <summary>
+    /// The program's start as the user meets it: login, the main window LoginControler fills,
+    /// adding fields through the NewField dialog, and the idle lock.
+    /// </summary>
+    public class MainWindowTests
+    {
+        public MainWindowTests(StoreFixture store)
+        {
+            store.Reset();
+        }
+
+        private static string Text(string key)
+        {
+            return Language.Default.LoadText(key);
+        }
+
+        private static void LogIn(Login login, string password)
+        {
+            Ui.Find<TextBox>(login, "textBoxPassword").Text = password;
+            Ui.Find<Button>(login, "buttonLogin").PerformClick();
+        }
+
+        /// <summary>
+        /// Clicks a button of form (on its thread) and returns the text of the MsgBox it raises,
+        /// which a worker reads and closes; null when none appears.
+        /// </summary>
+        private static string ClickExpectingMsgBox(Form form, string button)
+        {
+            string text = null;
+            var closer = new Thread(() =>
+            {
+                for (int i = 0; i < 200 && text == null; i++)
+                {
+                    Thread.Sleep(50);
+                    MsgBox box = Ui.OpenForms().OfType<MsgBox>().FirstOrDefault(b => b.IsHandleCreated && !b.IsDisposed);
+                    if (box == null) continue;
+                    try
+                    {
+                        box.Invoke((MethodInvoker)(() =>
+                        {
+                            if (!box.Visible) return;
+                            text = Ui.Find<Label>(box, "labelMessage").Text;
+                            box.Close();
+                        }));
+                    }
+                    catch (ObjectDisposedException) { }
+                }
+            });
+            closer.Start();
+            Ui.Click(form, button);
+            closer.Join();
+            return text;
+        }
+
+        [Fact]
+        public void Login_EmptyMasterPasswordOpensTheMainWindowWithTheStoresCategoriesAndItems()
+        {
+            string bank = DataAccess.ItemDao.InsertItem(new Item { Name = "Alpha bank", CategoryId = "CAT_3", Image = new BL.Entity.Image() });
+            string pin = DataAccess.FieldDao.InsertField(new Field(string.Empty, bank, 1, FieldType.Pin, "1234", "PIN", false, false, false, string.Empty));
+            DataAccess.ItemDao.InsertItem(new Item { Name = "Zulu mail", CategoryId = "CAT_2", Image = new BL.Entity.Image() });
+            List<string> expected = new[] { "All" }.Concat(DataAccess.CategoryDao.GetAllCategory().Select(c => c.Name)).ToList();
+            List<string> categories = null;
+            string title = null, detail = null, total = null, current = null;
+            int items = 0;
+            bool pinRow = false;
+
+            new Ui()
+                .On<Login>(f => LogIn(f, string.Empty))
+                .On<NagScreen>(f => f.Close())
+                .On<FrmMainScreen>(f =>
+                {
+                    ListBox list = Ui.Find<ListBox>(f, "listCategories");
+                    categories = list.Items.Cast<object>().Select(list.GetItemText).ToList();
+                    ItemListBox itemList = Ui.Find<ItemListBox>(f, "listItems");
+                    items = itemList.Items.Count;
+                    int index;
+                    current = itemList.GetCurrentItem(out index);
+                    title = f.Text;
+                    detail = Ui.Find<Label>(f, "labelItemDetail").Text;
+                    total = Ui.Find<Label>(f, "labelTotal").Text;
+                    pinRow = Ui.All<Panel>(f).Any(p => p.Name == "click_show_value_" + pin);
+                    f.Close();
+                })
+                .Run(() => LoginControler.Default.ShowLoginDlg());
+
+            Assert.Equal(expected, categories);
+            Assert.Equal(2, items);
+            Assert.Equal("Total: 2", total);
+            Assert.Equal(bank, current);
+            Assert.Equal("Alpha bank", detail);
+            Assert.True(pinRow);
+            Assert.Equal(Text(Language.MainWindowTitle), title);
+            Assert.Null(Program.MainForm);
+        }
+
+        [Fact]
+        public void Login_WrongPasswordShowsTheFailMessageAndAsksAgain()
+        {
+            string message = null;
+            bool opened = false;
+
+            new Ui()
+                .On<Login>(f => LogIn(f, "wrong"))
+                .On<MsgBox>(f =>
+                {
+                    message = Ui.Find<Label>(f, "labelMessage").Text;
+                    f.Close();
+                })
+                .On<Login>(f => LogIn(f, string.Empty))
+                .On<NagScreen>(f => f.Close())
+                .On<FrmMainScreen>(f =>
+                {
+                    opened = true;
+                    f.Close();
+                })
+                .Run(() => LoginControler.Default.ShowLoginDlg());
+
+            Assert.NotEqual("LOGIN_FAIL_MSG", message);
+            Assert.Equal(Text("LOGIN_FAIL_MSG"), message);
+            Assert.True(opened);
+        }
+
+        [Fact]
+        public void AddField_EachKindReachesTheDetailPanel_EmptyAndDuplicateNamesAreRefused()
+        {
+            List<FieldType> kinds = DataAccess.FieldTypeDao.GetAllFieldType();
+            Assert.Equal(13, kinds.Count);
+            var typeIds = new string[kinds.Count];
+            var rows = new Dictionary<string, Ctl>();
+            string duplicate = null, empty = null;
+            bool shown = false;
+
+            Ui ui = new Ui()
+                .On<Login>(f => LogIn(f, string.Empty))
+                .On<NagScreen>(f => f.Close());
+            for (int i = 0; i < kinds.Count; i++)
+            {
+                int kind = i;
+                ui.On<FrmMainScreen>(f => f.BeginInvoke((MethodInvoker)(() => Ui.Find<Button>(f, "btnAddField").PerformClick())))
+                  .On<NewField>(f =>
+                  {
+                      ComboBox type = Ui.Find<ComboBox>(f, "lookUpEditFieldType");
+                      type.SelectedIndex = kind;
+                      typeIds[kind] = (string)type.SelectedValue;
+                      Ui.Find<TextBox>(f, "textFieldName").Text = "Field " + kind;
+                      Ctl value = f.Controls["value"];
+                      if (typeIds[kind] == FieldType.Photo) f.SetValueControlImage(new Bitmap(8, 8));
+                      else if (value is DateTimePicker) ((DateTimePicker)value).Value = new DateTime(2020, 1, 2);
+                      else if (value is ComboBox) ((ComboBox)value).SelectedIndex = 0;
+                      else value.Text = "v" + kind;
+                      Ui.Click(f, "OK");
+                  });
+            }
+            ui.On<FrmMainScreen>(f => f.BeginInvoke((MethodInvoker)(() => Ui.Find<Button>(f, "btnAddField").PerformClick())))
+              .On<NewField>(f =>
+              {
+                  Ui.Find<TextBox>(f, "textFieldName").Text = "field 0";
+                  duplicate = ClickExpectingMsgBox(f, "OK");
+                  Ui.Find<TextBox>(f, "textFieldName").Text = string.Empty;
+                  empty = ClickExpectingMsgBox(f, "OK");
+                  f.Close();
+              })
+              .On<FrmMainScreen>(f =>
+              {
+                  foreach (Panel row in Ui.Find<FlowLayoutPanel>(f, "panelFields").Controls)
+                  {
+                      rows.Add(row.Controls[0].Text, row.Controls[1]);
+                  }
+                  Panel secret = Ui.All<Panel>(f).First(p => p.Name.StartsWith("click_show_value_"));
+                  secret.Controls[0].GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                      .Invoke(secret.Controls[0], new object[] { EventArgs.Empty });
+                  shown = ((TextBox)secret.Parent.Controls[1]).PasswordChar == '\0';
+                  f.Close();
+              })
+              .Run(() => LoginControler.Default.ShowLoginDlg(), 120000);
+
+            Assert.Equal(Text("ITEM_FIELD_EXISTED_ERROR"), duplicate);
+            Assert.Equal(Text("FIELD_NAME_REQUIRED"), empty);
+            Assert.Equal(kinds.Count, rows.Count);
+            for (int i = 0; i < kinds.Count; i++)
+            {
+                Ctl value = rows["Field " + i];
+                if (typeIds[i] == FieldType.Photo) Assert.NotNull(((PictureBox)value).BackgroundImage);
+                else if (typeIds[i] == FieldType.Date) Assert.Equal(new DateTime(2020, 1, 2), ((DateTimePicker)value).Value.Date);
+                else if (value is ComboBox) Assert.Equal(0, ((ComboBox)value).SelectedIndex);
+                else Assert.Equal("v" + i, value.Text);
+                if (typeIds[i] == FieldType.Password || typeIds[i] == FieldType.Pin) Assert.IsType<TextBox>(value);
+            }
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void IdleLock_UnlockDialogAppearsWhenTheTimerFires_AWrongPasswordAsksAgain()
+        {
+            Assert.True(DbAccess.Default.ChangePassword(Config.EmptyPassword, "s3cret"));
+            Authentication.Default.Password = "s3cret";
+            int interval = Config.Default.Interval;
+            Config.Default.SetInterval(1);
+            string message = null;
+            bool unlocked = false;
+            try
+            {
+                new Ui()
+                    .On<UnLockDlg>(f =>
+                    {
+                        f.Password = "wrong";
+                        Ui.Find<Button>(f, "buttonUnlock").PerformClick();
+                    })
+                    .On<UnLockDlg>(f =>
+                    {
+                        message = Ui.Find<Label>(f, "labelMessage").Text;
+                        Program.MainForm.DisableUiAutoLock();
+                        f.Password = "s3cret";
+                        Ui.Find<Button>(f, "buttonUnlock").PerformClick();
+                    })
+                    .On<FrmMainScreen>(f =>
+                    {
+                        unlocked = Ui.OpenForms().OfType<UnLockDlg>().All(d => !d.Visible);
+                        f.Close();
+                    })
+                    .Run(() => Application.Run(new FrmMainScreen()));
+            }
+            finally
+            {
+                Config.Default.SetInterval(interval);
+            }
+
+            Assert.Equal(Text("LOGIN_FAIL_MSG"), message);
+            Assert.True(unlocked);
+        }
+    }
+}
