@@ -55,7 +55,7 @@ namespace VelmeTro
         {
             InitializeComponent();
             Program.MainForm = this;
-            _autoLock = Authentication.Default.Password != "nopassword";
+            _autoLock = Authentication.Default.Password != Config.EmptyPassword;
             if (Config.Default.IsValidLicense)
                 EnableLicense();
             else
@@ -313,8 +313,11 @@ namespace VelmeTro
 
         private void LabelSortClick(object sender, EventArgs e)
         {
+            int index;
+            string current = CurrentItem(out index);
             listItems.SortOrder = listItems.SortOrder == UI.SortOrder.Asc ? UI.SortOrder.Desc : UI.SortOrder.Asc;
             Sort();
+            listItems.SetCurrentItemIndex(current);
         }
 
         #endregion

@@ -116,11 +116,11 @@ namespace VelmeTro.Tests
         }
 
         [Fact]
-        public void ChangeMasterPassword_RefusesAWrongOldPassword_RemovingThePasswordTurnsAutoLockOff()
+        public void ChangeMasterPassword_RefusesAWrongOldOrRetypedPassword_RemovingThePasswordTurnsAutoLockOff()
         {
             Assert.True(DbAccess.Default.ChangePassword(Config.EmptyPassword, OldKey));
             Authentication.Default.Password = OldKey;
-            string refused = null, asked = null;
+            string refused = null, mismatch = null, asked = null;
             bool keptAfterRefusal = false;
 
             bool autoLock = ChangePassword(new Ui().On<ChangePassword>(f =>
@@ -129,13 +129,16 @@ namespace VelmeTro.Tests
                 Fill(f, "textBoxNewPassword", NewKey);
                 Fill(f, "textBoxRetypePassword", NewKey);
                 refused = Answer<MsgBox>(f, "buttonOk", "buttonClose");
+                Fill(f, "textBoxOldPassword", OldKey);
+                Fill(f, "textBoxRetypePassword", "New-pass2");
+                mismatch = Answer<MsgBox>(f, "buttonOk", "buttonClose");
                 keptAfterRefusal = DbAccess.Default.Login(OldKey);
 
-                Fill(f, "textBoxOldPassword", OldKey);
                 asked = Answer<ConfirmBox>(f, "buttonRemove", "buttonOk");
             }));
 
             Assert.Equal(Language.Default.LoadText("OLD_PASSWORD_NOT_MATCH"), refused);
+            Assert.Equal(Language.Default.LoadText("RETYPE_PASSWORD_IS_NOT_MATCH"), mismatch);
             Assert.True(keptAfterRefusal);
             Assert.Equal("Your data will be accessible to anyone who opens VelmeTro.", asked);
             Assert.True(DbAccess.Default.Login(Config.EmptyPassword));

@@ -55,7 +55,7 @@ namespace VelmeTro.Tests
         private static string NewAccount()
         {
             string user = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Assert.True(BrataDor.Default.CreateAccount(user, Password, user + "@mail.example", "", ""));
+            Assert.True(BrataDor.Default.CreateAccount(user, Password, user + "@mail.example.com", "", ""));
             return user;
         }
 
@@ -147,7 +147,7 @@ namespace VelmeTro.Tests
                     Fill(f, "textBoxConfirmPassword", Password + "x");
                     PressAgain(f, "buttonCreate");
                 })
-                .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxEmail", user + "@mail.example"); PressAgain(f, "buttonCreate"); })
+                .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxEmail", user + "@mail.example.com"); PressAgain(f, "buttonCreate"); })
                 .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxConfirmPassword", Password); PressAgain(f, "buttonCreate"); })
                 .On<CreateBrataDorAccount>(f => { note(f); Ui.Find<CheckBox>(f, "checkBoxPolicy").Checked = true; Press(f, "buttonCreate"); })
                 .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxLoginId", user); Press(f, "buttonCreate"); })
@@ -171,7 +171,7 @@ namespace VelmeTro.Tests
             string user = NewAccount();
             Config.Default.SetLoginInfo(user, Password);
             string info = Convert.ToBase64String(Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(
-                new Dictionary<string, string> { { "Email", user + "@mail.example" }, { "ComputerIdentifier", FingerPrint.Value() } })));
+                new Dictionary<string, string> { { "Email", user + "@mail.example.com" }, { "ComputerIdentifier", FingerPrint.Value() } })));
             string forged = Convert.ToBase64String(Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(
                 new Dictionary<string, string> { { "LicenseInfo", info }, { "Signature", Convert.ToBase64String(new byte[256]) } })));
             var messages = new List<string>();

@@ -38,6 +38,17 @@ namespace VelmeTro.Tests
         }
 
         /// <summary>
+        /// Logs in; then, with no account stored, the sign-up reminder appears once the main window
+        /// is open: "Register Later" goes to the licence check's logon form, which is cancelled.
+        /// </summary>
+        private static Ui LogInPastSignUp(Ui ui, string password)
+        {
+            return ui.On<Login>(f => LogIn(f, password))
+                .On<NagScreen>(f => Ui.Click(f, "Register Later"))
+                .On<FrmLogon>(f => f.Close());
+        }
+
+        /// <summary>
         /// Clicks a button of form (on its thread) and returns the text of the MsgBox it raises,
         /// which a worker reads and closes; null when none appears.
         /// </summary>
@@ -81,9 +92,7 @@ namespace VelmeTro.Tests
             int items = 0;
             bool pinRow = false;
 
-            new Ui()
-                .On<Login>(f => LogIn(f, string.Empty))
-                .On<NagScreen>(f => f.Close())
+            LogInPastSignUp(new Ui(), string.Empty)
                 .On<FrmMainScreen>(f =>
                 {
                     ListBox list = Ui.Find<ListBox>(f, "listCategories");
@@ -116,15 +125,14 @@ namespace VelmeTro.Tests
             string message = null;
             bool opened = false;
 
-            new Ui()
+            Ui ui = new Ui()
                 .On<Login>(f => LogIn(f, "wrong"))
                 .On<MsgBox>(f =>
                 {
                     message = Ui.Find<Label>(f, "labelMessage").Text;
                     f.Close();
-                })
-                .On<Login>(f => LogIn(f, string.Empty))
-                .On<NagScreen>(f => f.Close())
+                });
+            LogInPastSignUp(ui, string.Empty)
                 .On<FrmMainScreen>(f =>
                 {
                     opened = true;
@@ -147,9 +155,7 @@ namespace VelmeTro.Tests
             string duplicate = null, empty = null;
             bool shown = false;
 
-            Ui ui = new Ui()
-                .On<Login>(f => LogIn(f, string.Empty))
-                .On<NagScreen>(f => f.Close());
+            Ui ui = LogInPastSignUp(new Ui(), string.Empty);
             for (int i = 0; i < kinds.Count; i++)
             {
                 int kind = i;
@@ -220,14 +226,23 @@ namespace VelmeTro.Tests
                 new Ui()
                     .On<UnLockDlg>(f =>
                     {
+                        // The same dialog comes back with the message; a worker then unlocks it.
+                        new Thread(() =>
+                        {
+                            for (int i = 0; i < 200 && message == null; i++)
+                            {
+                                Thread.Sleep(50);
+                                f.Invoke((MethodInvoker)(() =>
+                                {
+                                    if (!f.Visible || Ui.Find<Label>(f, "labelMessage").Text.Length == 0) return;
+                                    message = Ui.Find<Label>(f, "labelMessage").Text;
+                                    Program.MainForm.DisableUiAutoLock();
+                                    f.Password = "s3cret";
+                                    Ui.Find<Button>(f, "buttonUnlock").PerformClick();
+                                }));
+                            }
+                        }).Start();
                         f.Password = "wrong";
-                        Ui.Find<Button>(f, "buttonUnlock").PerformClick();
-                    })
-                    .On<UnLockDlg>(f =>
-                    {
-                        message = Ui.Find<Label>(f, "labelMessage").Text;
-                        Program.MainForm.DisableUiAutoLock();
-                        f.Password = "s3cret";
                         Ui.Find<Button>(f, "buttonUnlock").PerformClick();
                     })
                     .On<FrmMainScreen>(f =>
