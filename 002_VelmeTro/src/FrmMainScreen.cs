@@ -11,6 +11,7 @@ using VelmeTro.Framework.Log;
 using VelmeTro.Framework.Ultility;
 using VelmeTro.UI;
 using Ctl = System.Windows.Forms.Control;
+using Field = VelmeTro.BL.Entity.Field;
 using FieldType = VelmeTro.BL.Entity.FieldType;
 
 namespace VelmeTro
@@ -33,6 +34,7 @@ namespace VelmeTro
         private Label labelItemDetail;
         private Button btnView;
         private Button btnAddField;
+        private Button btnSave;
         private FlowLayoutPanel panelFields;
         private StatusStrip statusMain;
         private ToolStripStatusLabel labelLicense;
@@ -225,6 +227,22 @@ namespace VelmeTro
             return index < 0 ? string.Empty : ((Lookup)listCategories.Items[index]).Key;
         }
 
+        public void RemoveCategory(int index)
+        {
+            listCategories.Items.RemoveAt(index);
+        }
+
+        /// <summary>
+        /// Attaches LoginControler's browsing: choosing a category or an item, Save and Delete.
+        /// </summary>
+        public void SetBrowseHandlers(EventHandler categoryChanged, EventHandler itemChanged, EventHandler save, EventHandler deleteCategory)
+        {
+            listCategories.SelectedIndexChanged += categoryChanged;
+            listItems.SelectedIndexChanged += itemChanged;
+            btnSave.Click += save;
+            btnDeleteCategory.Click += deleteCategory;
+        }
+
         public bool ShowDeletedCategoryButton
         {
             get { return btnDeleteCategory.Visible; }
@@ -249,6 +267,11 @@ namespace VelmeTro
 
         #region Items
 
+        public void CleanItems()
+        {
+            listItems.Items.Clear();
+        }
+
         public void AppendItem(string id, string title, string subtitle, string image)
         {
             listItems.AddItem(id, title, subtitle, image);
@@ -257,6 +280,14 @@ namespace VelmeTro
         public void SetCurrentItemIndex(int index)
         {
             if (index >= 0 && index < listItems.Items.Count) listItems.SelectedIndex = index;
+        }
+
+        /// <summary>
+        /// Chooses the item with that id; none chosen changes when it is not listed.
+        /// </summary>
+        public void SetCurrentItemIndex(string id)
+        {
+            listItems.SetCurrentItemIndex(id);
         }
 
         /// <summary>
@@ -323,6 +354,49 @@ namespace VelmeTro
         #endregion
 
         #region Item detail
+
+        /// <summary>
+        /// Empties the detail panel before another item is shown.
+        /// </summary>
+        public void CleanItemDetail()
+        {
+            while (panelFields.Controls.Count > 0) panelFields.Controls[0].Dispose();
+            labelItemDetail.Text = Language.Default.LoadText(Language.MainWindowItemDetailPanelText);
+            CurrentItemDetailName = null;
+            CurrentUrlView = null;
+            SetViewVisible(false);
+        }
+
+        /// <summary>
+        /// The detail panel's rows as fields (an empty id for a new one). A photo's value is its
+        /// picture as base64 (empty without one), or null when a stored picture was not replaced.
+        /// </summary>
+        public List<Field> DetailFields()
+        {
+            List<Field> fields = new List<Field>();
+            foreach (FieldRow row in FieldRows())
+            {
+                string value;
+                if (row.Value is PictureBox)
+                {
+                    Image image = row.Value.BackgroundImage;
+                    value = !string.IsNullOrEmpty(row.Id) && !row.ImageChanged ? null
+                        : image == null ? string.Empty : Utils.ImageToString(image);
+                }
+                else if (row.Value is ComboBox)
+                {
+                    Lookup lookup = ((ComboBox)row.Value).SelectedItem as Lookup;
+                    value = lookup == null ? string.Empty : lookup.Key;
+                }
+                else
+                {
+                    value = row.Value.Text;
+                }
+                fields.Add(new Field(row.Id ?? string.Empty, string.Empty, 0, row.TypeId, value, row.Title,
+                    row.IsMandatory, row.IsSearchable, row.IsSubTitle, string.Empty));
+            }
+            return fields;
+        }
 
         public string LabelItemDetail
         {
@@ -469,7 +543,9 @@ namespace VelmeTro
         public void SetFieldImage(Image image, string fieldId)
         {
             FieldRow row = FindRow(fieldId, FieldType.Photo);
-            if (row != null) row.Value.BackgroundImage = image;
+            if (row == null) return;
+            row.Value.BackgroundImage = image;
+            row.ImageChanged = true;
         }
 
         /// <summary>
@@ -616,16 +692,18 @@ namespace VelmeTro
             panelItems.Controls.Add(Header(Language.Default.LoadText(Language.MainWindowItemPanelText), bold));
 
             // Item detail
-            labelItemDetail = new Label { Location = new Point(6, 10), Size = new Size(300, 20), Font = new Font("Arial", 11F, FontStyle.Bold),
+            labelItemDetail = new Label { Location = new Point(6, 10), Size = new Size(220, 20), Font = new Font("Arial", 11F, FontStyle.Bold),
                 Text = Language.Default.LoadText(Language.MainWindowItemDetailPanelText), Name = "labelItemDetail" };
-            btnView = new Button { Location = new Point(330, 6), Size = new Size(75, 26), Visible = false, Name = "btnView",
+            btnView = new Button { Location = new Point(230, 6), Size = new Size(75, 26), Visible = false, Name = "btnView",
                 Text = Language.Default.LoadText(Language.MainWindowViewButtonText) };
             btnView.Click += BtnViewClick;
-            btnAddField = new Button { Location = new Point(410, 6), Size = new Size(90, 26), Name = "btnAddField",
+            btnAddField = new Button { Location = new Point(310, 6), Size = new Size(90, 26), Name = "btnAddField",
                 Text = Language.Default.LoadText(Language.MainWindowAddFieldButtonText) };
             btnAddField.Click += FieldControler.Default.AddNewField;
+            btnSave = new Button { Location = new Point(405, 6), Size = new Size(75, 26), Name = "btnSave",
+                Text = Language.Default.LoadText(Language.MainWindowSaveButtonText) };
             Panel panelDetailHeader = new Panel { Dock = DockStyle.Top, Height = 40 };
-            panelDetailHeader.Controls.AddRange(new Ctl[] { labelItemDetail, btnView, btnAddField });
+            panelDetailHeader.Controls.AddRange(new Ctl[] { labelItemDetail, btnView, btnAddField, btnSave });
             panelFields = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true, Name = "panelFields" };
             Panel panelDetail = new Panel { Dock = DockStyle.Fill, BackColor = Color.White };
             panelDetail.Controls.Add(panelFields);
@@ -690,6 +768,8 @@ namespace VelmeTro
             public bool IsSubTitle;
             public Ctl Value;
             public Label ShowLabel;
+            /// <summary>True once a photo row's picture is replaced.</summary>
+            public bool ImageChanged;
         }
     }
 }

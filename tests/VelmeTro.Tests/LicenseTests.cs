@@ -112,7 +112,7 @@ namespace VelmeTro.Tests
             Action<DigitalId> note = f => seen.Add(Trust(f) + " " + Text(f, "labelUser"));
             new Ui()
                 .On<DigitalId>(f => { note(f); Press(f, "buttonRegister"); })
-                .On<Registration>(f => { Fill(f, "textBoxLogonId", user); Fill(f, "textBoxPassword", "wrong-pass"); Press(f, "buttonLogin"); })
+                .On<Registration>(f => { Fill(f, "textBoxLogonId", user); Fill(f, "textBoxPassword", "wrong-pass"); PressAgain(f, "buttonLogin"); })
                 .On<Registration>(f => { refused = Text(f, "labelMessage"); Fill(f, "textBoxPassword", Password); Press(f, "buttonLogin"); })
                 .On<DigitalId>(f => { note(f); Press(f, "buttonCertificate"); })
                 .On<ViewCertificate>(f => { subject = Text(f, "labelSubjectCN"); stored = Config.Default.GetCertificate(); Press(f, "buttonOK"); })
@@ -149,7 +149,7 @@ namespace VelmeTro.Tests
                 })
                 .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxEmail", user + "@mail.example.com"); PressAgain(f, "buttonCreate"); })
                 .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxConfirmPassword", Password); PressAgain(f, "buttonCreate"); })
-                .On<CreateBrataDorAccount>(f => { note(f); Ui.Find<CheckBox>(f, "checkBoxPolicy").Checked = true; Press(f, "buttonCreate"); })
+                .On<CreateBrataDorAccount>(f => { note(f); Ui.Find<CheckBox>(f, "checkBoxPolicy").Checked = true; PressAgain(f, "buttonCreate"); })
                 .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxLoginId", user); Press(f, "buttonCreate"); })
                 .Run(() => DigitalIdControler.Default.ShowCreateBrataDorAccountDlg(false));
 

@@ -216,100 +216,10 @@ namespace VelmeTro.Control
 
                         _startupScreen.SetCurrentCategoryIndex(0);
 
-                        int deletedCatetoryCount;
-                        string currentCategoryId = _startupScreen.CurrentCategory(out deletedCatetoryCount);
-                        // With no current category the thread returns before Application.Run, so
-                        // no window appears and the Join at 304 returns at once.
-                        if (string.IsNullOrEmpty(currentCategoryId)) return;
+                        ShowCategoryItems();
 
-                        // "CAT_0" is the "All" entry added at 184, so it loads every item rather
-                        // than one category.
-                        List<I.Item> currentItems = currentCategoryId == "CAT_0"
-                            ? ItemDao.GetAllItem("", true, "N")
-                            : ItemDao.GetAllItem(currentCategoryId, "", true, "N");
-
-                        // The total is the full item count even when fewer items are listed below.
-                        _startupScreen.SetTotalCount = currentItems.Count.ToString();
-
-                        if (deletedCatetoryCount > 0)
-                            _startupScreen.ShowDeletedCategoryButton = true;
-                        else
-                            _startupScreen.ShowDeletedCategoryButton = false;
-
-                        if (currentItems != null && currentItems.Count > 0)
-                        {
-                            _startupScreen.ShowListboxItem(true);
-                            _startupScreen.ShowEmptyItemReport(false);
-                            List<I.CardType> cardTypes2 = CardTypeDao.GetAllCardType();
-                            int i = 0;
-
-                            // Sorting is turned off while items are appended and turned on again
-                            // at 270 after the first item is selected.
-                            _startupScreen.UnSort();
-                            foreach (I.Item item in currentItems)
-                            {
-                                //Free only 50 Items
-                                if (!C.Config.Default.IsValidLicense)
-                                {
-                                    if (i >= 50)
-                                        break;
-                                    i++;
-                                }
-
-
-                                string itemName = item.Name;
-                                I.Image cardImage = item.Image;
-                                string image = string.Empty;
-                                // An item without image bytes gets an empty image string.
-                                if (cardImage.Value != null) image = Convert.ToBase64String((byte[])cardImage.Value);
-                                string subTitle = item.SubTitle;
-
-                                // CreditCard
-
-                                List<I.Field> fields = FieldDao.GetAllField(item.Id);
-
-                                foreach (I.Field field in fields)
-                                {
-                                    // For a card item the subtitle becomes the card type name
-                                    // looked up from the stored type value. Only the first credit
-                                    // card field counts.
-                                    if (field.FieldTypeId == I.FieldType.CreditCard)
-                                    {
-                                        List<I.CardType> cardTypeList = cardTypes2;
-
-                                        I.CardType cardType = cardTypeList.Where(c => c.Value == ConvertUtility.ConvertToInt32(field.Value)).FirstOrDefault();
-                                        subTitle = cardType.Name;
-                                        break;
-                                    }
-                                }
-
-                                // List names are cut to 40 characters. The detail view keeps the
-                                // full name as well (336).
-                                itemName = Utils.CutString(itemName, 40);
-                                _startupScreen.AppendItem(item.Id, itemName, subTitle, image);
-                            }
-
-                            _startupScreen.SetCurrentItemIndex(0);
-                            _startupScreen.Sort();
-                            int currentItemIndex;
-                            string currentItemId = _startupScreen.CurrentItem(out currentItemIndex);
-                            // If no item is selected after sorting, the first one is used. If the
-                            // list still has none, the detail view is left empty.
-                            if (string.IsNullOrEmpty(currentItemId))
-                            {
-                                currentItemId = _startupScreen.MoveFirst();
-                                if (string.IsNullOrEmpty(currentItemId)) return;
-                            }
-
-                            I.Item currentItem = ItemDao.GetItemById(currentItemId);
-
-                            DoShowItemDetail(currentItem, false);
-                        }
-                        else
-                        {
-                            _startupScreen.ShowListboxItem(false);
-                            _startupScreen.ShowEmptyItemReport(true);
-                        }
+                        // Attached once the first view is built, so building it fires none of them.
+                        _startupScreen.SetBrowseHandlers(CategoryChanged, ItemChanged, SaveItemDetail, DeleteCategory);
 
                         _startupScreen.WindowTitle = W.Language.Default.LoadText(W.Language.MainWindowTitle);
 
@@ -335,6 +245,238 @@ namespace VelmeTro.Control
             return;
             }
         
+        /// <summary>
+        /// Lists the items of the chosen category and shows the first one's fields.
+        /// </summary>
+        private void ShowCategoryItems()
+        {
+            int deletedCatetoryCount;
+            string currentCategoryId = _startupScreen.CurrentCategory(out deletedCatetoryCount);
+            // With no current category nothing is listed.
+            if (string.IsNullOrEmpty(currentCategoryId)) return;
+
+            // "CAT_0" is the "All" entry added at 184, so it loads every item rather
+            // than one category.
+            List<I.Item> currentItems = currentCategoryId == "CAT_0"
+                ? ItemDao.GetAllItem("", true, "N")
+                : ItemDao.GetAllItem(currentCategoryId, "", true, "N");
+
+            // The total is the full item count even when fewer items are listed below.
+            _startupScreen.SetTotalCount = currentItems.Count.ToString();
+
+            if (deletedCatetoryCount > 0)
+                _startupScreen.ShowDeletedCategoryButton = true;
+            else
+                _startupScreen.ShowDeletedCategoryButton = false;
+
+            if (currentItems != null && currentItems.Count > 0)
+            {
+                _startupScreen.ShowListboxItem(true);
+                _startupScreen.ShowEmptyItemReport(false);
+                List<I.CardType> cardTypes2 = CardTypeDao.GetAllCardType();
+                int i = 0;
+
+                // Sorting is turned off while items are appended and turned on again
+                // at 270 after the first item is selected.
+                _startupScreen.UnSort();
+                foreach (I.Item item in currentItems)
+                {
+                    //Free only 50 Items
+                    if (!C.Config.Default.IsValidLicense)
+                    {
+                        if (i >= 50)
+                            break;
+                        i++;
+                    }
+
+
+                    string itemName = item.Name;
+                    I.Image cardImage = item.Image;
+                    string image = string.Empty;
+                    // An item without image bytes gets an empty image string.
+                    if (cardImage.Value != null) image = Convert.ToBase64String((byte[])cardImage.Value);
+                    string subTitle = item.SubTitle;
+
+                    // CreditCard
+
+                    List<I.Field> fields = FieldDao.GetAllField(item.Id);
+
+                    foreach (I.Field field in fields)
+                    {
+                        // For a card item the subtitle becomes the card type name
+                        // looked up from the stored type value. Only the first credit
+                        // card field counts.
+                        if (field.FieldTypeId == I.FieldType.CreditCard)
+                        {
+                            List<I.CardType> cardTypeList = cardTypes2;
+
+                            I.CardType cardType = cardTypeList.Where(c => c.Value == ConvertUtility.ConvertToInt32(field.Value)).FirstOrDefault();
+                            subTitle = cardType.Name;
+                            break;
+                        }
+                    }
+
+                    // List names are cut to 40 characters. The detail view keeps the
+                    // full name as well (336).
+                    itemName = Utils.CutString(itemName, 40);
+                    _startupScreen.AppendItem(item.Id, itemName, subTitle, image);
+                }
+
+                _startupScreen.SetCurrentItemIndex(0);
+                _startupScreen.Sort();
+                int currentItemIndex;
+                string currentItemId = _startupScreen.CurrentItem(out currentItemIndex);
+                // If no item is selected after sorting, the first one is used. If the
+                // list still has none, the detail view is left empty.
+                if (string.IsNullOrEmpty(currentItemId))
+                {
+                    currentItemId = _startupScreen.MoveFirst();
+                    if (string.IsNullOrEmpty(currentItemId)) return;
+                }
+
+                I.Item currentItem = ItemDao.GetItemById(currentItemId);
+
+                DoShowItemDetail(currentItem, false);
+            }
+            else
+            {
+                _startupScreen.ShowListboxItem(false);
+                _startupScreen.ShowEmptyItemReport(true);
+            }
+        }
+
+        #region Browse
+
+        /// <summary>
+        /// True while a category is listed, so the item list's selection changes show nothing.
+        /// </summary>
+        private bool _listing;
+
+        /// <summary>
+        /// A category was chosen: its items replace the list.
+        /// </summary>
+        private void CategoryChanged(object sender, EventArgs e)
+        {
+            _listing = true;
+            try
+            {
+                _startupScreen.CleanItems();
+                _startupScreen.CleanItemDetail();
+                ShowCategoryItems();
+            }
+            finally
+            {
+                _listing = false;
+            }
+        }
+
+        /// <summary>
+        /// An item was chosen: its fields replace the detail panel.
+        /// </summary>
+        private void ItemChanged(object sender, EventArgs e)
+        {
+            if (_listing) return;
+            int index;
+            string itemId = _startupScreen.CurrentItem(out index);
+            _startupScreen.CleanItemDetail();
+            if (!string.IsNullOrEmpty(itemId))
+                DoShowItemDetail(ItemDao.GetItemById(itemId), false);
+        }
+
+        /// <summary>
+        /// Stores the detail panel of the chosen item. Every value passes the field validation
+        /// first; a failure shows its message and stores nothing. Then the name and a replaced
+        /// icon, the changed fields and the new ones are stored and the list is shown again.
+        /// </summary>
+        private void SaveItemDetail(object sender, EventArgs e)
+        {
+            int index;
+            string itemId = _startupScreen.CurrentItem(out index);
+            if (string.IsNullOrEmpty(itemId)) return;
+
+            List<I.Field> rows = _startupScreen.DetailFields();
+            try
+            {
+                foreach (I.Field row in rows)
+                {
+                    if (row.Value != null) Validation.FieldValidation(row.Value, row.FieldTypeId, row.IsMandatory);
+                }
+            }
+            catch (Exception ex)
+            {
+                MsgBox.Show(W.Language.Default.LoadText(ex.Message), W.Language.Default.LoadText(W.Language.MessageBoxClose));
+                return;
+            }
+
+            I.Item item = ItemDao.GetItemById(itemId);
+            List<I.Field> stored = FieldDao.GetAllField(itemId);
+            int idx = stored.Count == 0 ? 0 : stored.Max(f => f.Idx);
+            foreach (I.Field row in rows)
+            {
+                // A photo whose picture was not replaced has no value: it stays as stored.
+                if (row.Value == null) continue;
+
+                // The item's own rows carry its id: its name (or note) and its icon.
+                if (row.Id == itemId)
+                {
+                    if (row.FieldTypeId != I.FieldType.Photo)
+                    {
+                        item.Name = row.Value;
+                    }
+                    else if (row.Value.Length > 0)
+                    {
+                        item.Image.Value = Convert.FromBase64String(row.Value);
+                        if (string.IsNullOrEmpty(item.Image.Id))
+                            item.Image.Id = ImageDao.InsertImage(item.Image);
+                        else
+                            ImageDao.UpdateImage(item.Image);
+                    }
+                }
+                else if (string.IsNullOrEmpty(row.Id))
+                {
+                    row.ItemId = itemId;
+                    row.Idx = ++idx;
+                    FieldDao.InsertField(row);
+                }
+                else
+                {
+                    I.Field field = stored.FirstOrDefault(f => f.Id == row.Id);
+                    if (field != null && field.Value != row.Value)
+                    {
+                        field.Value = row.Value;
+                        FieldDao.UpdateField(field);
+                    }
+                }
+            }
+            ItemDao.UpdateItem(item);
+
+            CategoryChanged(sender, e);
+            _startupScreen.SetCurrentItemIndex(itemId);
+        }
+
+        /// <summary>
+        /// Deletes the chosen category with its items once confirmed; the list then shows All.
+        /// </summary>
+        private void DeleteCategory(object sender, EventArgs e)
+        {
+            int index;
+            string categoryId = _startupScreen.CurrentCategory(out index);
+            if (index <= 0) return;
+
+            string message = ItemDao.GetAllItem(categoryId, "", true, "N").Count > 0
+                ? W.Language.Default.LoadText(W.Language.CategoryConfirmNotEmptyDelete)
+                : W.Language.Default.LoadText(W.Language.Default.CategoryConfirmEmptyDelete);
+            if (ConfirmBox.Show(message, string.Empty, W.Language.Default.LoadText(W.Language.Default.ConfirmBoxOk),
+                W.Language.Default.LoadText(W.Language.Default.ConfirmBoxCancel), 7) != DialogResult.OK)
+                return;
+
+            CategoryDao.DeleteCategory(categoryId);
+            _startupScreen.SetCurrentCategoryIndex(0);
+            _startupScreen.RemoveCategory(index);
+        }
+
+        #endregion Browse
+
         #region ItemDetail
 
         /// <summary>

@@ -182,20 +182,20 @@ namespace VelmeTro.UI
             // 
             // buttonRegister
             // 
-            this.buttonRegister.Location = new Point(112, 200);
+            this.buttonRegister.Location = new Point(208, 200);
             this.buttonRegister.Name = "buttonRegister";
             this.buttonRegister.Size = new Size(90, 23);
-            this.buttonRegister.TabIndex = 0;
+            this.buttonRegister.TabIndex = 1;
             this.buttonRegister.Text = "Logon";
             this.buttonRegister.UseVisualStyleBackColor = true;
             this.buttonRegister.Click += new EventHandler(this.ButtonRegisterClick);
             // 
             // buttonCertificate
             // 
-            this.buttonCertificate.Location = new Point(208, 200);
+            this.buttonCertificate.Location = new Point(112, 200);
             this.buttonCertificate.Name = "buttonCertificate";
             this.buttonCertificate.Size = new Size(90, 23);
-            this.buttonCertificate.TabIndex = 1;
+            this.buttonCertificate.TabIndex = 0;
             this.buttonCertificate.Text = "Certificate";
             this.buttonCertificate.UseVisualStyleBackColor = true;
             this.buttonCertificate.Click += new EventHandler(this.ButtonCertificateClick);
