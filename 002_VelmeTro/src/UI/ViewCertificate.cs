@@ -236,13 +236,13 @@ namespace VelmeTro.UI
             this.labelEmail.TabIndex = 0x1a;
             this.labelEmail.Text = "labelEmail";
             this.labelSubjectCN.AutoSize = true;
-            this.labelSubjectCN.Location = new Point(0x91, 0x12c);
+            this.labelSubjectCN.Location = new Point(0x91, 320);
             this.labelSubjectCN.Name = "labelSubjectCN";
             this.labelSubjectCN.Size = new Size(0x5d, 15);
             this.labelSubjectCN.TabIndex = 0x1b;
             this.labelSubjectCN.Text = "labelSubjectCN";
             this.labelSubjectOU.AutoSize = true;
-            this.labelSubjectOU.Location = new Point(0x91, 320);
+            this.labelSubjectOU.Location = new Point(0x91, 0x12c);
             this.labelSubjectOU.Name = "labelSubjectOU";
             this.labelSubjectOU.Size = new Size(0x5d, 15);
             this.labelSubjectOU.TabIndex = 0x1c;
