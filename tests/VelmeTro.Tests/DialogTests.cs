@@ -98,19 +98,16 @@ namespace VelmeTro.Tests
         [Fact]
         public void ChangeMasterPassword_RekeysTheStoreAndTurnsAutoLockOn()
         {
-            Assert.True(DbAccess.Default.ChangePassword(Config.EmptyPassword, OldKey));
-            Authentication.Default.Password = OldKey;
-
+            // The template store has no master password: the old password box stays empty.
             bool autoLock = ChangePassword(new Ui().On<ChangePassword>(f =>
             {
-                Fill(f, "textBoxOldPassword", OldKey);
                 Fill(f, "textBoxNewPassword", NewKey);
                 Fill(f, "textBoxRetypePassword", NewKey);
                 Ui.Find<Button>(f, "buttonOk").PerformClick();
             }));
 
             Assert.True(DbAccess.Default.Login(NewKey));
-            Assert.False(DbAccess.Default.Login(OldKey));
+            Assert.False(DbAccess.Default.Login(Config.EmptyPassword));
             Assert.Equal(NewKey, Authentication.Default.Password);
             Assert.True(autoLock);
         }

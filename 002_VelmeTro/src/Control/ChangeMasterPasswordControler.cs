@@ -90,9 +90,9 @@ namespace VelmeTro.Control
             var strNewPass = "nopassword";
             if (string.IsNullOrEmpty(strOldPass))
             {
-                // An empty old password field is checked by logging in with an empty string, so a
-                // vault that currently has no password can be changed without typing one.
-                if (!DbAccess.Default.Login(string.Empty))
+                // An empty old password field is checked by logging in with the empty-password key,
+                // so a vault that currently has no password can be changed without typing one.
+                if (!DbAccess.Default.Login(Config.EmptyPassword))
                 {
                     MsgBox.Show(Language.Default.LoadText("OLD_PASSWORD_NOT_MATCH"),
                          Language.Default.LoadText(Language.MessageBoxClose));
@@ -110,10 +110,10 @@ namespace VelmeTro.Control
             if (result != DialogResult.OK)
                 return;
 
-            // The one-argument ChangePassword is used when no old password was given, and the
-            // two-argument form when one was, matching how the login check above was done.
+            // With no old password given, the store is opened with the empty-password key, matching
+            // how the login check above was done.
             var bSuccessState = string.IsNullOrEmpty(strOldPass)
-                    ? DbAccess.Default.ChangePassword(strNewPass)
+                    ? DbAccess.Default.ChangePassword(Config.EmptyPassword, strNewPass)
                     : DbAccess.Default.ChangePassword(strOldPass, strNewPass);
             if (bSuccessState == false)
             {
@@ -201,7 +201,7 @@ namespace VelmeTro.Control
            
             if (string.IsNullOrEmpty(strOldPass))
             {
-                if (!DbAccess.Default.Login(string.Empty))
+                if (!DbAccess.Default.Login(Config.EmptyPassword))
                 {
                     MsgBox.Show(Language.Default.LoadText("OLD_PASSWORD_NOT_MATCH"),
                          Language.Default.LoadText(Language.MessageBoxClose));
@@ -228,7 +228,7 @@ namespace VelmeTro.Control
             else
             {
                 var bSuccessState = string.IsNullOrEmpty(strOldPass)
-                    ? DbAccess.Default.ChangePassword(strNewPass)
+                    ? DbAccess.Default.ChangePassword(Config.EmptyPassword, strNewPass)
                     : DbAccess.Default.ChangePassword(strOldPass, strNewPass);
                 if (bSuccessState == false)
                 {

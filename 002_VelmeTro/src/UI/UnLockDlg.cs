@@ -52,16 +52,10 @@ namespace VelmeTro.UI
         }
 
         /// <summary>
-        /// Ends the program: closes the main window, which ends its message loop (Mono's
-        /// Application.Exit alone leaves that loop running once the window is gone), then every
-        /// other window.
+        /// Ends the program: closes every window and leaves the message loops.
         /// </summary>
         public void Exit()
         {
-            if (Program.MainForm != null)
-            {
-                Program.MainForm.Close();
-            }
             Application.Exit();
         }
 
