@@ -39,9 +39,9 @@ namespace VelmeTro.Tests
             get { return Path.Combine(_account, "velmetro", DbAccess.Default.DataBaseFileName()); }
         }
 
-        private object CopySql(string sql, string password = Key)
+        private object CopySql(string sql)
         {
-            return StoreFixture.Sql(sql, password, "Data Source=" + Copy + ";Pooling=false;");
+            return StoreFixture.Sql(sql, Key, "Data Source=" + Copy + ";Pooling=false;");
         }
 
         private static string NewItem(string name, string categoryId)
@@ -67,7 +67,8 @@ namespace VelmeTro.Tests
         [Fact]
         public void Sync_FreeVersion_StopsAtTheLicenceCheck()
         {
-            Assert.Equal(string.Empty, Config.Default.GetLicense());
+            Config.Default.SetLicense(string.Empty);
+            Config.Default.ResetLoginInfo();
             string asked = null;
             bool logon = false;
             new Ui()
