@@ -179,9 +179,9 @@ namespace VelmeTro.Tests
                 .On<FrmLicense>(f => Press(f, "buttonValidate"))
                 .On<FrmValidate>(f => Press(f, "buttonEnterKey"))
                 .On<LicenseVerify>(f => { Ui.Find<RichTextBox>(f, "memoEdit_Content").Text = "License --" + forged + "-- End"; Press(f, "button_activate"); })
-                .On<Frminfetch>(f => { messages.Add(Text(f, "labelMessage")); Press(f, "buttonTryAgain"); })
+                .On<ConfirmBox>(f => { messages.Add(Text(f, "labelMessage")); Press(f, "buttonOk"); })
                 .On<FrmValidate>(f => Press(f, "buttonFetch"))
-                .On<Frminfetch>(f => { messages.Add(Text(f, "labelMessage")); Press(f, "buttonClose"); })
+                .On<ConfirmBox>(f => { messages.Add(Text(f, "labelMessage")); Press(f, "buttonCancel"); })
                 .Run(() => LoginControler.Default.OnCheckLicense());
 
             Assert.Equal(2, messages.Count);
