@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using VelmeTro.Control;
@@ -25,38 +24,6 @@ namespace VelmeTro.Tests
         public DialogTests(StoreFixture store)
         {
             store.Reset();
-        }
-
-        /// <summary>
-        /// Clicks button of form (on its thread) while a worker reads the T box it raises and
-        /// presses the box's button named answer; returns the box's message, null when none came.
-        /// </summary>
-        private static string Answer<T>(Form form, string button, string answer) where T : Form
-        {
-            string text = null;
-            var worker = new Thread(() =>
-            {
-                for (int i = 0; i < 200 && text == null; i++)
-                {
-                    Thread.Sleep(50);
-                    T box = Ui.OpenForms().OfType<T>().FirstOrDefault(b => b.IsHandleCreated && !b.IsDisposed);
-                    if (box == null) continue;
-                    try
-                    {
-                        box.Invoke((MethodInvoker)(() =>
-                        {
-                            if (!box.Visible) return;
-                            text = Ui.Find<Label>(box, "labelMessage").Text;
-                            Ui.Find<Button>(box, answer).PerformClick();
-                        }));
-                    }
-                    catch (System.ObjectDisposedException) { }
-                }
-            });
-            worker.Start();
-            Ui.Find<Button>(form, button).PerformClick();
-            worker.Join();
-            return text;
         }
 
         private static void Fill(Form form, string box, string text)
@@ -125,13 +92,13 @@ namespace VelmeTro.Tests
                 Fill(f, "textBoxOldPassword", "wrong");
                 Fill(f, "textBoxNewPassword", NewKey);
                 Fill(f, "textBoxRetypePassword", NewKey);
-                refused = Answer<MsgBox>(f, "buttonOk", "buttonClose");
+                refused = Ui.Answer<MsgBox>(f, "buttonOk", "buttonClose");
                 Fill(f, "textBoxOldPassword", OldKey);
                 Fill(f, "textBoxRetypePassword", "New-pass2");
-                mismatch = Answer<MsgBox>(f, "buttonOk", "buttonClose");
+                mismatch = Ui.Answer<MsgBox>(f, "buttonOk", "buttonClose");
                 keptAfterRefusal = DbAccess.Default.Login(OldKey);
 
-                asked = Answer<ConfirmBox>(f, "buttonRemove", "buttonOk");
+                asked = Ui.Answer<ConfirmBox>(f, "buttonRemove", "buttonOk");
             }));
 
             Assert.Equal(Language.Default.LoadText("OLD_PASSWORD_NOT_MATCH"), refused);
@@ -155,7 +122,7 @@ namespace VelmeTro.Tests
                     .On<LockOption>(f =>
                     {
                         Fill(f, "textBoxInterval", "10");
-                        low = Answer<MsgBox>(f, "buttonOk", "buttonClose");
+                        low = Ui.Answer<MsgBox>(f, "buttonOk", "buttonClose");
                         Fill(f, "textBoxInterval", "15");
                         Ui.Find<Button>(f, "buttonOk").PerformClick();
                     })
@@ -168,7 +135,7 @@ namespace VelmeTro.Tests
                     {
                         shown = Ui.Find<TextBox>(f, "textBoxInterval").Text;
                         Fill(f, "textBoxInterval", "361");
-                        high = Answer<MsgBox>(f, "buttonOk", "buttonClose");
+                        high = Ui.Answer<MsgBox>(f, "buttonOk", "buttonClose");
                         Fill(f, "textBoxInterval", "360");
                         Ui.Find<Button>(f, "buttonOk").PerformClick();
                     })
@@ -197,7 +164,7 @@ namespace VelmeTro.Tests
                     .On<FrmFaceSeting>(f =>
                     {
                         Fill(f, "textBoxThreshold", "1.5");
-                        refused = Answer<MsgBox>(f, "buttonOk", "buttonClose");
+                        refused = Ui.Answer<MsgBox>(f, "buttonOk", "buttonClose");
                         Fill(f, "textBoxThreshold", "0.5");
                         Ui.Find<Button>(f, "buttonOk").PerformClick();
                     })

@@ -48,38 +48,6 @@ namespace VelmeTro.Tests
                 .On<FrmLogon>(f => f.Close());
         }
 
-        /// <summary>
-        /// Clicks a button of form (on its thread) and returns the text of the MsgBox it raises,
-        /// which a worker reads and closes; null when none appears.
-        /// </summary>
-        private static string ClickExpectingMsgBox(Form form, string button)
-        {
-            string text = null;
-            var closer = new Thread(() =>
-            {
-                for (int i = 0; i < 200 && text == null; i++)
-                {
-                    Thread.Sleep(50);
-                    MsgBox box = Ui.OpenForms().OfType<MsgBox>().FirstOrDefault(b => b.IsHandleCreated && !b.IsDisposed);
-                    if (box == null) continue;
-                    try
-                    {
-                        box.Invoke((MethodInvoker)(() =>
-                        {
-                            if (!box.Visible) return;
-                            text = Ui.Find<Label>(box, "labelMessage").Text;
-                            box.Close();
-                        }));
-                    }
-                    catch (ObjectDisposedException) { }
-                }
-            });
-            closer.Start();
-            Ui.Click(form, button);
-            closer.Join();
-            return text;
-        }
-
         [Fact]
         public void Login_EmptyMasterPasswordOpensTheMainWindowWithTheStoresCategoriesAndItems()
         {
@@ -178,9 +146,9 @@ namespace VelmeTro.Tests
               .On<NewField>(f =>
               {
                   Ui.Find<TextBox>(f, "textFieldName").Text = "field 0";
-                  duplicate = ClickExpectingMsgBox(f, "OK");
+                  duplicate = Ui.Answer<MsgBox>(f, "OK", "buttonClose");
                   Ui.Find<TextBox>(f, "textFieldName").Text = string.Empty;
-                  empty = ClickExpectingMsgBox(f, "OK");
+                  empty = Ui.Answer<MsgBox>(f, "OK", "buttonClose");
                   f.Close();
               })
               .On<FrmMainScreen>(f =>

@@ -118,6 +118,39 @@ namespace VelmeTro.Tests
             return All<TC>(root).First(c => c.Name == name);
         }
 
+        /// <summary>
+        /// Clicks the button of form named (or labelled) button, on the form's thread, while a worker
+        /// reads the T box it raises and presses the box's button named answer; returns the box's
+        /// message, null when none came.
+        /// </summary>
+        public static string Answer<T>(Form form, string button, string answer) where T : Form
+        {
+            string text = null;
+            var worker = new Thread(() =>
+            {
+                for (int i = 0; i < 200 && text == null; i++)
+                {
+                    Thread.Sleep(50);
+                    T box = OpenForms().OfType<T>().FirstOrDefault(b => b.IsHandleCreated && !b.IsDisposed);
+                    if (box == null) continue;
+                    try
+                    {
+                        box.Invoke((MethodInvoker)(() =>
+                        {
+                            if (!box.Visible) return;
+                            text = Find<Label>(box, "labelMessage").Text;
+                            Find<Button>(box, answer).PerformClick();
+                        }));
+                    }
+                    catch (ObjectDisposedException) { }
+                }
+            });
+            worker.Start();
+            All<Button>(form).First(b => b.Name == button || b.Text == button).PerformClick();
+            worker.Join();
+            return text;
+        }
+
         /// <summary>Clicks the button whose text is text.</summary>
         public static void Click(System.Windows.Forms.Control root, string text)
         {
