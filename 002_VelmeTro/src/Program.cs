@@ -16,12 +16,14 @@ namespace VelmeTro
         public static FrmMainScreen MainForm;
 
         /// <summary>
-        /// Makes the store on first run, then shows the login, which opens the main window.
+        /// Puts a pending store update in place, makes the store on first run, then shows the
+        /// login, which opens the main window.
         /// </summary>
         [STAThread]
         static void Main()
         {
             Application.EnableVisualStyles();
+            DbAccess.Default.CheckUpdatedVersion();
             DbAccess.Default.CheckAndCreateDatabase();
             LoginControler.Default.ShowLoginDlg();
         }

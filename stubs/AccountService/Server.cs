@@ -35,7 +35,7 @@ namespace AccountService
 
         private class Account
         {
-            public string Username, Email, Mobile, Salt, Hash;
+            public string Username, Email, Salt, Hash;
         }
 
         private readonly HttpListener _listener = new HttpListener();
@@ -178,14 +178,7 @@ namespace AccountService
                     string certificate = account == null ? "" : Issue(account, arg("sRequestBase64"), out message);
                     parts.Add(Result(ns, op, certificate.Length > 0 ? 0 : 1, "sCertificate", certificate, message));
                     break;
-                case "GetProfile":
-                    account = Session(arg("Token"), arg("sHashed"), out message);
-                    parts.Add(new XElement(ns + "GetProfileResult", account == null ? 1 : 0));
-                    parts.Add(new XElement(ns + "ErrorMessage", message));
-                    parts.Add(new XElement(ns + "Profile", account == null ? "" : "Username: " + account.Username + "\r\nRegistered Email: " + account.Email + "\r\nMobile: " + account.Mobile));
-                    break;
                 case "GetLicense":
-                case "SubmitLicenseRequest":
                     // The licence check stays in force: every licence call is refused.
                     Session(arg("sToken"), null, out message);
                     parts.Add(new XElement(ns + (op + "Result"), ""));
@@ -221,7 +214,7 @@ namespace AccountService
             {
                 return new object[] { new XElement(ns + "Message", message) };
             }
-            Account account = new Account { Username = username, Email = email, Mobile = mobile, Salt = Guid.NewGuid().ToString("N") };
+            Account account = new Account { Username = username, Email = email, Salt = Guid.NewGuid().ToString("N") };
             account.Hash = Sha1Hex(password + account.Salt);
             _accounts[username] = account;
             SaveAccounts();
@@ -332,7 +325,7 @@ namespace AccountService
             }
             foreach (XElement e in XDocument.Load(file).Root.Elements("account"))
             {
-                Account a = new Account { Username = (string)e.Attribute("username"), Email = (string)e.Attribute("email"), Mobile = (string)e.Attribute("mobile"), Salt = (string)e.Attribute("salt"), Hash = (string)e.Attribute("hash") };
+                Account a = new Account { Username = (string)e.Attribute("username"), Email = (string)e.Attribute("email"), Salt = (string)e.Attribute("salt"), Hash = (string)e.Attribute("hash") };
                 _accounts[a.Username] = a;
             }
         }
@@ -340,7 +333,7 @@ namespace AccountService
         private void SaveAccounts()
         {
             new XDocument(new XElement("accounts", _accounts.Values.Select(a => new XElement("account",
-                new XAttribute("username", a.Username), new XAttribute("email", a.Email), new XAttribute("mobile", a.Mobile),
+                new XAttribute("username", a.Username), new XAttribute("email", a.Email),
                 new XAttribute("salt", a.Salt), new XAttribute("hash", a.Hash))))).Save(Path.Combine(_folder, "accounts.xml"));
         }
 

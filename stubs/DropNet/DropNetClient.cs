@@ -12,19 +12,14 @@ namespace DropNet
     {
         public const string FolderSetting = "VELMETRO_DROPBOX_FOLDER";
 
-        private readonly string _key;
-        private readonly string _secret;
-
         public DropNetClient(string apiKey, string appSecret)
         {
-            _key = apiKey;
-            _secret = appSecret;
         }
 
         public UserLogin UserLogin { get; set; }
 
         /// <summary>The folder that plays the Dropbox account's root.</summary>
-        public static string RootFolder
+        private static string RootFolder
         {
             get
             {
@@ -73,23 +68,17 @@ namespace DropNet
         {
             CheckLogin();
             string local = LocalPath(path);
-            if (Directory.Exists(local))
-            {
-                return new MetaData { Name = Path.GetFileName(local), Path = path, Is_Dir = true, Modified = Directory.GetLastWriteTimeUtc(local) };
-            }
-            FileInfo info = new FileInfo(local);
-            if (!info.Exists)
+            if (!File.Exists(local) && !Directory.Exists(local))
             {
                 throw new FileNotFoundException("Not found: " + path);
             }
-            return new MetaData { Name = info.Name, Path = path, Bytes = info.Length, Modified = info.LastWriteTimeUtc };
+            return new MetaData();
         }
 
-        public MetaData CreateFolder(string path)
+        public void CreateFolder(string path)
         {
             CheckLogin();
             Directory.CreateDirectory(LocalPath(path));
-            return GetMetaData(path);
         }
 
         public MetaData UploadFile(string path, string filename, byte[] fileData)
@@ -99,7 +88,7 @@ namespace DropNet
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, CleanName(filename));
             File.WriteAllBytes(file, fileData ?? new byte[0]);
-            return GetMetaData(path.TrimEnd('/') + "/" + CleanName(filename));
+            return new MetaData();
         }
 
         private void CheckLogin()

@@ -1,7 +1,5 @@
 // Stands in for the models of the DropNet Dropbox client library: the OAuth token pair and the
-// metadata of a stored file or folder.
-using System;
-
+// metadata of a stored file or folder (the program only tests it for null).
 namespace DropNet.Models
 {
     public class UserLogin
@@ -12,10 +10,5 @@ namespace DropNet.Models
 
     public class MetaData
     {
-        public string Name { get; set; }
-        public string Path { get; set; }
-        public bool Is_Dir { get; set; }
-        public long Bytes { get; set; }
-        public DateTime Modified { get; set; }
     }
 }

@@ -18,15 +18,11 @@ namespace SBPKCS10
         private Pkcs10CertificationRequest _request;
 
         /// <summary>
-        /// Makes a new key pair and request. keyAlgorithm: 0 is RSA, the only one known here;
-        /// keyLength in bits; hashAlgorithm 1 signs with SHA-1, any other value with SHA-256.
+        /// Makes a new RSA key pair and request: keyLength in bits; hashAlgorithm 1 signs with
+        /// SHA-1, any other value with SHA-256.
         /// </summary>
         public void Generate(int keyAlgorithm, int keyLength, int hashAlgorithm)
         {
-            if (keyAlgorithm != 0)
-            {
-                throw new NotSupportedException("Only RSA keys (algorithm 0) are supported.");
-            }
             RsaKeyPairGenerator gen = new RsaKeyPairGenerator();
             gen.Init(new KeyGenerationParameters(new SecureRandom(), keyLength));
             _keys = gen.GenerateKeyPair();

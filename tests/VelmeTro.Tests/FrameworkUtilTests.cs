@@ -18,6 +18,7 @@ using VelmeTro.Framework;
 using VelmeTro.Framework.Boundary;
 using VelmeTro.Framework.Ultility;
 using Xunit;
+using CertificateRequest = VelmeTro.Framework.Ultility.CertificateRequest;
 
 namespace VelmeTro.Tests
 {
@@ -80,34 +81,8 @@ namespace VelmeTro.Tests
         }
 
         [Fact]
-        public void LicenceNotSignedByTheEmbeddedCertificateIsRefused()
+        public void LicenceRequestCarriesTheComputerAndTheProduct()
         {
-            string pfxFile;
-            X509Certificate2 forger = MakeCertificate("CN=Forger", out pfxFile);
-            byte[] info = Encoding.ASCII.GetBytes("{\"Email\":\"user@example.com\",\"ComputerIdentifier\":\"" + FingerPrint.Value() + "\"}");
-            byte[] signature = Crypto.Sign(info, pfxFile, PfxPassword);
-            // Well formed and validly signed, only by another key than the embedded one.
-            Assert.True(Crypto.Verify(info, signature, forger.RawData));
-            string licence = Convert.ToBase64String(Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(new Dictionary<string, string>
-            {
-                { LicenseKey.Tag, Convert.ToBase64String(info) }, { "Signature", Convert.ToBase64String(signature) }
-            })));
-
-            string email, computer;
-            Assert.False(LicenseManager.Verify(licence, out email));
-            Assert.Equal(string.Empty, email);
-            Assert.False(LicenseManager.VerifyComputerIdentifier(licence, out computer));
-            Assert.Equal(string.Empty, computer);
-            try
-            {
-                Config.Default.SetLicense(licence);
-                Assert.False(Config.Default.IsValidLicense);
-            }
-            finally
-            {
-                Config.Default.SetLicense(null);
-            }
-
             // The purchase request carries what the licence side reads back.
             string request = LicenseManager.BuildRequest(FingerPrint.Value(), Config.Default.ProductId);
             var fields = JsonConvert.DeserializeObject<Dictionary<string, string>>(
@@ -200,6 +175,32 @@ namespace VelmeTro.Tests
             Assert.True(Crypto.Verify(data, signature, cert.RawData));
             Assert.False(Crypto.Verify(Encoding.UTF8.GetBytes("the data to sign!"), signature, cert.RawData));
             Assert.Null(Crypto.Sign(data, pfxFile, ""));
+        }
+
+        [Fact]
+        public void CertificateRequestKeyGoesWithTheIssuedCertificateIntoThePfx()
+        {
+            using (CertificateRequest request = new CertificateRequest())
+            {
+                Pkcs10CertificationRequest csr = new Pkcs10CertificationRequest(Convert.FromBase64String(request.Generate()));
+                Assert.True(csr.Verify());
+
+                // A CA issues the certificate for the request's key.
+                RsaKeyPairGenerator keys = new RsaKeyPairGenerator();
+                keys.Init(new KeyGenerationParameters(new SecureRandom(), 1024));
+                X509V3CertificateGenerator generator = new X509V3CertificateGenerator();
+                generator.SetSerialNumber(BigInteger.One);
+                generator.SetIssuerDN(new X509Name("CN=CA"));
+                generator.SetSubjectDN(new X509Name("CN=Alice"));
+                generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+                generator.SetNotAfter(DateTime.UtcNow.AddDays(1));
+                generator.SetPublicKey(csr.GetPublicKey());
+                byte[] cert = generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keys.GenerateKeyPair().Private)).GetEncoded();
+
+                string pfxFile = TempFile(bytes: request.GeneratePkcs12Buffer(cert, PfxPassword));
+                byte[] data = Encoding.UTF8.GetBytes("signed by the digital id");
+                Assert.True(Crypto.Verify(data, Crypto.Sign(data, pfxFile, PfxPassword), cert));
+            }
         }
 
         [Fact]

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Newtonsoft.Json;
@@ -17,17 +18,37 @@ namespace VelmeTro.Tests
 {
     /// <summary>
     /// The digital ID and licence flows of the controllers, driven through their dialogs against
-    /// the account-service stand-in (started in-process on a free port, as StubServiceTests does;
-    /// the user's ConfigApp.cfg points at it for the length of each test). The stand-in refuses
-    /// every licence.
+    /// the account-service stand-in (started in-process on a free port; the user's ConfigApp.cfg
+    /// points at it for the length of each test). The stand-in refuses every licence.
     /// </summary>
-    public sealed class LicenseTests : IClassFixture<StubServiceTests.Service>, IDisposable
+    public sealed class LicenseTests : IClassFixture<LicenseTests.Service>, IDisposable
     {
+        public sealed class Service : IDisposable
+        {
+            public readonly string Folder = Path.Combine(Path.GetTempPath(), "velmetro-cid-" + Guid.NewGuid().ToString("N"));
+            public readonly AccountService.Server Server;
+
+            public Service()
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Server = AccountService.Server.Start("http://localhost:" + port + "/CidService.asmx", Folder);
+            }
+
+            public void Dispose()
+            {
+                Server.Dispose();
+                Directory.Delete(Folder, true);
+            }
+        }
+
         private const string Password = "Pa55word!";
         private readonly string _configApp;
         private readonly string _savedConfigApp;
 
-        public LicenseTests(StoreFixture store, StubServiceTests.Service service)
+        public LicenseTests(StoreFixture store, Service service)
         {
             store.Reset();
             _configApp = Config.Default.DbFolder + "\\Config\\ConfigApp.cfg";
@@ -74,30 +95,6 @@ namespace VelmeTro.Tests
             Ui.Find<Button>(form, name).PerformClick();
         }
 
-        /// <summary>
-        /// Presses a button of a dialog that its controller shows again at once: while it is hidden
-        /// the dialog's thread pumps a moment, so Ui sees it go before it comes back.
-        /// </summary>
-        private static void PressAgain(Form form, string name)
-        {
-            EventHandler hidden = null;
-            hidden = (s, e) =>
-            {
-                if (form.Visible)
-                {
-                    return;
-                }
-                form.VisibleChanged -= hidden;
-                for (int i = 0; i < 10; i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
-            };
-            form.VisibleChanged += hidden;
-            Press(form, name);
-        }
-
         private static int Trust(DigitalId form)
         {
             return Ui.Find<ProgressBar>(form, "progressTrust").Value;
@@ -112,7 +109,7 @@ namespace VelmeTro.Tests
             Action<DigitalId> note = f => seen.Add(Trust(f) + " " + Text(f, "labelUser"));
             new Ui()
                 .On<DigitalId>(f => { note(f); Press(f, "buttonRegister"); })
-                .On<Registration>(f => { Fill(f, "textBoxLogonId", user); Fill(f, "textBoxPassword", "wrong-pass"); PressAgain(f, "buttonLogin"); })
+                .On<Registration>(f => { Fill(f, "textBoxLogonId", user); Fill(f, "textBoxPassword", "wrong-pass"); Press(f, "buttonLogin"); })
                 .On<Registration>(f => { refused = Text(f, "labelMessage"); Fill(f, "textBoxPassword", Password); Press(f, "buttonLogin"); })
                 .On<DigitalId>(f => { note(f); Press(f, "buttonCertificate"); })
                 .On<ViewCertificate>(f => { subject = Text(f, "labelSubjectCN"); stored = Config.Default.GetCertificate(); Press(f, "buttonOK"); })
@@ -137,7 +134,7 @@ namespace VelmeTro.Tests
             var messages = new List<string>();
             Action<CreateBrataDorAccount> note = f => messages.Add(Text(f, "labelMessage"));
             new Ui()
-                .On<CreateBrataDorAccount>(f => PressAgain(f, "buttonCreate"))
+                .On<CreateBrataDorAccount>(f => Press(f, "buttonCreate"))
                 .On<CreateBrataDorAccount>(f =>
                 {
                     note(f);
@@ -145,11 +142,11 @@ namespace VelmeTro.Tests
                     Fill(f, "textBoxLoginId", taken);
                     Fill(f, "textBoxPassword", Password);
                     Fill(f, "textBoxConfirmPassword", Password + "x");
-                    PressAgain(f, "buttonCreate");
+                    Press(f, "buttonCreate");
                 })
-                .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxEmail", user + "@mail.example.com"); PressAgain(f, "buttonCreate"); })
-                .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxConfirmPassword", Password); PressAgain(f, "buttonCreate"); })
-                .On<CreateBrataDorAccount>(f => { note(f); Ui.Find<CheckBox>(f, "checkBoxPolicy").Checked = true; PressAgain(f, "buttonCreate"); })
+                .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxEmail", user + "@mail.example.com"); Press(f, "buttonCreate"); })
+                .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxConfirmPassword", Password); Press(f, "buttonCreate"); })
+                .On<CreateBrataDorAccount>(f => { note(f); Ui.Find<CheckBox>(f, "checkBoxPolicy").Checked = true; Press(f, "buttonCreate"); })
                 .On<CreateBrataDorAccount>(f => { note(f); Fill(f, "textBoxLoginId", user); Press(f, "buttonCreate"); })
                 .Run(() => DigitalIdControler.Default.ShowCreateBrataDorAccountDlg(false));
 
@@ -189,6 +186,18 @@ namespace VelmeTro.Tests
             Assert.StartsWith("No license was found", messages[1]);
             Assert.Equal(string.Empty, Config.Default.GetLicense());
             Assert.Equal(user, Config.Default.GetUserLogin());
+        }
+
+        [Fact]
+        public void NagScreen_ActivateOpensTheLicenceDialog()
+        {
+            bool opened = false;
+            new Ui()
+                .On<NagScreen>(f => Ui.Click(f, "Activate"))
+                .On<LicenseNotActive>(f => { opened = true; f.Close(); })
+                .Run(() => DigitalIdControler.Default.ShowNagScreen());
+
+            Assert.True(opened);
         }
 
         [Fact]

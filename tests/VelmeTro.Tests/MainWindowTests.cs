@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using VelmeTro.BL.Entity;
 using VelmeTro.Control;
@@ -114,6 +114,20 @@ namespace VelmeTro.Tests
         }
 
         [Fact]
+        public void Login_AnOlderStoreIsMigratedTo35WithABackupCopy()
+        {
+            StoreFixture.Sql("update settings set value=@p0 where id=@p1", Config.EmptyPassword, null, "3.3", "3B2C589B");
+            int backups = Directory.GetFiles(Config.Default.BackupFolder, "*.bkup").Length;
+
+            LogInPastSignUp(new Ui(), string.Empty)
+                .On<FrmMainScreen>(f => f.Close())
+                .Run(() => LoginControler.Default.ShowLoginDlg());
+
+            Assert.Equal("3.5", StoreFixture.Sql("select value from settings where id=@p0", Config.EmptyPassword, null, "3B2C589B"));
+            Assert.Equal(backups + 1, Directory.GetFiles(Config.Default.BackupFolder, "*.bkup").Length);
+        }
+
+        [Fact]
         public void AddField_EachKindReachesTheDetailPanel_EmptyAndDuplicateNamesAreRefused()
         {
             List<FieldType> kinds = DataAccess.FieldTypeDao.GetAllFieldType();
@@ -191,31 +205,24 @@ namespace VelmeTro.Tests
             bool unlocked = false;
             try
             {
+                // A wrong password shows the dialog again with the message; the right one unlocks.
                 new Ui()
                     .On<UnLockDlg>(f =>
                     {
-                        // The same dialog comes back with the message; a worker then unlocks it.
-                        new Thread(() =>
-                        {
-                            for (int i = 0; i < 200 && message == null; i++)
-                            {
-                                Thread.Sleep(50);
-                                f.Invoke((MethodInvoker)(() =>
-                                {
-                                    if (!f.Visible || Ui.Find<Label>(f, "labelMessage").Text.Length == 0) return;
-                                    message = Ui.Find<Label>(f, "labelMessage").Text;
-                                    Program.MainForm.DisableUiAutoLock();
-                                    f.Password = "s3cret";
-                                    Ui.Find<Button>(f, "buttonUnlock").PerformClick();
-                                }));
-                            }
-                        }).Start();
                         f.Password = "wrong";
+                        Ui.Find<Button>(f, "buttonUnlock").PerformClick();
+                    })
+                    .On<UnLockDlg>(f =>
+                    {
+                        message = Ui.Find<Label>(f, "labelMessage").Text;
+                        Program.MainForm.DisableUiAutoLock();
+                        f.Password = "s3cret";
                         Ui.Find<Button>(f, "buttonUnlock").PerformClick();
                     })
                     .On<FrmMainScreen>(f =>
                     {
-                        unlocked = Ui.OpenForms().OfType<UnLockDlg>().All(d => !d.Visible);
+                        // Runs once the idle handler has returned to the main window's loop.
+                        unlocked = !Framework.Ultility.Utils.LockEnabledShow && Ui.OpenForms().OfType<UnLockDlg>().All(d => !d.Visible);
                         f.Close();
                     })
                     .Run(() => Application.Run(new FrmMainScreen()));

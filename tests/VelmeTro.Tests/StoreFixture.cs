@@ -53,9 +53,10 @@ namespace VelmeTro.Tests
         }
 
         /// <summary>
-        /// Runs SQL straight on a store (the live one by default) and returns the first value.
+        /// Runs SQL straight on a store (the live one by default) with values as @p0, @p1...
+        /// and returns the first value.
         /// </summary>
-        public static object Sql(string sql, string password = Config.EmptyPassword, string connection = null)
+        public static object Sql(string sql, string password = Config.EmptyPassword, string connection = null, params object[] values)
         {
             using (var conn = new SQLiteConnection(connection ?? DbAccess.Default.ConnectionString))
             {
@@ -64,6 +65,10 @@ namespace VelmeTro.Tests
                 using (SQLiteCommand cmd = conn.CreateCommand())
                 {
                     cmd.CommandText = sql;
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                    }
                     return cmd.ExecuteScalar();
                 }
             }

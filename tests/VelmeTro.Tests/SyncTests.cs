@@ -13,7 +13,7 @@ namespace VelmeTro.Tests
 {
     /// <summary>
     /// Dropbox sync through the DropNet stand-in, whose account is a fresh folder per test. Access
-    /// tokens are stored first, so no link page is needed.
+    /// tokens are stored first, so only the test that clears them links.
     /// </summary>
     public class SyncTests : IDisposable
     {
@@ -39,9 +39,9 @@ namespace VelmeTro.Tests
             get { return Path.Combine(_account, "velmetro", DbAccess.Default.DataBaseFileName()); }
         }
 
-        private object CopySql(string sql)
+        private object CopySql(string sql, params object[] values)
         {
-            return StoreFixture.Sql(sql, Key, "Data Source=" + Copy + ";Pooling=false;");
+            return StoreFixture.Sql(sql, Key, "Data Source=" + Copy + ";Pooling=false;", values);
         }
 
         private static string NewItem(string name, string categoryId)
@@ -55,11 +55,15 @@ namespace VelmeTro.Tests
             return item == null ? null : item.Name;
         }
 
-        /// <summary>Runs RestoreSync, closes the MsgBox it ends with and returns that message.</summary>
-        private static string RestoreSync()
+        /// <summary>
+        /// Runs RestoreSync (closing the link page first when it links), closes the MsgBox it ends
+        /// with and returns that message.
+        /// </summary>
+        private static string RestoreSync(bool link = false)
         {
             string message = null;
-            new Ui().On<MsgBox>(f => { message = Ui.Find<Label>(f, "labelMessage").Text; f.Close(); })
+            Ui ui = link ? new Ui().On<WebView>(f => f.Close()) : new Ui();
+            ui.On<MsgBox>(f => { message = Ui.Find<Label>(f, "labelMessage").Text; f.Close(); })
                 .Run(() => DropboxSyncControler.Default.RestoreSync());
             return message;
         }
@@ -82,8 +86,9 @@ namespace VelmeTro.Tests
         }
 
         [Fact]
-        public void RestoreSync_UploadsTheStoreAndAddsWhatItLacksFromTheCopy()
+        public void RestoreSync_LinksUploadsTheStoreAndAddsWhatItLacksFromTheCopy()
         {
+            Config.Default.SetSynchronization(string.Empty, string.Empty);
             // First store: a new category with an item and its field, an item in a seeded
             // category, and two items the second store holds too.
             string travel = DataAccess.CategoryDao.InsertCategory(new Category { Name = "Travel", DefaultClassId = "CLASS_1" });
@@ -93,11 +98,12 @@ namespace VelmeTro.Tests
             Item shared = DataAccess.ItemDao.GetItemById(NewItem("Shared", "CAT_2"));
             Item kept = DataAccess.ItemDao.GetItemById(NewItem("Kept", "CAT_2"));
 
-            Assert.Equal(Language.Default.LoadText(Language.Default.DropBoxUploadOk), RestoreSync());
+            Assert.Equal(Language.Default.LoadText(Language.Default.DropBoxUploadOk), RestoreSync(true));
+            Assert.NotEqual(string.Empty, Config.Default.GetAccessToken());
             Assert.Equal(4L, CopySql("select count(*) from items"));
 
             // The copy's Shared changed later than the second store's; Kept changed earlier.
-            CopySql("update items set name='Shared (copy)', last_modified='2099-01-01 00:00:00' where id='" + shared.Id + "'");
+            CopySql("update items set name=@p0, last_modified=@p1 where id=@p2", "Shared (copy)", "2099-01-01 00:00:00", shared.Id);
 
             // Second store, same key: Shared and Kept as before (Kept edited since), and Beta.
             File.Copy(DbAccess.Default.DbFileOrg, DbAccess.Default.DbFile, true);
@@ -117,7 +123,7 @@ namespace VelmeTro.Tests
             Assert.Equal("Kept (local)", ItemName(kept.Id));
             Assert.Equal("Beta", ItemName(beta));
             Assert.Equal(5L, CopySql("select count(*) from items"));
-            Assert.Equal("Kept (local)", CopySql("select name from items where id='" + kept.Id + "'"));
+            Assert.Equal("Kept (local)", CopySql("select name from items where id=@p0", kept.Id));
             Assert.False(File.Exists(DbAccess.Default.DbSync));
         }
 

@@ -20,6 +20,8 @@ namespace VelmeTro.Tests
 
         public int Done { get; private set; }
 
+        private volatile bool _stopped;
+
         /// <summary>Adds a step: wait until a visible form of type T is open, then run act on its thread.</summary>
         public Ui On<T>(Action<T> act) where T : Form
         {
@@ -31,16 +33,33 @@ namespace VelmeTro.Tests
         public void Run(Action body, int timeoutMs = 60000)
         {
             Exception error = null;
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
             var script = Task.Run(() =>
             {
                 foreach (var step in _steps)
                 {
-                    Form form = WaitFor(step.Key, timeoutMs);
-                    if (form == null) return;
-                    Thread.Sleep(100);
-                    form.Invoke((MethodInvoker)(() => step.Value(form)));
+                    // A step runs on a form still visible when its thread takes the call; it
+                    // counts as gone once it hides, closes or is disposed.
+                    var gone = new ManualResetEventSlim();
+                    Form form = null;
+                    while (form == null)
+                    {
+                        Form found = WaitFor(step.Key, end);
+                        if (found == null) return;
+                        // Lets the thread leave the loop of the form that went before: closing the
+                        // main window from inside a dialog's ending loop leaves Run waiting under Mono.
+                        Thread.Sleep(100);
+                        Invoke(found, () =>
+                        {
+                            if (!found.Visible) return;
+                            found.VisibleChanged += (s, e) => { if (!found.Visible) gone.Set(); };
+                            found.Disposed += (s, e) => gone.Set();
+                            form = found;
+                            step.Value(found);
+                        });
+                    }
                     Done++;
-                    WaitGone(form, timeoutMs);
+                    while (!(form is FrmMainScreen) && !gone.Wait(50) && IsShown(form) && DateTime.Now < end) { }
                 }
             });
             var thread = new Thread(() =>
@@ -50,14 +69,42 @@ namespace VelmeTro.Tests
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            if (!thread.Join(timeoutMs))
+            bool ended = thread.Join(timeoutMs);
+            _stopped = true;
+            if (!ended)
             {
                 CloseAll();
                 thread.Join(5000);
                 throw new TimeoutException("UI run did not end; steps done: " + Done + " of " + _steps.Count);
             }
+            script.Wait(5000);
             if (script.IsFaulted) ExceptionDispatchInfo.Capture(script.Exception.InnerException).Throw();
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Runs act on form's thread; false, without a call, when the form has no live handle
+        /// (not made yet, or destroyed between a hide and the next showing).
+        /// </summary>
+        public static bool Invoke(Form form, MethodInvoker act)
+        {
+            Exception failure = null;
+            try
+            {
+                if (form.IsDisposed || !form.IsHandleCreated) return false;
+                form.Invoke((MethodInvoker)(() =>
+                {
+                    try { act(); }
+                    catch (Exception e) { failure = e; }
+                }));
+            }
+            catch (InvalidOperationException)
+            {
+                // The handle went between the check and the call.
+                return false;
+            }
+            if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
+            return true;
         }
 
         public static Form[] OpenForms()
@@ -70,10 +117,9 @@ namespace VelmeTro.Tests
             return new Form[0];
         }
 
-        private static Form WaitFor(Type type, int timeoutMs)
+        private Form WaitFor(Type type, DateTime end)
         {
-            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
-            while (DateTime.Now < end)
+            while (!_stopped && DateTime.Now < end)
             {
                 Form form = OpenForms().LastOrDefault(f => type.IsInstanceOfType(f) && IsShown(f));
                 if (form != null) return form;
@@ -82,16 +128,10 @@ namespace VelmeTro.Tests
             return null;
         }
 
-        private static void WaitGone(Form form, int timeoutMs)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
-            while (DateTime.Now < end && IsShown(form) && !(form is FrmMainScreen)) Thread.Sleep(50);
-        }
-
         private static bool IsShown(Form f)
         {
-            try { return !f.IsDisposed && f.IsHandleCreated && (bool)f.Invoke((Func<bool>)(() => f.Visible)); }
-            catch { return false; }
+            bool shown = false;
+            return Invoke(f, () => shown = f.Visible) && shown;
         }
 
         /// <summary>Closes every open form, each on its own thread (ends a stuck run or a main window).</summary>
@@ -99,7 +139,7 @@ namespace VelmeTro.Tests
         {
             foreach (Form f in OpenForms())
             {
-                try { f.Invoke((MethodInvoker)f.Close); } catch { }
+                Invoke(f, f.Close);
             }
         }
 
@@ -133,16 +173,12 @@ namespace VelmeTro.Tests
                     Thread.Sleep(50);
                     T box = OpenForms().OfType<T>().FirstOrDefault(b => b.IsHandleCreated && !b.IsDisposed);
                     if (box == null) continue;
-                    try
+                    Invoke(box, () =>
                     {
-                        box.Invoke((MethodInvoker)(() =>
-                        {
-                            if (!box.Visible) return;
-                            text = Find<Label>(box, "labelMessage").Text;
-                            Find<Button>(box, answer).PerformClick();
-                        }));
-                    }
-                    catch (ObjectDisposedException) { }
+                        if (!box.Visible) return;
+                        text = Find<Label>(box, "labelMessage").Text;
+                        Find<Button>(box, answer).PerformClick();
+                    });
                 }
             });
             worker.Start();

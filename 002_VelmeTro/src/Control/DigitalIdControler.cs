@@ -572,8 +572,8 @@ namespace VelmeTro.Control
         }
 
         /// <summary>
-        /// The reminder offers four choices. Mail and "have account" both lead on to the logon
-        /// dialog.
+        /// The reminder offers four sign-up choices and Activate. Mail and "have account" both lead
+        /// on to the logon dialog.
         /// </summary>
         public void ShowNagScreen()
         {
@@ -613,6 +613,11 @@ namespace VelmeTro.Control
             {
                 // Register Later goes on to the license check without registering.
                 LoginControler.Default.OnCheckLicense();
+            }
+            else if (nagScreen.DialogEndFlag == (int)NagScreen.NagReturn.Activate)
+            {
+                // Activate opens the same dialog as Help > Activate.
+                LoginControler.Default.ActiveLicense(null, EventArgs.Empty);
             }
         }
     }

@@ -153,6 +153,9 @@ namespace VelmeTro.Control
             Authentication.Default.Password = password;
             Authentication.Default.Authenticated = true;
 
+            // An older store is migrated (with a backup copy) before the main window reads it.
+            DbAccess.Default.UpdatedVersion(password, DbAccess.Default.ConnectionString);
+
             C.Config.Default.GetUserLogin();
 
             // go to MainForm

@@ -209,9 +209,9 @@ namespace VelmeTro.UI
         }
 
         /// <summary>
-        /// The DialogEndFlag values of the four sign-up choices.
+        /// The DialogEndFlag values of the four sign-up choices and Activate.
         /// </summary>
-        public enum NagReturn { SendAnEmail = 1, RegNow, HaveAccount, RegLate }
+        public enum NagReturn { SendAnEmail = 1, RegNow, HaveAccount, RegLate, Activate }
 
         /// <summary>
         /// Choice that closed the dialog: 1 e-mail, 2 new account, 3 existing account, 4 later, 5
