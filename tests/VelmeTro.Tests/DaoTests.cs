@@ -102,11 +102,15 @@ namespace VelmeTro.Tests
             Assert.Equal("wiseiddata.bkup", Store.DataBaseFileName());
         }
 
-        [Fact]
-        public void UpdatedVersion_TakesA33StoreTo35AndLeavesABackup()
+        [Theory]
+        [InlineData("2.5")]
+        [InlineData("3.0")]
+        [InlineData("3.1")]
+        [InlineData("3.3")]
+        public void UpdatedVersion_TakesAnOlderStoreTo35AndLeavesABackup(string version)
         {
-            StoreFixture.Sql("update settings set value='3.3' where id='3B2C589B'; delete from settings where name='WID_AUTH_TYPE_SETTING'; drop table faces;");
-            Assert.Equal("3.3", Store.GetDBVersion(Key, Store.ConnectionString));
+            StoreFixture.Sql("update settings set value=@p0 where id='3B2C589B'; delete from settings where name='WID_AUTH_TYPE_SETTING'; drop table faces;", Key, null, version);
+            Assert.Equal(version, Store.GetDBVersion(Key, Store.ConnectionString));
             Array.ForEach(Directory.GetFiles(Config.Default.BackupFolder, "*.bkup"), File.Delete);
 
             Store.UpdatedVersion(Key, Store.ConnectionString);
@@ -115,7 +119,7 @@ namespace VelmeTro.Tests
             Assert.Equal("1", Store.GetAuthType(Key));
             Assert.Empty(DataAccess.FaceDao.getAllFaces());
             string backup = Assert.Single(Directory.GetFiles(Config.Default.BackupFolder, "*.bkup"));
-            Assert.Equal("3.3", Store.GetDBVersion(Key, "Data Source=" + backup + ";Pooling=false;"));
+            Assert.Equal(version, Store.GetDBVersion(Key, "Data Source=" + backup + ";Pooling=false;"));
 
             // On a 3.5 store the 3.4-to-3.5 step runs again, with no backup.
             Store.UpdatedVersion(Key, Store.ConnectionString);

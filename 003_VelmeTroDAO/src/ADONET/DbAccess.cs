@@ -234,10 +234,9 @@ namespace VelmeTro.DAO.ADONET
                        File.Copy(Default.DbFile, DbFileBackupNameVersion, true);
                     }
 
-                    // Each step opens its own connection and swallows its own errors. The chain
-                    // therefore goes on, and the log line is still written, even when a step did
-                    // nothing. An empty or unrecognised version matches no case, so no script
-                    // runs.
+                    // Each step opens its own connection. A failing step throws, which stops the
+                    // chain before any later script runs; the catch below logs it. An empty or
+                    // unrecognised version matches no case, so no script runs.
                     switch (dbversion)
                     {
                         case "2.5":
@@ -249,6 +248,8 @@ namespace VelmeTro.DAO.ADONET
                             FileLog.Write("Update3_2To3_3: " + DateTime.Now.ToString());
                             Update3_3To3_4(pass, newConnection);
                             FileLog.Write("Update3_3To3_4: " + DateTime.Now.ToString());
+                            Update3_4To3_5(pass, newConnection);
+                            FileLog.Write("Update3_4To3_5: " + DateTime.Now.ToString());
                             break;
                         case "3.0":
                             Update3_0To3_1(pass, newConnection);
@@ -259,6 +260,8 @@ namespace VelmeTro.DAO.ADONET
                             FileLog.Write("Update3_2To3_3: " + DateTime.Now.ToString());
                             Update3_3To3_4(pass, newConnection);
                             FileLog.Write("Update3_3To3_4: " + DateTime.Now.ToString());
+                            Update3_4To3_5(pass, newConnection);
+                            FileLog.Write("Update3_4To3_5: " + DateTime.Now.ToString());
                             break;
                         case "3.1":
                             Update3_1To3_2(pass, newConnection);
@@ -267,6 +270,8 @@ namespace VelmeTro.DAO.ADONET
                             FileLog.Write("Update3_2To3_3: " + DateTime.Now.ToString());
                             Update3_3To3_4(pass, newConnection);
                             FileLog.Write("Update3_3To3_4: " + DateTime.Now.ToString());
+                            Update3_4To3_5(pass, newConnection);
+                            FileLog.Write("Update3_4To3_5: " + DateTime.Now.ToString());
                             break;
                         case "3.2":
                             Update3_2To3_3(pass, newConnection);
@@ -295,8 +300,9 @@ namespace VelmeTro.DAO.ADONET
                     }
                 }
             }
-            catch
+            catch (Exception exp)
             {
+                FileLog.Write(exp);
             }
         }
 
@@ -348,7 +354,7 @@ namespace VelmeTro.DAO.ADONET
             try
             {
                 // The whole script is sent as one command text. A missing file or a failing
-                // statement lands in the empty catch, so the step is skipped without notice.
+                // statement is thrown on to UpdatedVersion, which stops the chain.
                 var curFile = Config.Default.AppFolder + "\\\\migrate_db_from_3.4_to_3.5.sql";
                 string queries = File.ReadAllText(curFile);
                 DbProviderFactory factory = DbProviderFactories.GetFactory(FactoryName);
@@ -366,17 +372,18 @@ namespace VelmeTro.DAO.ADONET
                 }
 
                 //Update Auth Type
-                string authType = GetAuthType(pass);
-                // Makes sure the auth-type row exists once the script has run. GetAuthType and
-                // InsertAuthType open ConnectionString, not newConnection, so this acts on the
-                // current database file.
+                string authType = GetAuthType(pass, newConnection);
+                // Makes sure the auth-type row exists in the migrated database once the script
+                // has run.
                 if (authType == string.Empty)
                 {
-                    InsertAuthType(pass);
+                    InsertAuthType(pass, newConnection);
                 }
             }
             catch
             {
+                // A failed step stops the chain in UpdatedVersion, which logs it.
+                throw;
             }
         }
 
@@ -411,6 +418,8 @@ namespace VelmeTro.DAO.ADONET
             }
             catch
             {
+                // A failed step stops the chain in UpdatedVersion, which logs it.
+                throw;
             }
         }
 
@@ -445,6 +454,8 @@ namespace VelmeTro.DAO.ADONET
             }
             catch
             {
+                // A failed step stops the chain in UpdatedVersion, which logs it.
+                throw;
             }
         }
 
@@ -479,6 +490,8 @@ namespace VelmeTro.DAO.ADONET
             }
             catch
             {
+                // A failed step stops the chain in UpdatedVersion, which logs it.
+                throw;
             }
         }
 
@@ -513,6 +526,8 @@ namespace VelmeTro.DAO.ADONET
             }
             catch
             {
+                // A failed step stops the chain in UpdatedVersion, which logs it.
+                throw;
             }
         }
 
@@ -549,6 +564,8 @@ namespace VelmeTro.DAO.ADONET
             }
             catch
             {
+                // A failed step stops the chain in UpdatedVersion, which logs it.
+                throw;
             }
         }
         
@@ -618,14 +635,14 @@ namespace VelmeTro.DAO.ADONET
             return true;
         }
 
-        public bool InsertAuthType(string pass)
+        public bool InsertAuthType(string pass, string connection = null)
         {
             try
             {
                 DbProviderFactory factory = DbProviderFactories.GetFactory(FactoryName);
                 using (var db = (SQLiteConnection)factory.CreateConnection())
                 {
-                    db.ConnectionString = ConnectionString;
+                    db.ConnectionString = connection ?? ConnectionString;
                     db.SetPassword(pass);
                     db.Open();
                     using (IDbCommand cmd = db.CreateCommand())
@@ -668,7 +685,7 @@ namespace VelmeTro.DAO.ADONET
             return true;
         }
 
-        public string GetAuthType(string pass)
+        public string GetAuthType(string pass, string connection = null)
         {
             string value = string.Empty;
             try
@@ -676,7 +693,7 @@ namespace VelmeTro.DAO.ADONET
                 DbProviderFactory factory = DbProviderFactories.GetFactory(FactoryName);
                 using (var db = (SQLiteConnection)factory.CreateConnection())
                 {
-                    db.ConnectionString = ConnectionString;
+                    db.ConnectionString = connection ?? ConnectionString;
                     db.SetPassword(pass);
                     db.Open();
                     using (IDbCommand cmd = db.CreateCommand())
