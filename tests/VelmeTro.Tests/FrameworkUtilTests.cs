@@ -224,6 +224,26 @@ namespace VelmeTro.Tests
             Assert.Equal(expected, new FirefoxClient(csvFile).LoginInfoRecords.Select(Line));
         }
 
+        [Fact]
+        public void BrowserCsvExportKeepsEveryValueWhenSavedOverItself()
+        {
+            // A password with a comma and a quote, a form URL other than the host, and a realm.
+            string file = TempFile("\"hostname\",\"username\",\"password\",\"formSubmitURL\",\"httpRealm\",\"usernameField\",\"passwordField\"\n"
+                + "\"https://shop.example.com\",\"carol\",\"p,\"\"w\",\"https://login.example.com\",\"Shop\",\"email\",\"pass\"\n");
+            new FirefoxClient(file).Save(file, false);
+            FirefoxLoginInfo read = new FirefoxClient(file).LoginInfoRecords.Single();
+            Assert.Equal("https://shop.example.com|carol|p,\"w|email|pass", Line(read));
+            Assert.Equal(new[] { "https://login.example.com", "Shop" }, new[] { read.FormSubmitURL, read.HttpRealm });
+        }
+
+        [Fact]
+        public void BrowserCsvExportWithWindowsLineEndsAndABlankFirstLineLoads()
+        {
+            FirefoxClient csv = new FirefoxClient(TempFile("\r\n" + CsvExport.Replace("\n", "\r\n")));
+            Assert.Equal("passwordField", csv.LoginInfoFields.Last());
+            Assert.Equal(new[] { "https://shop.example.com|carol|pw3|email|pass" }, csv.LoginInfoRecords.Select(Line));
+        }
+
         private static string Line(FirefoxLoginInfo i)
         {
             return string.Join("|", i.Hostname, i.EncryptedUsername, i.EncryptedPassword, i.UsernameField, i.PasswordField);
