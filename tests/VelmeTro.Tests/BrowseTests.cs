@@ -92,6 +92,27 @@ namespace VelmeTro.Tests
         }
 
         [Fact]
+        public void ACardOfNoKnownTypeIsListedWithItsOwnSubtitle()
+        {
+            string card = DataAccess.ItemDao.InsertItem(new Item { Name = "Card item", CategoryId = "CAT_4", SubTitle = "Shop card" });
+            DataAccess.FieldDao.InsertField(new Field(string.Empty, card, 1, FieldType.CreditCard, "5", "Type", false, false, false, string.Empty));
+            string current = null, subtitle = null;
+            int index;
+
+            LogIn().On<FrmMainScreen>(f =>
+            {
+                ChooseCategory(f, "Credit Cards");
+                ItemListBox items = Ui.Find<ItemListBox>(f, "listItems");
+                current = items.GetCurrentItem(out index);
+                subtitle = (string)items.Items[0].GetType().GetField("Subtitle").GetValue(items.Items[0]);
+                f.Close();
+            }).Run(() => LoginControler.Default.ShowLoginDlg());
+
+            Assert.Equal(card, current);
+            Assert.Equal("Shop card", subtitle);
+        }
+
+        [Fact]
         public void AFieldAddedAndSavedIsStoredWithTheItemsNewName()
         {
             LogIn()

@@ -88,6 +88,25 @@ namespace VelmeTro.Tests
         }
 
         [Fact]
+        public void Login_ACategoryWithEmptyIconBytesGetsTheDefaultIcon()
+        {
+            StoreFixture.Sql("update images set value=@p0 where id=@p1", Config.EmptyPassword, null, new byte[0], "CAT_2_IMG");
+            object icon = null;
+
+            LogInPastSignUp(new Ui(), string.Empty)
+                .On<FrmMainScreen>(f =>
+                {
+                    ListBox list = Ui.Find<ListBox>(f, "listCategories");
+                    object mail = list.Items.Cast<object>().First(c => list.GetItemText(c) == "Email Accounts");
+                    icon = mail.GetType().GetField("Icon").GetValue(mail);
+                    f.Close();
+                })
+                .Run(() => LoginControler.Default.ShowLoginDlg());
+
+            Assert.NotNull(icon);
+        }
+
+        [Fact]
         public void Login_WrongPasswordShowsTheFailMessageAndAsksAgain()
         {
             string message = null;

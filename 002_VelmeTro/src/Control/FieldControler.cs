@@ -281,6 +281,9 @@ namespace VelmeTro.Control
             // Script errors are suppressed so the hidden page load cannot raise script error
             // dialogs.
             WebBrowser browserTemp = new WebBrowser { ScriptErrorsSuppressed = true };
+            // The browser is on no form, so its handle is made here, on this thread, for the
+            // worker's Invoke to reach it.
+            browserTemp.CreateControl();
             browserTemp.DocumentCompleted += BrowserTempDocumentCompleted;
 
             // WaitingBox is replaced on every click, and the completion handler closes whichever
@@ -305,12 +308,11 @@ namespace VelmeTro.Control
                     }
                     catch
                     {
-                        // This path only closes the wait box when its handle already exists.
-                        // Otherwise Invoke would throw from this worker thread.
+                        // The wait box made its handle in its constructor, so the close is
+                        // invoked even when this fails before the box is shown; it runs once the
+                        // dialog's loop starts.
                         WaitBox.DelegateClose d = WaitingBox.Close;
-
-                        if (WaitingBox.IsHandleCreated)
-                            WaitingBox.Invoke(d);
+                        WaitingBox.Invoke(d);
                     }
 
                 }
@@ -323,6 +325,10 @@ namespace VelmeTro.Control
 
             // dialog show was must be after thread was started
             WaitingBox.ShowDialog(_newFieldDlg);
+
+            // ShowDialog returns once the completion handler has run or the navigation failed, so
+            // the hidden browser is done with on every path.
+            browserTemp.Dispose();
         }
 
         private void BrowserTempDocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
@@ -370,9 +376,10 @@ namespace VelmeTro.Control
                             iconUrl = "https://mail.google.com/favicon.ico";
                             break;
                         }
+                        // Other hrefs with a slash are resolved against the page address.
                         if (href.Contains("/"))
                         {
-                            iconUrl = wb.Url.ToString().Substring(0, wb.Url.ToString().Length - 1) + href;
+                            iconUrl = new Uri(wb.Url, href).ToString();
                             break;
                         }
 
@@ -388,8 +395,13 @@ namespace VelmeTro.Control
                 // dialog. A failure here lands in the catch, which resets the image and logs.
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(iconUrl);
 
-                HttpWebResponse httpWebReponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                Stream stream = httpWebReponse.GetResponseStream();
+                // The response is copied and closed; the image keeps the copy it was read from.
+                Stream stream = new MemoryStream();
+                using (HttpWebResponse httpWebReponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                {
+                    httpWebReponse.GetResponseStream().CopyTo(stream);
+                }
+                stream.Position = 0;
 
                 Image image = Image.FromStream(stream);
 
@@ -449,8 +461,17 @@ namespace VelmeTro.Control
             OpenFileDialog dlgSelectImage = new OpenFileDialog { Title = "Select an image", Filter = "(*.bmp, *.gif, *.png, *.ico, *.jpg)|*.bmp;*.jpg;*.gif;*.png;*.ico" };
             if (dlgSelectImage.ShowDialog() == DialogResult.OK)
             {
-                Image imageSource = Image.FromFile(dlgSelectImage.FileName);
-                Program.MainForm.SetFieldImage(imageSource, fieldId);
+                try
+                {
+                    // An unreadable or non-image file throws; the field keeps its picture and the
+                    // error is logged.
+                    Image imageSource = Image.FromFile(dlgSelectImage.FileName);
+                    Program.MainForm.SetFieldImage(imageSource, fieldId);
+                }
+                catch (Exception err)
+                {
+                    FileLog.Write(err);
+                }
             }
         }
 

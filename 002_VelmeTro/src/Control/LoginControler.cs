@@ -204,7 +204,8 @@ namespace VelmeTro.Control
                             string image;
                             for (i = 0; i < categories.Count; i++)
                             {
-                                if (categories[i].Image.Value.ToString().Length > 0)
+                                // No image bytes (null, DBNull or an empty array) give the default icon.
+                                if (categories[i].Image.Value is byte[] && ((byte[])categories[i].Image.Value).Length > 0)
                                 {
                                     image = Convert.ToBase64String((byte[])categories[i].Image.Value);
                                 }
@@ -232,8 +233,12 @@ namespace VelmeTro.Control
                         // Run.
                         System.Windows.Forms.Application.Run(_startupScreen);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        // A failure while the main screen is built is shown and logged; no main
+                        // window opens.
+                        MsgBox.Show("There was an internal error", W.Language.Default.LoadText(W.Language.MessageBoxClose));
+                        FileLog.Write(ex);
                     }
                 };
             }
@@ -308,13 +313,13 @@ namespace VelmeTro.Control
                     {
                         // For a card item the subtitle becomes the card type name
                         // looked up from the stored type value. Only the first credit
-                        // card field counts.
+                        // card field counts; a value of no known type keeps the subtitle.
                         if (field.FieldTypeId == I.FieldType.CreditCard)
                         {
                             List<I.CardType> cardTypeList = cardTypes2;
 
                             I.CardType cardType = cardTypeList.Where(c => c.Value == ConvertUtility.ConvertToInt32(field.Value)).FirstOrDefault();
-                            subTitle = cardType.Name;
+                            if (cardType != null) subTitle = cardType.Name;
                             break;
                         }
                     }
@@ -592,10 +597,17 @@ namespace VelmeTro.Control
                     else if (field.FieldTypeId == I.FieldType.Photo)
                     {
                         System.Drawing.Image img = null;
-                        // An empty photo value gives no image.
+                        // An empty photo value, or one that cannot be decoded, gives no image.
                         if (!string.IsNullOrEmpty(field.Value))
                         {
-                            img = Utils.StringToImage(field.Value);
+                            try
+                            {
+                                img = Utils.StringToImage(field.Value);
+                            }
+                            catch
+                            {
+                                img = null;
+                            }
                         }
 
                         _startupScreen.AddPhotoField(field.Id, field.Title, img, false, field.IsMandatory, field.IsSearchable,
@@ -647,8 +659,9 @@ namespace VelmeTro.Control
 
                 
             }
-            catch
+            catch (Exception ex)
             {
+                FileLog.Write(ex);
             }
         }
 
