@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using VelmeTro.UI;
 using Xunit;
@@ -59,6 +61,12 @@ namespace VelmeTro.Tests
                     list.RemoveItem("a");
                     Assert.Equal(string.Empty, list.GetCurrentItem(out index));
                     Assert.Equal(-1, index);
+
+                    // Mono re-sorts a sorted list on every change; past 16 items that must not break the sort.
+                    for (int i = 17; i > 0; i--) list.AddItem("i" + i.ToString("00"), "Item " + i.ToString("00"), string.Empty, string.Empty);
+                    list.SortOrder = UI.SortOrder.Asc;
+                    main.Sort();
+                    Assert.Equal(Enumerable.Range(1, 17).Select(i => "i" + i.ToString("00")), Ids(list));
                 }
                 finally
                 {
@@ -120,6 +128,57 @@ namespace VelmeTro.Tests
                     Assert.Equal(new[] { "FIELD_TYPE_1", "FIELD_TYPE_6", "FIELD_TYPE_2" }, types);
                 }
             });
+        }
+
+        [Fact]
+        public void MapFieldListBox_HidesTheBoxesOfRowsScrolledOutOfView()
+        {
+            new Ui().Run(() =>
+            {
+                using (var form = new Form { ClientSize = new Size(300, 120) })
+                {
+                    var list = new MapFieldListBox { Dock = DockStyle.Fill };
+                    form.Controls.Add(list);
+                    list.SetRightFieldTable(new List<string> { "username" });
+                    for (int i = 0; i < 12; i++) list.AddMapping("Field" + i, "FIELD_TYPE_1", "username");
+                    // Pumps messages until done holds; a row's box moves onto its row when the row is drawn.
+                    void WaitFor(System.Func<bool> done)
+                    {
+                        for (int i = 0; i < 500 && !done(); i++)
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(10);
+                        }
+                        Assert.True(done());
+                    }
+
+                    form.Show();
+                    WaitFor(() => list.Controls["Field0"].Visible);
+                    list.TopIndex = 4;
+                    WaitFor(() => list.Controls["Field4"].Top == list.GetItemRectangle(4).Top + 5);
+                    Assert.False(list.Controls["Field0"].Visible);
+                }
+            });
+        }
+
+        [Fact]
+        public void NewField_ReadsAListFieldWithNoChoicesAsEmpty()
+        {
+            using (var dialog = new NewField(BL.Entity.FieldType.Currency))
+            {
+                Assert.Equal(string.Empty, dialog.FieldValue);
+            }
+        }
+
+        [Fact]
+        public void ViewCertificate_ShowsTheSubjectBesideItsCaptions()
+        {
+            using (var dialog = new ViewCertificate { SubjectCn = "Jo", SubjectOu = "Staff" })
+            {
+                List<Label> labels = Ui.All<Label>(dialog).ToList();
+                Assert.Contains(labels, l => l.Text == "Common Name" && l.Top == labels.Single(v => v.Text == "Jo").Top);
+                Assert.Contains(labels, l => l.Text == "Organization Unit" && l.Top == labels.Single(v => v.Text == "Staff").Top);
+            }
         }
     }
 }

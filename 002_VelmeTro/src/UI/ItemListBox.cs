@@ -125,6 +125,9 @@ namespace VelmeTro.UI
         /// </summary>
         protected override void Sort()
         {
+            // Mono sorts a Sorted list again by item text on every change; from 17 items on that
+            // mixes up the swaps below and duplicates items, so the list is left unsorted here.
+            Sorted = false;
             if (this.Items.Count > 1)
             {
                 bool swapped;
@@ -180,15 +183,16 @@ namespace VelmeTro.UI
             // which leaves a 2 px separator line at the bottom of each row.
             if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
                 {
-                e.Graphics.FillRectangle(new SolidBrush(Color.WhiteSmoke), e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height);
-                    e.Graphics.FillRectangle(new SolidBrush(D4D4D4), e.Bounds.Left, e.Bounds.Top, e.Bounds.Width,
-                                             e.Bounds.Height - 2);
+                e.Graphics.FillRectangle(Brushes.WhiteSmoke, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height);
+                    using (SolidBrush brush = new SolidBrush(D4D4D4))
+                        e.Graphics.FillRectangle(brush, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width,
+                                                 e.Bounds.Height - 2);
                 }
                 else
                 {
-                e.Graphics.FillRectangle(new SolidBrush(Color.WhiteSmoke), e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height);
+                e.Graphics.FillRectangle(Brushes.WhiteSmoke, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height);
 
-                    e.Graphics.FillRectangle(new SolidBrush(Color.White), e.Bounds.Left, e.Bounds.Top,e.Bounds.Width,
+                    e.Graphics.FillRectangle(Brushes.White, e.Bounds.Left, e.Bounds.Top,e.Bounds.Width,
                                              e.Bounds.Height - 2);
                 
                 }
@@ -216,18 +220,19 @@ namespace VelmeTro.UI
                         try
                         {
                             byte[] bytes = System.Convert.FromBase64String(item.Image);
-                            MemoryStream ms = new MemoryStream(bytes);
-
-                            Image img = Image.FromStream(ms);
-
-                            imageList.Images.Add(img);
-                            imageList.TransparentColor = Color.Transparent;
-                            imageList.ColorDepth = ColorDepth.Depth32Bit;
-                            imageList.Draw(e.Graphics, rect.Left + 10, rect.Top + 8, 0);
+                            using (MemoryStream ms = new MemoryStream(bytes))
+                            using (Image img = Image.FromStream(ms))
+                            {
+                                imageList.Images.Add(img);
+                                imageList.TransparentColor = Color.Transparent;
+                                imageList.ColorDepth = ColorDepth.Depth32Bit;
+                                imageList.Draw(e.Graphics, rect.Left + 10, rect.Top + 8, 0);
+                            }
                         }
                         catch
                         {
                         }
+                        imageList.Dispose();
 
                         string title = item.Title;
                         if (item.Title.Contains("\n"))
@@ -246,12 +251,14 @@ namespace VelmeTro.UI
                         Font titleFont = new Font(e.Font, FontStyle.Bold);
                         // Text begins after the 30 px icon plus 20 px, so at Left+50. The title
                         // sits at Top+10 and the subtitle at Top+25.
-                        e.Graphics.DrawString(title, titleFont, new SolidBrush(Color.Black),
+                        e.Graphics.DrawString(title, titleFont, Brushes.Black,
                                               rect.Left + iconSize.Width + 20, rect.Top + 10);
+                        titleFont.Dispose();
 
                         Font subtitleFont = new Font(e.Font, FontStyle.Regular);
-                        e.Graphics.DrawString(item.Subtitle, subtitleFont, new SolidBrush(Color.Gray),
+                        e.Graphics.DrawString(item.Subtitle, subtitleFont, Brushes.Gray,
                                               rect.Left + iconSize.Width + 20, rect.Top + 25);
+                        subtitleFont.Dispose();
                     }
                     else
                     {
@@ -260,11 +267,13 @@ namespace VelmeTro.UI
                         // a fixed x of 20 rather than relative to rect.Left.
                         title = Utils.CutString(item.Title, 50);
                         Font titleFont = new Font(e.Font, FontStyle.Bold);
-                        e.Graphics.DrawString(title, titleFont, new SolidBrush(Color.Black), 20,
+                        e.Graphics.DrawString(title, titleFont, Brushes.Black, 20,
                                               rect.Top + 10);
+                        titleFont.Dispose();
                         Font subtitleFont = new Font(e.Font, FontStyle.Regular);
-                        e.Graphics.DrawString(item.Subtitle, subtitleFont, new SolidBrush(Color.Gray), 20,
+                        e.Graphics.DrawString(item.Subtitle, subtitleFont, Brushes.Gray, 20,
                                               rect.Top + 25);
+                        subtitleFont.Dispose();
                     }
                 }
                 catch

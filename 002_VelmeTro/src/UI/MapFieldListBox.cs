@@ -140,7 +140,8 @@ namespace VelmeTro.UI
             {
                 Graphics g = e.Graphics;
                 System.Drawing.Color color = System.Drawing.ColorTranslator.FromHtml("#FFFFFF");
-                g.FillRectangle(new SolidBrush(color), e.Bounds);
+                using (SolidBrush brush = new SolidBrush(color))
+                    g.FillRectangle(brush, e.Bounds);
             }
             e.DrawFocusRectangle();
             object item;
@@ -162,13 +163,20 @@ namespace VelmeTro.UI
 
                 Type tit = item.GetType();
                 string srclyrfldnm = (string)tit.GetProperty("left_field_name").GetValue(item, null);
-                e.Graphics.DrawString(srclyrfldnm, font, new SolidBrush(Color.Gray), rect1, format1);
+                e.Graphics.DrawString(srclyrfldnm, font, Brushes.Gray, rect1, format1);
+                font.Dispose();
+                format1.Dispose();
+                format2.Dispose();
                 // Each draw moves the row's combo box onto the right half of the item's bounds;
                 // boxes stay hidden until their row is first drawn.
                 this.Controls[srclyrfldnm].Visible = true;
                 this.Controls[srclyrfldnm].Height = this.ItemHeight;
                 this.Controls[srclyrfldnm].Width = rect2.Width;
                 this.Controls[srclyrfldnm].Location = new System.Drawing.Point(rect2.Left, rect2.Top + 5);
+                // Rows scrolled out of view are not drawn, so their boxes are hidden here; the
+                // boxes follow the items' order.
+                for (int i = 0; i < this.Items.Count; i++)
+                    if (!this.ClientRectangle.IntersectsWith(this.GetItemRectangle(i))) this.Controls[i].Visible = false;
 
             }
             catch

@@ -18,6 +18,7 @@ namespace VelmeTro.UI
         private Label labelFieldType;
         private ComboBox lookUpEditFieldType;
         private RadioButton radioButton1;
+        private RadioButton radioButton2;
         private Button buttonOK;
         private Button buttonlear;
         private Button buttonCancel;
@@ -59,6 +60,7 @@ namespace VelmeTro.UI
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NewField));
             radioButton1 = new RadioButton();
+            radioButton2 = new RadioButton();
             fieldName = new Label();
             fieldValue = new Label();
             labelFieldType = new Label();
@@ -83,6 +85,14 @@ namespace VelmeTro.UI
             radioButton1.UseVisualStyleBackColor = false;
             radioButton1.Visible = false;
             radioButton1.CheckedChanged += RadioButton1CheckedChanged;
+            // 
+            // radioButton2
+            // 
+            radioButton2.Location = new Point(208, 84);
+            radioButton2.Name = "radioButton2";
+            radioButton2.Size = new Size(80, 19);
+            radioButton2.TabIndex = 2;
+            radioButton2.Text = "Image Url";
             // 
             // fieldName
             // 
@@ -170,6 +180,7 @@ namespace VelmeTro.UI
             Controls.Add(buttonlear);
             Controls.Add(buttonOK);
             Controls.Add(radioButton1);
+            Controls.Add(radioButton2);
             Controls.Add(fieldName);
             Controls.Add(fieldValue);
             Controls.Add(labelFieldType);
@@ -200,23 +211,32 @@ namespace VelmeTro.UI
 
         public void CreateValueControl(string fieldType)
         {
-            buttonlear.Visible = radioButton1.Visible = false;
+            buttonlear.Visible = radioButton1.Visible = radioButton2.Visible = false;
+            // A photo field starts again on the local image.
+            radioButton1.Checked = true;
             if (_valueControl != null)
             {
                 Controls.Remove(_valueControl);
+                _valueControl.Dispose();
                 _valueControl = null;
                 Controls.Remove(_browseButton);
+                if (_browseButton != null) _browseButton.Dispose();
                 _browseButton = null;
                 Controls.Remove(_picEditText);
+                if (_picEditText != null) _picEditText.Dispose();
                 _picEditText = null;
                 Controls.Remove(_picButton);
+                if (_picButton != null) _picButton.Dispose();
                 _picButton = null;
+                Controls.Remove(_imageUrl);
+                if (_imageUrl != null) _imageUrl.Dispose();
+                _imageUrl = null;
             }
 
             _fieldType = fieldType;
             if(fieldType == FieldType.Photo)
             {
-                buttonlear.Visible = radioButton1.Visible = true;
+                buttonlear.Visible = radioButton1.Visible = radioButton2.Visible = true;
 
                 _valueControl = new PictureBox()
                                 {
@@ -497,7 +517,7 @@ namespace VelmeTro.UI
                         return ((DateTimePicker) Controls["value"]).Text;
 
                     if (_fieldType != null && (_fieldType == "FIELD_TYPE_13" || _fieldType == "FIELD_TYPE_11" || _fieldType == "FIELD_TYPE_12"))
-                        return ((ComboBox)Controls["value"]).SelectedValue.ToString();
+                        return Convert.ToString(((ComboBox)Controls["value"]).SelectedValue);
 
                     if (_fieldType != null && _fieldType == "FIELD_TYPE_6")
                         return ((TextBox) Controls["value"]).Text;

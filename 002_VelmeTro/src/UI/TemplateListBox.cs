@@ -93,10 +93,11 @@ namespace VelmeTro.UI
                 // The full row is filled first, then the top part over it, leaving a 2-pixel
                 // WhiteSmoke strip at the bottom as a separator; with a 30-pixel row the coloured
                 // area is 28 pixels high.
-                g.FillRectangle(new SolidBrush(barColor), e.Bounds.Left, e.Bounds.Top,
-                                e.Bounds.Width, e.Bounds.Height);
-                g.FillRectangle(new SolidBrush(backgroundColor), e.Bounds.Left, e.Bounds.Top,
-                                e.Bounds.Width, e.Bounds.Height - 2);
+                using (SolidBrush bar = new SolidBrush(barColor), background = new SolidBrush(backgroundColor))
+                {
+                    g.FillRectangle(bar, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height);
+                    g.FillRectangle(background, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height - 2);
+                }
             }
             else // set the background of unselected item
             {
@@ -104,10 +105,11 @@ namespace VelmeTro.UI
                 Color backgroundColor = Color.WhiteSmoke;
                 Color barColor = Color.WhiteSmoke;
 
-                g.FillRectangle(new SolidBrush(barColor), e.Bounds.Left, e.Bounds.Top,
-                                e.Bounds.Width, e.Bounds.Height);
-                g.FillRectangle(new SolidBrush(backgroundColor), e.Bounds.Left, e.Bounds.Top,
-                                e.Bounds.Width, e.Bounds.Height - 2);
+                using (SolidBrush bar = new SolidBrush(barColor), background = new SolidBrush(backgroundColor))
+                {
+                    g.FillRectangle(bar, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height);
+                    g.FillRectangle(background, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height - 2);
+                }
             }
 
             e.DrawFocusRectangle();
@@ -120,7 +122,7 @@ namespace VelmeTro.UI
                 Rectangle rect = e.Bounds;
 
                 // A new 24x24 list per paint only serves to scale the item image to that size
-                // before drawing.
+                // before drawing; it is disposed once the icon is drawn.
                 ImageList imgListSmall = new ImageList();
                 imgListSmall.ImageSize = new Size(24, 24);
                 Size m_ImageSizeSmall = imgListSmall.ImageSize;
@@ -129,27 +131,32 @@ namespace VelmeTro.UI
                 {
                     // A bad or empty image string only skips the icon; the title and subtitle are
                     // still drawn.
-                    Image image = Utils.StringToImage(item.Image);
-                    imgListSmall.Images.Add(image);
+                    using (Image image = Utils.StringToImage(item.Image))
+                    {
+                        imgListSmall.Images.Add(image);
 
-                    imgListSmall.TransparentColor = Color.Transparent;
-                    imgListSmall.ColorDepth = ColorDepth.Depth32Bit;
+                        imgListSmall.TransparentColor = Color.Transparent;
+                        imgListSmall.ColorDepth = ColorDepth.Depth32Bit;
 
-                    // Icon starts 10 pixels in and 4 down from the row corner.
-                    imgListSmall.Draw(e.Graphics, rect.Left + cbWidth + 10, rect.Top + 4, 0);
+                        // Icon starts 10 pixels in and 4 down from the row corner.
+                        imgListSmall.Draw(e.Graphics, rect.Left + cbWidth + 10, rect.Top + 4, 0);
+                    }
                 }
                 catch { }
+                imgListSmall.Dispose();
 
                 Font fontTitle = new Font(e.Font, FontStyle.Bold);
                 // Text starts at 24 + 15 = 39 pixels from the left, just right of the icon; the
                 // title is at 2 pixels down and the subtitle at 17, so rows need enough ItemHeight
                 // for both lines.
-                e.Graphics.DrawString(item.Title, fontTitle, new SolidBrush(Color.Black),
+                e.Graphics.DrawString(item.Title, fontTitle, Brushes.Black,
                     rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 2);
+                fontTitle.Dispose();
 
                 Font fontSubTitle = new Font(e.Font, FontStyle.Regular);
-                e.Graphics.DrawString(item.Subtitle, fontSubTitle, new SolidBrush(Color.Gray),
+                e.Graphics.DrawString(item.Subtitle, fontSubTitle, Brushes.Gray,
                     rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 17);
+                fontSubTitle.Dispose();
 
             }
             catch { }

@@ -297,6 +297,7 @@ namespace VelmeTro.UI
             base.Name = "ViewCertificate";
             base.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "VelmeTro - View Certificate";
+            base.KeyPreview = true;
             base.KeyPress += new KeyPressEventHandler(this.ViewCertificateKeyPress);
             ((ISupportInitialize)this.pictureBox1).EndInit();
             base.ResumeLayout(false);
