@@ -18,7 +18,7 @@ namespace VelmeTro.Control
         public static void ApplicationIdleIdle(Object sender, EventArgs e)
         {
             // A new local each call, so the null checks below always pass and a fresh dialog is
-            // built every time.
+            // built every time; it is disposed before the call returns.
             UnLockDlg dlg = null;
 
             if (Program.MainForm.CheckWindowState)
@@ -43,15 +43,12 @@ namespace VelmeTro.Control
                 if (!Framework.Ultility.Utils.LockEnabledShow)
                 {
                     Framework.Ultility.Utils.LockEnabledShow = true;
-                    // This blocks until the dialog closes; the flag stays true for that whole span
-                    // so re-entrant idle events skip the dialog.
+                    // This blocks until the dialog closes; the flag stays true until the retries
+                    // end so re-entrant idle events skip the dialog.
                     DialogResult dialogResult = dlg.ShowDialog(Program.MainForm);
                     bool check = false;
                     while (!check)
                     {
-                        // Cleared on every pass, so by the time the first result is examined the
-                        // guard is already off.
-                        Framework.Ultility.Utils.LockEnabledShow = false;
                         // Forces both windows back to Normal so the dialog stays visible even if
                         // the main form was minimized.
                         dlg.WindowState = Program.MainForm.WindowState = FormWindowState.Normal;
@@ -73,16 +70,19 @@ namespace VelmeTro.Control
                         dlg.Message = Language.Default.LoadText("LOGIN_FAIL_MSG");
                         dialogResult = dlg.ShowDialog(Program.MainForm);
                     }
+                    Framework.Ultility.Utils.LockEnabledShow = false;
                     // The timer restarts only after a successful unlock; cancelling takes the Exit
                     // path instead.
                     if ((Program.MainForm != null) && (dialogResult != DialogResult.Cancel) && !Program.MainForm.CheckWindowState)
                     {
                         Program.MainForm.SetIdleTime();
+                        dlg.Dispose();
                         return;
 
                     }
 
                 }
+                dlg.Dispose();
             }
             else
             {
@@ -117,8 +117,6 @@ namespace VelmeTro.Control
                     bool check = false;
                     while (!check)
                     {
-                        Framework.Ultility.Utils.LockEnabledShow = false;
-
                         if (dialogResult == DialogResult.Cancel)
                         {
                             dlg.Exit();
@@ -138,6 +136,7 @@ namespace VelmeTro.Control
                         dlg.Message = Language.Default.LoadText("LOGIN_FAIL_MSG");
                         dialogResult = dlg.ShowDialog(Program.MainForm);
                     }
+                    Framework.Ultility.Utils.LockEnabledShow = false;
                     if ((Program.MainForm != null) && (dialogResult != DialogResult.Cancel) && !Program.MainForm.CheckWindowState)
                     {
                         Program.MainForm.SetIdleTime();
@@ -145,6 +144,7 @@ namespace VelmeTro.Control
                     }
 
                 }
+                dlg.Dispose();
             }
 
         }

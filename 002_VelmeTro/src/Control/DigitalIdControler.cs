@@ -596,8 +596,17 @@ namespace VelmeTro.Control
                                   Language.Default.LoadText(Language.RegisterBrataDorMailRegBody3) + " " + Config.Default.CidConditionsAndTerms;
 
                 // This opens the default mail handler with the registration address, subject and
-                // body.
-                System.Diagnostics.Process.Start("mailto:" + email + "?subject=" + mailSubject + "&body=" + mailBody);
+                // body; the subject and body are URL-encoded so that '&' or '#' in them stay text.
+                // With no mail handler the error is shown and the logon dialog still follows.
+                try
+                {
+                    System.Diagnostics.Process.Start("mailto:" + email + "?subject=" + Uri.EscapeDataString(mailSubject) + "&body=" + Uri.EscapeDataString(mailBody));
+                }
+                catch (System.ComponentModel.Win32Exception ex)
+                {
+                    FileLog.Write(ex);
+                    MsgBox.Show(ex.Message, Language.Default.LoadText(Language.MessageBoxClose));
+                }
 
                 ShowRegisterDlg(true);
             }

@@ -81,7 +81,11 @@ namespace VelmeTro.Control
 
                 _lockOptionDlg.MapEventOkClick(LockOptionOk);
 
-                _lockOptionDlg.ShowDialog(Program.MainForm);
+                // Disposed once it closes, though the OK handler may have cleared the field by then.
+                using (_lockOptionDlg)
+                {
+                    _lockOptionDlg.ShowDialog(Program.MainForm);
+                }
             }
             catch (Exception ex)
             {
@@ -106,11 +110,8 @@ namespace VelmeTro.Control
 
             float interval;
 
-            // Unparseable text leaves 0, which lies inside 0 to 1, so it is saved as a threshold
-            // of 0.
-            float.TryParse(strInterval, out interval);
-
-            if (interval < 0 || interval > 1)
+            // Unparseable text is refused like a value outside 0 to 1.
+            if (!float.TryParse(strInterval, out interval) || interval < 0 || interval > 1)
             {
                 MsgBox.Show("The value must be greater than or equal to 0.0, and less than or equal to 1.", Language.Default.LoadText(Language.MessageBoxClose));
 
@@ -148,7 +149,11 @@ namespace VelmeTro.Control
 
                 _lockOptionDlg.MapEventOkClick(LockOptionOk);
 
-                _lockOptionDlg.ShowDialog(Program.MainForm);
+                // Disposed once it closes, though the OK handler may have cleared the field by then.
+                using (_lockOptionDlg)
+                {
+                    _lockOptionDlg.ShowDialog(Program.MainForm);
+                }
             }
             catch (Exception ex)
             {
