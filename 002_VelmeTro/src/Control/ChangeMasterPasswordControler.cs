@@ -300,24 +300,23 @@ namespace VelmeTro.Control
         {
             // A fresh dialog is made for each call and all handlers are wired to it before it is
             // shown modally, owned by the main form; it is disposed once it closes.
-            using (_changePasswordDlg = new ChangePassword())
+            ChangePassword dialog = _changePasswordDlg = new ChangePassword();
+            _changePasswordDlg.SetEventPassGen(PasswordGen);
+            _changePasswordDlg.SetEventPassTextChange(ChangePassTextChanged);
+            _changePasswordDlg.MapEventOkClick(OkClick);
+            _changePasswordDlg.MapEventBtnRemoveClick(btnRemoveClick);
+            _changePasswordDlg.MapEventKeyPress(EnterOrEscPress);
+            _changePasswordDlg.DialogTitle = Language.Default.LoadText(Language.ChangePassTitle);
+            _changePasswordDlg.GenPassText = "Generate";
+            // Display dialog
+            var result = _changePasswordDlg.ShowDialog(Program.MainForm);
+            // Cancel clears the reference; the OK and remove paths clear it themselves when they
+            // close the dialog.
+            if (result == DialogResult.Cancel)
             {
-                _changePasswordDlg.SetEventPassGen(PasswordGen);
-                _changePasswordDlg.SetEventPassTextChange(ChangePassTextChanged);
-                _changePasswordDlg.MapEventOkClick(OkClick);
-                _changePasswordDlg.MapEventBtnRemoveClick(btnRemoveClick);
-                _changePasswordDlg.MapEventKeyPress(EnterOrEscPress);
-                _changePasswordDlg.DialogTitle = Language.Default.LoadText(Language.ChangePassTitle);
-                _changePasswordDlg.GenPassText = "Generate";
-                // Display dialog
-                var result = _changePasswordDlg.ShowDialog(Program.MainForm);
-                // Cancel clears the reference; the OK and remove paths clear it themselves when they
-                // close the dialog.
-                if (result == DialogResult.Cancel)
-                {
-                    _changePasswordDlg = null;
-                }
+                _changePasswordDlg = null;
             }
+            dialog.Dispose();
 
         }
     }
