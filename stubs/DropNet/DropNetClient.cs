@@ -75,10 +75,16 @@ namespace DropNet
             return new MetaData();
         }
 
+        /// <summary>Like Dropbox, refuses to create a folder that already exists.</summary>
         public void CreateFolder(string path)
         {
             CheckLogin();
-            Directory.CreateDirectory(LocalPath(path));
+            string local = LocalPath(path);
+            if (Directory.Exists(local))
+            {
+                throw new IOException("Already exists: " + path);
+            }
+            Directory.CreateDirectory(local);
         }
 
         public MetaData UploadFile(string path, string filename, byte[] fileData)

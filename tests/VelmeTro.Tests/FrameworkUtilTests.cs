@@ -110,6 +110,7 @@ namespace VelmeTro.Tests
             Assert.False(Validation.ValidateFileFoxFile(TempFile(XmlExport.Replace("ext=\"Password Exporter\" ", "").Replace("encrypt=\"false\"", "encrypt=\"false\" ext=\"x\""))));
             Assert.False(Validation.ValidateFileFoxFile(TempFile(CsvExport.Replace(",\"pass\"", ""))));
             Assert.False(Validation.ValidateFileFoxFile(TempFile(CsvExport.Substring(CsvExport.IndexOf('\n') + 1))));
+            Assert.False(Validation.ValidateFileFoxFile(TempFile()));
         }
 
         [Fact]
@@ -136,6 +137,11 @@ namespace VelmeTro.Tests
             Assert.Equal("line one two", Utils.CutString("line one\r\ntwo", 20));
             Assert.Equal("abcd", Utils.CutString("abcdefghij", 4));
             Assert.Equal(string.Empty, Utils.CutString(null, 4));
+
+            // The icon address can be changed for this process.
+            Utils.UrlFetchIcon = "http://icons.example.com/?domain=";
+            Assert.Equal("http://icons.example.com/?domain=", Utils.UrlFetchIcon);
+            Utils.UrlFetchIcon = null;
 
             List<string> columns = new List<string> { "formSubmitURL", "host", "user", "password" };
             Assert.Equal("host", Utils.DefaultFirefoxMappingField("URL", columns));
@@ -256,10 +262,14 @@ namespace VelmeTro.Tests
             List<Item> local = new List<Item> { item("A", "2024-01-01 10:00:00"), item("B", "2024-01-01 10:00:00") };
             List<Item> remote = new List<Item> { item("A", "2024-01-01 10:00:00"), item("B", "2024-02-01 10:00:00"), item("C", "2024-01-01 10:00:00") };
             Assert.Equal(new[] { "B", "C" }, remote.Except(local, new ItemCompare()).Select(i => i.Id));
+            // The same time written in another format is no change.
+            Assert.Empty(new[] { item("A", "2024-01-01T10:00:00") }.Except(local, new ItemCompare()));
 
             Func<string, string, Category> category = (id, time) => new Category { Id = id, LastModified = time };
             Assert.Equal(new[] { "CAT_2" }, new[] { category("CAT_1", "2024-01-01 10:00:00"), category("CAT_2", "2024-03-01 10:00:00") }
                 .Except(new[] { category("CAT_1", "2024-01-01 10:00:00"), category("CAT_2", "2024-01-01 10:00:00") }, new CategoryCompare()).Select(c => c.Id));
+            Assert.Empty(new[] { category("CAT_1", "2024-01-01T10:00:00") }
+                .Except(new[] { category("CAT_1", "2024-01-01 10:00:00") }, new CategoryCompare()));
 
             Func<string, string, Field> field = (id, value) => new Field { Id = id, Value = value };
             Assert.Equal(new[] { "F2" }, new[] { field("F1", "x"), field("F2", "new") }

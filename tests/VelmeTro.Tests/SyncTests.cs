@@ -128,6 +128,17 @@ namespace VelmeTro.Tests
         }
 
         [Fact]
+        public void RestoreSync_FolderWithoutTheCopy_UploadsTheStore()
+        {
+            // The folder is left from an earlier sync whose upload never arrived.
+            Directory.CreateDirectory(Path.GetDirectoryName(Copy));
+            NewItem("Alpha", "CAT_1");
+
+            Assert.Equal(Language.Default.LoadText(Language.Default.DropBoxUploadOk), RestoreSync());
+            Assert.Equal(1L, CopySql("select count(*) from items"));
+        }
+
+        [Fact]
         public void RestoreSync_CopyUnderAnotherKey_ShowsThePassErrorAndKeepsTheCopy()
         {
             NewItem("Alpha", "CAT_1");

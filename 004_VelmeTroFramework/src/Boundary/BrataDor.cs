@@ -90,8 +90,10 @@ namespace VelmeTro.Framework.Boundary
             webRequest.Timeout = (Config.Default.ConnectionTimeout * 1000);
             this.InsertSoapEnvelopeIntoWebRequest(xmlSoapEnvelope, webRequest);
 
+            // Timeout does not bound an asynchronous request, so the wait does; an aborted request
+            // makes EndGetResponse throw.
             IAsyncResult r = webRequest.BeginGetResponse(null, null);
-            r.AsyncWaitHandle.WaitOne();
+            if (!r.AsyncWaitHandle.WaitOne(webRequest.Timeout)) webRequest.Abort();
 
             string xmlResult;
             using (WebResponse webResponse = webRequest.EndGetResponse(r))
@@ -155,7 +157,7 @@ namespace VelmeTro.Framework.Boundary
             this.InsertSoapEnvelopeIntoWebRequest(xmlSoapEnvelope, webRequest);
 
             IAsyncResult r = webRequest.BeginGetResponse(null, null);
-            r.AsyncWaitHandle.WaitOne();
+            if (!r.AsyncWaitHandle.WaitOne(webRequest.Timeout)) webRequest.Abort();
 
             string xmlResult;
             using (WebResponse webResponse = webRequest.EndGetResponse(r))
@@ -228,7 +230,7 @@ namespace VelmeTro.Framework.Boundary
             this.InsertSoapEnvelopeIntoWebRequest(xmlSoapEnvelope, webRequest);
 
             IAsyncResult r = webRequest.BeginGetResponse(null, null);
-            r.AsyncWaitHandle.WaitOne();
+            if (!r.AsyncWaitHandle.WaitOne(webRequest.Timeout)) webRequest.Abort();
 
             string xmlResult;
             using (WebResponse webResponse = webRequest.EndGetResponse(r))
@@ -281,7 +283,7 @@ namespace VelmeTro.Framework.Boundary
             this.InsertSoapEnvelopeIntoWebRequest(xmlSoapEnvelope, webRequest);
 
             IAsyncResult r = webRequest.BeginGetResponse(null, null);
-            r.AsyncWaitHandle.WaitOne();
+            if (!r.AsyncWaitHandle.WaitOne(webRequest.Timeout)) webRequest.Abort();
 
             string xmlResult;
             using (WebResponse webResponse = webRequest.EndGetResponse(r))
@@ -362,7 +364,7 @@ namespace VelmeTro.Framework.Boundary
             this.InsertSoapEnvelopeIntoWebRequest(xmlSoapEnvelope, webRequest);
 
             IAsyncResult r = webRequest.BeginGetResponse(null, null);
-            r.AsyncWaitHandle.WaitOne();
+            if (!r.AsyncWaitHandle.WaitOne(webRequest.Timeout)) webRequest.Abort();
 
             string xmlResult;
             using (WebResponse webResponse = webRequest.EndGetResponse(r))

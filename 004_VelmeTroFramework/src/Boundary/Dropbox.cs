@@ -61,7 +61,7 @@ namespace VelmeTro.Framework.Boundary
 
         /// <summary>
         /// Downloads the whole file to test whether it exists, then checks metadata. Any failure
-        /// returns false after trying to create the folder.
+        /// is logged and returns false after trying to create the folder, which may already exist.
         /// </summary>
         public Boolean IsExists(string fileName, string accessToken, string accessTokenSecret)
         {
@@ -87,14 +87,26 @@ namespace VelmeTro.Framework.Boundary
                     return true;
                 }
                 
-                // Reached for an empty file: creates the folder and still returns true.
-                client.CreateFolder("/velmetro");
+                // Reached for an empty file: the folder holding it exists, so a failure to create
+                // it is ignored and true is still returned.
+                try
+                {
+                    client.CreateFolder("/velmetro");
+                }
+                catch
+                {
+                }
             }
             catch(System.Exception ex)
             {
-                // Called inside the catch, so if it throws too, the exception escapes before the
-                // log write.
-                client.CreateFolder("/velmetro");
+                // The folder may already exist, so a failure to create it is ignored.
+                try
+                {
+                    client.CreateFolder("/velmetro");
+                }
+                catch
+                {
+                }
                 FileLog.Write(ex);
                 return false;
             }

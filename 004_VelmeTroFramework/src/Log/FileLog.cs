@@ -56,9 +56,7 @@ namespace VelmeTro.Framework.Log
             {
                 StringBuilder builder = new StringBuilder();
                 builder.Append("Log Timed: ");
-                // "hh" is the 12-hour clock with no AM/PM marker, so 01:00 and 13:00 both print as
-                // 01.
-                builder.Append(DateTime.UtcNow.ToString("yyyy-MM-dd hh:mm:ss"));
+                builder.Append(DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"));
                 builder.Append(Environment.NewLine);
                 builder.Append("Message: ");
                 builder.Append(e.Message);

@@ -199,7 +199,8 @@ namespace VelmeTro.Framework.Ultility
 
         public int GetHashCode(Item obj)
         {
-            return obj.Id.GetHashCode() ^ obj.LastModified.GetHashCode();
+            // The Id alone, so equal times written in different formats hash alike.
+            return obj.Id.GetHashCode();
         }
     }
     #endregion Item
@@ -219,7 +220,7 @@ namespace VelmeTro.Framework.Ultility
 
         public int GetHashCode(Category obj)
         {
-            return obj.Id.GetHashCode() ^ obj.LastModified.GetHashCode();
+            return obj.Id.GetHashCode();
         }
     }
     #endregion Category

@@ -60,9 +60,9 @@ namespace VelmeTro.Framework.Ultility
         {
             try
             {
-                // The unboxing cast accepts only a boxed int. DBNull, null, a boxed long such as
-                // 5L, and a string all give 0.
-                return valueFromDb == DBNull.Value ? 0 : (int)valueFromDb;
+                // Any boxed number in int range converts, such as 5L or 5m. DBNull, null, a value
+                // beyond int range and text that is not a number give 0.
+                return valueFromDb == DBNull.Value ? 0 : Convert.ToInt32(valueFromDb);
             }
             catch { return 0; }
         }

@@ -32,12 +32,14 @@ namespace VelmeTro.Framework.Ultility
                     var host = string.Format("{0}", uriTestint.Host);
                     string ip = host;
 
-                    Ping ping = new Ping();
-                    // Waits at most 3000 ms; any error or non-success status gives false.
-                    PingReply pingreply = ping.Send(ip, 3000);
-                    if (pingreply.Status == IPStatus.Success)
+                    using (Ping ping = new Ping())
                     {
-                        return true;
+                        // Waits at most 3000 ms; any error or non-success status gives false.
+                        PingReply pingreply = ping.Send(ip, 3000);
+                        if (pingreply.Status == IPStatus.Success)
+                        {
+                            return true;
+                        }
                     }
                 }
                 catch
@@ -84,18 +86,19 @@ namespace VelmeTro.Framework.Ultility
             return url;
         }
 
+        private static string _urlFetchIcon;
         public static string UrlFetchIcon
         {
             get
             {
-                return ConfigurationManager.AppSettings["UrlFetchIcon"];
+                return _urlFetchIcon ?? ConfigurationManager.AppSettings["UrlFetchIcon"];
             }
 
             set
             {
-                // Changes only the in-memory setting for this process; nothing is written to the
-                // config file.
-                ConfigurationManager.AppSettings["UrlFetchIcon"] = value;
+                // Changes only the in-memory setting for this process (the app settings are
+                // read-only); nothing is written to the config file.
+                _urlFetchIcon = value;
             }
         }
         public static string LockEnabled

@@ -75,9 +75,8 @@ namespace VelmeTro.Framework.Ultility
             }
             if (_validateMobile == null)
             {
-                // There are no anchors, so any string containing a phone-shaped run matches; "call
-                // 555-123-4567 now" passes.
-                _validateMobile = new Regex(@"((\+\d{1,3}(-| )?\(?\d\)?(-| )?\d{1,3})|(\(?\d{2,3}\)?))(-| )?(\d{3,4})(-| )?(\d{4})(( x| ext)\d{1,5}){0,1}");
+                // Anchored, so the whole value must be phone-shaped; "call 555-123-4567 now" fails.
+                _validateMobile = new Regex(@"^((\+\d{1,3}(-| )?\(?\d\)?(-| )?\d{1,3})|(\(?\d{2,3}\)?))(-| )?(\d{3,4})(-| )?(\d{4})(( x| ext)\d{1,5}){0,1}$");
             }
             return _validateMobile.IsMatch(mobile);
         }
@@ -139,8 +138,8 @@ namespace VelmeTro.Framework.Ultility
             }
             if ((type == "FIELD_TYPE_4") && (!string.IsNullOrEmpty(value)))
             {
-                // Same unanchored pattern as IsValidMobile, so a longer string containing a phone
-                // number also passes.
+                // The IsValidMobile pattern without its anchors, so a longer string containing a
+                // phone number also passes.
                 string pattern = @"((\+\d{1,3}(-| )?\(?\d\)?(-| )?\d{1,3})|(\(?\d{2,3}\)?))(-| )?(\d{3,4})(-| )?(\d{4})(( x| ext)\d{1,5}){0,1}";
                 Regex regex = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Compiled);
                 if (!regex.IsMatch(value))
@@ -169,9 +168,9 @@ namespace VelmeTro.Framework.Ultility
                 FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                 StreamReader sr1 = new StreamReader(fs);
                 string s1 = sr1.ReadToEnd();
-                xmldoc.LoadXml(s1);
                 sr1.Close();
                 fs.Close();
+                xmldoc.LoadXml(s1);
 
             }
             catch
@@ -306,14 +305,13 @@ namespace VelmeTro.Framework.Ultility
                 }
                 catch
                 {
-
-                    // If the file cannot be opened, isRead is set and the text checks are skipped,
-                    // so the method still returns true.
-                    isRead = true;
+                    // A file that cannot be opened is not a valid export.
+                    return false;
                 }
                 if (!isRead)
                 {
                     string strnew = sr.ReadToEnd();
+                    sr.Close();
                     if (string.IsNullOrEmpty(strnew))
                     {
                         return false;
