@@ -145,18 +145,20 @@ namespace VelmeTro.UI
                 catch { }
                 imgListSmall.Dispose();
 
-                Font fontTitle = new Font(e.Font, FontStyle.Bold);
-                // Text starts at 24 + 15 = 39 pixels from the left, just right of the icon; the
-                // title is at 2 pixels down and the subtitle at 17, so rows need enough ItemHeight
-                // for both lines.
-                e.Graphics.DrawString(item.Title, fontTitle, Brushes.Black,
-                    rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 2);
-                fontTitle.Dispose();
+                using (Font fontTitle = new Font(e.Font, FontStyle.Bold))
+                {
+                    // Text starts at 24 + 15 = 39 pixels from the left, just right of the icon; the
+                    // title is at 2 pixels down and the subtitle at 17, so rows need enough ItemHeight
+                    // for both lines.
+                    e.Graphics.DrawString(item.Title, fontTitle, Brushes.Black,
+                        rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 2);
+                }
 
-                Font fontSubTitle = new Font(e.Font, FontStyle.Regular);
-                e.Graphics.DrawString(item.Subtitle, fontSubTitle, Brushes.Gray,
-                    rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 17);
-                fontSubTitle.Dispose();
+                using (Font fontSubTitle = new Font(e.Font, FontStyle.Regular))
+                {
+                    e.Graphics.DrawString(item.Subtitle, fontSubTitle, Brushes.Gray,
+                        rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 17);
+                }
 
             }
             catch { }
