@@ -45,14 +45,12 @@ namespace VelmeTro.DAO.ADONET
         /// </returns>
         public byte[] RawDataBaseFile()
         {
-            string dbName = DbFile;
-
             FileStream file = null;
             try
             {
                 // Open and read failures are logged and then raised as a generic "DATABASE_ERROR",
                 // so callers never see the original exception type.
-                file = File.OpenRead(dbName);
+                file = File.OpenRead(DbFile);
             }
             catch (Exception exp)
             {
@@ -90,8 +88,8 @@ namespace VelmeTro.DAO.ADONET
             // Takes the text after the last backslash, for example "C:\data\x.bkup" gives
             // "x.bkup". Split always returns at least one element, so a path without a backslash
             // comes back whole. The source is DbFileBackup, not DbFile.
-            string[] name = DbFileBackup.Split('\\');
-            return name != null && name.Length > 0 ? name[name.Length - 1] : string.Empty;
+            string[] parts = DbFileBackup.Split('\\');
+            return parts != null && parts.Length > 0 ? parts[parts.Length - 1] : string.Empty;
         }
 
         /// <summary>
@@ -350,7 +348,6 @@ namespace VelmeTro.DAO.ADONET
         /// <param name="newConnection"></param>
         public void Update3_4To3_5(string pass, string newConnection)
         {
-            string dbversion = string.Empty;
             try
             {
                 // The whole script is sent as one command text. A missing file or a failing
@@ -397,7 +394,6 @@ namespace VelmeTro.DAO.ADONET
         /// <param name="newConnection"></param>
         public void Update3_3To3_4(string pass, string newConnection)
         {
-            string dbversion = string.Empty;
             try
             {
                 var curFile = Config.Default.AppFolder + "\\\\migrate_db_from_3.3_to_3.4.sql";
@@ -433,7 +429,6 @@ namespace VelmeTro.DAO.ADONET
         /// <param name="newConnection"></param>
         public void Update3_2To3_3(string pass, string newConnection)
         {
-            string dbversion = string.Empty;
             try
             {
                 var curFile = Config.Default.AppFolder + "\\\\migrate_db_from_3.2_to_3.3.sql";
@@ -469,7 +464,6 @@ namespace VelmeTro.DAO.ADONET
         /// <param name="newConnection"></param>
         public void Update3_1To3_2(string pass, string newConnection)
         {
-            string dbversion = string.Empty;
             try
             {
                 var curFile = Config.Default.AppFolder + "\\\\migrate_db_from_3.1_to_3.2.sql";
@@ -505,7 +499,6 @@ namespace VelmeTro.DAO.ADONET
         /// <param name="newConnection"></param>
         public void Update3_0To3_1(string pass, string newConnection)
         {
-            string dbversion = string.Empty;
             try
             {
                 var curFile = Config.Default.AppFolder + "\\\\migrate_db_from_3.0_to_3.1.sql";
@@ -541,7 +534,6 @@ namespace VelmeTro.DAO.ADONET
         /// <param name="newConnection"></param>
         public void Update2_5To3_1(string pass, string newConnection)
         {
-            string dbversion = string.Empty;
             try
             {
                 // This script takes a 2.5 database straight to 3.1, so the 3.0-to-3.1 step is not
@@ -594,14 +586,14 @@ namespace VelmeTro.DAO.ADONET
             return true;
         }
 
-        public bool ChangePasswordAuthType(string pass, string WID_AUTH_TYPE_SETTING)
+        public bool ChangePasswordAuthType(string pass, string authType)
         {
             try
             {
                 // The row is created first because the update below matches by name, and an update
                 // that matches no rows is not an error.
-                var temp = GetAuthType(pass);
-                if (temp == string.Empty)
+                var storedAuthType = GetAuthType(pass);
+                if (storedAuthType == string.Empty)
                 {
                     InsertAuthType(pass);
                 }
@@ -614,10 +606,10 @@ namespace VelmeTro.DAO.ADONET
                     db.Open();
                     using (IDbCommand cmd = db.CreateCommand())
                     {
-                        SQLiteParameter parm2P = new SQLiteParameter("name_", "WID_AUTH_TYPE_SETTING");
-                        cmd.Parameters.Add(parm2P);
-                        SQLiteParameter parm3 = new SQLiteParameter("value_", WID_AUTH_TYPE_SETTING);
-                        cmd.Parameters.Add(parm3);
+                        SQLiteParameter nameParam = new SQLiteParameter("name_", "WID_AUTH_TYPE_SETTING");
+                        cmd.Parameters.Add(nameParam);
+                        SQLiteParameter valueParam = new SQLiteParameter("value_", authType);
+                        cmd.Parameters.Add(valueParam);
 
                         // Updates every row with this name. It returns true even if nothing
                         // changed.
@@ -658,17 +650,17 @@ namespace VelmeTro.DAO.ADONET
                             string tempId = Guid.NewGuid().ToString();
                             // The parameters are added to the same command after the count query,
                             // and only the insert text uses them.
-                            SQLiteParameter TEMP_ID_ = new SQLiteParameter("temp_id", tempId);
-                            cmd.Parameters.Add(TEMP_ID_);
-                            SQLiteParameter parm1 = new SQLiteParameter("scope_", "[app]");
-                            cmd.Parameters.Add(parm1);
+                            SQLiteParameter idParam = new SQLiteParameter("temp_id", tempId);
+                            cmd.Parameters.Add(idParam);
+                            SQLiteParameter scopeParam = new SQLiteParameter("scope_", "[app]");
+                            cmd.Parameters.Add(scopeParam);
 
-                            SQLiteParameter parm2P = new SQLiteParameter("name_", "WID_AUTH_TYPE_SETTING");
-                            cmd.Parameters.Add(parm2P);
+                            SQLiteParameter nameParam = new SQLiteParameter("name_", "WID_AUTH_TYPE_SETTING");
+                            cmd.Parameters.Add(nameParam);
                             // "1" is the value stored when the setting is first created.
                             // ChangePasswordAuthType then overwrites it.
-                            SQLiteParameter parm3 = new SQLiteParameter("value_", "1");
-                            cmd.Parameters.Add(parm3);
+                            SQLiteParameter valueParam = new SQLiteParameter("value_", "1");
+                            cmd.Parameters.Add(valueParam);
 
                             cmd.CommandText = "insert into settings(id,scope,name,value)values(@temp_id,@scope_,@name_,@value_)";
                             cmd.CommandType = CommandType.Text;
