@@ -23,7 +23,7 @@ namespace VelmeTro.DAO.Interfaces
         /// <summary>
         /// Overload for restoring many items against a list of categories.
         /// </summary>
-        string InsertCategoryForRestory(List<Item> lstItem, List<Field> lstField, List<Category> listcatDes, List<Attachment> lstAttachments);
+        string InsertCategoryForRestory(List<Item> lstItem, List<Field> lstField, List<Category> categories, List<Attachment> lstAttachments);
         List<Category> GetAllCategoryRestore(string password, string strConnect);
         List<Category> GetAllCategoryRestore();
         string InsertCategoryRs(Category category);

@@ -12,7 +12,7 @@ namespace VelmeTro.DAO.Interfaces
         /// {98F6F703-8F04-4a98-B814-1A67EEFF4937}
         /// </summary>
         List<Classic> lstClassicAll();
-        string InsertClasses(Classic classes);
+        string InsertClasses(Classic classic);
         List<Classic> GetAllClassics();
         List<Classic> GetAllClassics(string password, string strConnect);
     }

@@ -343,9 +343,9 @@ namespace VelmeTro.DAO.ADONET.Sqlite
         /// <summary>
         /// As above for each category; returns the last category's id.
         /// </summary>
-        public static string InsertCategoryForRestory(List<Item> lstItem, List<Field> lstField, List<Category> listcatDes, List<Attachment> lstAttachments)
+        public static string InsertCategoryForRestory(List<Item> lstItem, List<Field> lstField, List<Category> categories, List<Attachment> lstAttachments)
         {
-            return Restore(listcatDes, lstItem, lstField, lstAttachments);
+            return Restore(categories, lstItem, lstField, lstAttachments);
         }
 
         private static string Restore(List<Category> categories, List<Item> items, List<Field> fields, List<Attachment> attachments)
@@ -628,9 +628,9 @@ namespace VelmeTro.DAO.ADONET.Sqlite
             return ReadList("select * from classes", password, strConnect, MakeClassic);
         }
 
-        public static string InsertClasses(Classic classes)
+        public static string InsertClasses(Classic classic)
         {
-            return Write("insert", "classes", "@id", NewId(classes.Id), "@name", classes.Name, "@parent_id", classes.ParentId);
+            return Write("insert", "classes", "@id", NewId(classic.Id), "@name", classic.Name, "@parent_id", classic.ParentId);
         }
 
         public static List<ClassicTemplateField> GetAllClassicTemplateField()

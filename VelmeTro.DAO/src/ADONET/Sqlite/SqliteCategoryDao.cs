@@ -93,9 +93,9 @@ namespace VelmeTro.DAO.ADONET.Sqlite
         {
             return Db.GetAllCategoryRestore();
         }
-        public string InsertCategoryForRestory(List<VelmeTro.BL.Entity.Item> lstItem, List<Field> lstField, List<Category> listcatDes, List<Attachment> lstAttachments)
+        public string InsertCategoryForRestory(List<VelmeTro.BL.Entity.Item> lstItem, List<Field> lstField, List<Category> categories, List<Attachment> lstAttachments)
         {
-            return Db.InsertCategoryForRestory(lstItem, lstField, listcatDes, lstAttachments);
+            return Db.InsertCategoryForRestory(lstItem, lstField, categories, lstAttachments);
         }
     }
 }

@@ -20,9 +20,9 @@ namespace VelmeTro.DAO.ADONET.Sqlite
         };
 
 
-        public string InsertClasses(Classic classes)
+        public string InsertClasses(Classic classic)
         {
-            return Db.InsertClasses(classes);
+            return Db.InsertClasses(classic);
         }
 
         public List<Classic> lstClassicAll()

@@ -29,11 +29,10 @@ namespace VelmeTro.DAO.ADONET.Sqlite
 
         public List<ClassicTemplateField> GetClassicTemplateFieldByClassicId(string classicId)
         {
-            const string ddQuery = "select * from classes_template_fields where class_id=@classic_id";
+            const string query = "select * from classes_template_fields where class_id=@classic_id";
             // The array holds the parameter name and then its value, so classicId is bound as a
             // parameter rather than spliced into the SQL.
-            var lstclassicTemplateField = Db.ReadList(ddQuery, Make, new object[] { "@classic_id", classicId });
-            return lstclassicTemplateField;
+            return Db.ReadList(query, Make, new object[] { "@classic_id", classicId });
         }
 
         #endregion
@@ -57,9 +56,8 @@ namespace VelmeTro.DAO.ADONET.Sqlite
         /// </summary>
         public List<ClassicTemplateField> GetClassicTemplateFieldAll()
         {
-            const string ddQuery = "select * from classes_template_fields";
-            var lstclassicTemplateField = Db.ReadList(ddQuery, Make, (object[])null);
-            return lstclassicTemplateField;
+            const string query = "select * from classes_template_fields";
+            return Db.ReadList(query, Make, null);
         }
 
 

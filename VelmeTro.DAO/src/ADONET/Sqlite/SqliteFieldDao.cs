@@ -34,8 +34,7 @@ namespace VelmeTro.DAO.ADONET.Sqlite
             const string sql = " select * from fields where id=@field_id";
             object[] parameters = { "@field_id", fieldId };
 
-            var field = Db.Read<VelmeTro.BL.Entity.Field>(sql, Make, parameters);
-            return field;
+            return Db.Read<VelmeTro.BL.Entity.Field>(sql, Make, parameters);
         }
 
         public List<VelmeTro.BL.Entity.Field> GetAllField(string itemId)
@@ -60,8 +59,7 @@ namespace VelmeTro.DAO.ADONET.Sqlite
         {
             const string sql = " select * from fields ";
 
-            var f = Db.ReadList<VelmeTro.BL.Entity.Field>(sql, Make);
-            return f;
+            return Db.ReadList<VelmeTro.BL.Entity.Field>(sql, Make);
         }
 
         public string InsertFieldForRestore(Field field)
@@ -76,8 +74,7 @@ namespace VelmeTro.DAO.ADONET.Sqlite
         public List<Field> GetAllField(string password, string strConnect)
         {
             const string sql = " select * from fields";
-            var f = Db.ReadList<VelmeTro.BL.Entity.Field>(sql, password, strConnect, Make);
-            return f;
+            return Db.ReadList<VelmeTro.BL.Entity.Field>(sql, password, strConnect, Make);
         }
     }
 }

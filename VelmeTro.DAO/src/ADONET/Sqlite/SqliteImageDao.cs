@@ -35,8 +35,7 @@ namespace VelmeTro.DAO.ADONET.Sqlite
             const string sql = "select * from attachments where id=@attachment_id";
             object[] parameters = { "@attachment_id", id };
 
-            var att = Db.Read<VelmeTro.BL.Entity.Image>(sql, Make, parameters);
-            return att;
+            return Db.Read<VelmeTro.BL.Entity.Image>(sql, Make, parameters);
         }
 
         public void UpdateImage(VelmeTro.BL.Entity.Image image)
@@ -55,8 +54,7 @@ namespace VelmeTro.DAO.ADONET.Sqlite
         public System.Collections.Generic.List<VelmeTro.BL.Entity.Image> GetAllImage()
         {
             const string sql = "select * from images";
-            var atts = Db.ReadList<VelmeTro.BL.Entity.Image>(sql,Make);
-            return atts;
+            return Db.ReadList<VelmeTro.BL.Entity.Image>(sql,Make);
         }
 
         public string InsertImageforRestore(VelmeTro.BL.Entity.Image image)
