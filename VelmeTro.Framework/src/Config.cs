@@ -148,21 +148,20 @@ namespace VelmeTro.Framework
                 _FolderTraining = appdataFolder + "\\DalriVio" + "\\VelmeTro" + "\\Training";
 
                 _backupFolder = appdataFolder + "\\DalriVio" + "\\VelmeTro" + "\\Backup";
-                String _FolderConfig = appdataFolder + "\\DalriVio" + "\\VelmeTro" + "\\Config";
+                String configFolder = appdataFolder + "\\DalriVio" + "\\VelmeTro" + "\\Config";
 
                 if (!Directory.Exists(_backupFolder))
                 {
                     Directory.CreateDirectory(_backupFolder);
                 }
 
-                if (!Directory.Exists(_FolderConfig))
+                if (!Directory.Exists(configFolder))
                 {
-                    Directory.CreateDirectory(_FolderConfig);
+                    Directory.CreateDirectory(configFolder);
                 }
 
                 try
                 {
-                    string scriptsFolder = appdataFolder + "\\DalriVio" + "\\VelmeTro" + "\\Scripts";
                     _tempFolder = appdataFolder + "\\DalriVio" + "\\VelmeTro" + "\\Temp";
                 }
                 catch
@@ -181,12 +180,12 @@ namespace VelmeTro.Framework
                         _file = _dbFolder + "\\" + "Config.cfg";
                         if (File.Exists(_file))
                         {
-                            string _newFileConfig = _dbFolder + "\\" + "Config" + "\\" + "Config.cfg";
-                            if (File.Exists(_newFileConfig))
+                            string newConfigFile = _dbFolder + "\\" + "Config" + "\\" + "Config.cfg";
+                            if (File.Exists(newConfigFile))
                             {
-                                File.Delete(_newFileConfig);
+                                File.Delete(newConfigFile);
                             }
-                            File.Move(_file, _newFileConfig);
+                            File.Move(_file, newConfigFile);
                         }
 
                         _file = _dbFolder + "\\" + "Config" + "\\" + "Config.cfg";
@@ -239,19 +238,19 @@ namespace VelmeTro.Framework
                 catch { }
 
                 _threshold = GetThreshold();
-                _EnforceFREnabled = PGetEnforcFeREnabled();
+                _EnforceFREnabled = GetEnforceFREnabled();
 
                 try
                 {
                     string appConfigFile = _dbFolder + "\\" + "ConfigApp.cfg";
                     if (File.Exists(appConfigFile))
                     {
-                        string _newFileConfig = _dbFolder + "\\" + "Config" + "\\" + "ConfigApp.cfg";
-                        if (File.Exists(_newFileConfig))
+                        string newConfigFile = _dbFolder + "\\" + "Config" + "\\" + "ConfigApp.cfg";
+                        if (File.Exists(newConfigFile))
                         {
-                            File.Delete(_newFileConfig);
+                            File.Delete(newConfigFile);
                         }
-                        File.Move(appConfigFile, _newFileConfig);
+                        File.Move(appConfigFile, newConfigFile);
                     }
 
                     appConfigFile = _dbFolder + "\\" + "Config" + "\\" + "ConfigApp.cfg";
@@ -330,20 +329,20 @@ namespace VelmeTro.Framework
             {
                 // "3.5" is returned when the DBVersion element or its Value attribute is missing.
                 // Any present value, including an empty one, is returned as is.
-                string _result = "3.5";
+                string result = "3.5";
                 try
                 {
                     XmlNodeList list = _configFileApp.GetElementsByTagName("DBVersion");
-                    if (list == null || list.Count <= 0) return _result;
+                    if (list == null || list.Count <= 0) return result;
                     XmlNode config = list[0];
                     XmlAttribute attribute = config.Attributes["Value"];
                     if (attribute == null)
-                        return _result;
-                    _result = attribute.Value;
-                    return _result;
+                        return result;
+                    result = attribute.Value;
+                    return result;
                 }
                 catch
-                { return _result; }
+                { return result; }
 
             }
         }
@@ -367,20 +366,20 @@ namespace VelmeTro.Framework
             {
                 // 30 is returned when the element or attribute is missing or the value is not a
                 // whole int, for example "30.5".
-                int _result = 30;
+                int result = 30;
                 try
                 {
                     XmlNodeList list = _configFileApp.GetElementsByTagName("ConnectionTimeout");
-                    if (list == null || list.Count <= 0) return _result;
+                    if (list == null || list.Count <= 0) return result;
                     XmlNode config = list[0];
                     XmlAttribute attribute = config.Attributes["Value"];
                     if (attribute == null)
-                        return _result;
-                    _result = int.Parse(attribute.Value);
-                    return _result;
+                        return result;
+                    result = int.Parse(attribute.Value);
+                    return result;
                 }
                 catch
-                { return _result; }
+                { return result; }
             }
         }
 
@@ -528,35 +527,35 @@ namespace VelmeTro.Framework
         /// <summary>
         /// Save the interval time to Config.cfg
         /// </summary>
-        /// <param name="i"></param>
-        public void SetInterval(int i)
+        /// <param name="interval"></param>
+        public void SetInterval(int interval)
         {
             // The in-memory value changes even when Config.cfg has no IntervalIdle element or
             // Value attribute, in which case nothing is written.
-            _interval = i;
-            SetIntervalIdle(i);
+            _interval = interval;
+            SetIntervalIdle(interval);
         }
 
         /// <summary>
         /// Save the Treshold value to the face configuration
         /// </summary>
-        /// <param name="i"></param>
-        public void SetThreshold(float i)
+        /// <param name="threshold"></param>
+        public void SetThreshold(float threshold)
         {
             // The in-memory value is set before the write is attempted and stays set even if
             // nothing is written.
-            _threshold = i;
-            SetTresholdValue(i);
+            _threshold = threshold;
+            SetTresholdValue(threshold);
         }
 
         /// <summary>
         /// Save the EnforceFREnabled value to the face configuration
         /// </summary>
-        /// <param name="i"></param>
-        public void SetEnforceFREnabled(int i)
+        /// <param name="enabled"></param>
+        public void SetEnforceFREnabled(int enabled)
         {
-            _EnforceFREnabled = i;
-            PSetEnforcFeREnabled(i);
+            _EnforceFREnabled = enabled;
+            SetEnforceFREnabledValue(enabled);
         }
         /// <summary>
         /// Get the license string from in Config.cfg
@@ -888,10 +887,9 @@ namespace VelmeTro.Framework
             if (attr == null)
                 return 120;
 
-            string str = attr.Value;
             int result;
             // TryParse leaves 0 on failure, so "abc" or "2.5" gives 0, not the 120 default.
-            Int32.TryParse(str, out result);
+            Int32.TryParse(attr.Value, out result);
             return result;
         }
 
@@ -921,8 +919,8 @@ namespace VelmeTro.Framework
         /// <summary>
         /// Save the treshold value to the face configuration
         /// </summary>
-        /// <param name="interval"></param>
-        private void SetTresholdValue(double interval)
+        /// <param name="threshold"></param>
+        private void SetTresholdValue(double threshold)
         {
             XmlNodeList list = _configFileFace.GetElementsByTagName("Threshold");
             if (list.Count <= 0)
@@ -937,7 +935,7 @@ namespace VelmeTro.Framework
 
                 // The float is widened to double before formatting, so 0.86f is written as
                 // 0.860000014305115, using the current culture's decimal separator.
-                attr.Value = interval.ToString();
+                attr.Value = threshold.ToString();
             }
             _configFileFace.Save(_fileFace);
         }
@@ -960,9 +958,8 @@ namespace VelmeTro.Framework
 
             // A missing element or attribute gives 0.86; a value that does not parse in the
             // current culture gives 0.
-            string str = attr.Value;
             float result;
-            Single.TryParse(str, out result);
+            Single.TryParse(attr.Value, out result);
             return result;
         }
 
@@ -971,8 +968,8 @@ namespace VelmeTro.Framework
         /// <summary>
         /// Save the EnforceFREnabled value to the face configuration
         /// </summary>
-        /// <param name="interval"></param>
-        private void PSetEnforcFeREnabled(int interval)
+        /// <param name="enabled"></param>
+        private void SetEnforceFREnabledValue(int enabled)
         {
             XmlNodeList list = _configFileFace.GetElementsByTagName("EnforceFREnabled");
             if (list.Count <= 0)
@@ -985,12 +982,12 @@ namespace VelmeTro.Framework
                 if (attr == null)
                     return;
 
-                attr.Value = interval.ToString();
+                attr.Value = enabled.ToString();
             }
             _configFileFace.Save(_fileFace);
         }
 
-        private int PGetEnforcFeREnabled()
+        private int GetEnforceFREnabled()
         {
             XmlNodeList list = _configFileFace.GetElementsByTagName("EnforceFREnabled");
             if (list.Count <= 0)
@@ -1002,9 +999,8 @@ namespace VelmeTro.Framework
                 return 0;
 
             // A missing element or attribute, or a value that does not parse, gives 0.
-            string str = attr.Value;
             int result;
-            Int32.TryParse(str, out result);
+            Int32.TryParse(attr.Value, out result);
             return result;
         }
 
