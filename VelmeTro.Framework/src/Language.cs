@@ -978,39 +978,39 @@ namespace VelmeTro.Framework
                 return textId;
             }
 
-            XmlNodeList id = null;
+            XmlNodeList texts = null;
             // Each language is a child element named after that language, such as English or
             // French, under the keyed element. These tag names must match the file exactly.
             if (_langFlag == english)
             {
-                id = element.GetElementsByTagName(@"English");
+                texts = element.GetElementsByTagName(@"English");
             }
             else if (_langFlag == spanish)
             {
-                id = element.GetElementsByTagName(@"Spanish");
+                texts = element.GetElementsByTagName(@"Spanish");
             }
             else if (_langFlag == german)
             {
-                id = element.GetElementsByTagName(@"German");
+                texts = element.GetElementsByTagName(@"German");
             }
             else if (_langFlag == vietnamese)
             {
-                id = element.GetElementsByTagName(@"Vietnamese");
+                texts = element.GetElementsByTagName(@"Vietnamese");
             }
             else if (_langFlag == french)
             {
-                id = element.GetElementsByTagName(@"French");
+                texts = element.GetElementsByTagName(@"French");
             }
 
-            // id stays null when the flag matches none of the five languages.
-            if (id == null || id.Count <= 0)
+            // texts stays null when the flag matches none of the five languages.
+            if (texts == null || texts.Count <= 0)
             {
                 return textId;
             }
 
             // GetElementsByTagName searches all descendants, so only the first matching element is
             // used if the tag appears more than once.
-            return id[0].InnerText;
+            return texts[0].InnerText;
         }
 
         #endregion Method

@@ -30,7 +30,7 @@ namespace VelmeTro.Framework.Ultility
 
         /// <summary>
         /// Each output is empty when it is missing or the certificate is null. Splits on commas, so
-        /// a quoted value holding a comma is cut apart, and a part with no '=' makes s1[1] throw.
+        /// a quoted value holding a comma is cut apart, and a part with no '=' makes pair[1] throw.
         /// </summary>
         public static void ParseIssuer(X509Certificate2 x509Cert, out string cn, out string ou1, out string ou2, out string o)
         {
@@ -47,34 +47,34 @@ namespace VelmeTro.Framework.Ultility
             {
                 return;
             }
-            string[] s = issuer.Split(',');
-            if (s == null || s.Length <= 0)
+            string[] parts = issuer.Split(',');
+            if (parts == null || parts.Length <= 0)
             {
                 return;
             }
-            foreach (string item in s)
+            foreach (string item in parts)
             {
-                string[] s1 = item.Split('=');
+                string[] pair = item.Split('=');
                 // Values keep any leading space after '='; only the key is trimmed.
-                if (s1[0].Trim() == "CN")
+                if (pair[0].Trim() == "CN")
                 {
-                    cn = s1[1];
+                    cn = pair[1];
                 }
-                else if (s1[0].Trim() == "OU")
+                else if (pair[0].Trim() == "OU")
                 {
                     // Keeps the first two OU values; a third one overwrites the second.
                     if (string.IsNullOrEmpty(ou1))
                     {
-                        ou1 = s1[1];
+                        ou1 = pair[1];
                     }
                     else
                     {
-                        ou2 = s1[1];
+                        ou2 = pair[1];
                     }
                 }
-                else if (s1[0].Trim() == "O")
+                else if (pair[0].Trim() == "O")
                 {
-                    o = s1[1];
+                    o = pair[1];
                 }                
             }
         }
@@ -96,25 +96,25 @@ namespace VelmeTro.Framework.Ultility
             {
                 return;
             }
-            string[] s = subject.Split(',');
-            if (s == null || s.Length <= 0)
+            string[] parts = subject.Split(',');
+            if (parts == null || parts.Length <= 0)
             {
                 return;
             }
-            foreach (string item in s)
+            foreach (string item in parts)
             {
-                string[] s1 = item.Split('=');
-                if (s1[0].Trim() == "E")
+                string[] pair = item.Split('=');
+                if (pair[0].Trim() == "E")
                 {
-                    e = s1[1];
+                    e = pair[1];
                 }
-                else if (s1[0].Trim() == "CN")
+                else if (pair[0].Trim() == "CN")
                 {
-                    cn = s1[1];
+                    cn = pair[1];
                 }
-                else if (s1[0].Trim() == "OU")
+                else if (pair[0].Trim() == "OU")
                 {
-                    ou = s1[1];
+                    ou = pair[1];
                 }
             }
         }

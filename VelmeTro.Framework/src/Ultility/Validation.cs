@@ -166,11 +166,11 @@ namespace VelmeTro.Framework.Ultility
             try
             {
                 FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
-                StreamReader sr1 = new StreamReader(fs);
-                string s1 = sr1.ReadToEnd();
-                sr1.Close();
+                StreamReader reader = new StreamReader(fs);
+                string xml = reader.ReadToEnd();
+                reader.Close();
                 fs.Close();
-                xmldoc.LoadXml(s1);
+                xmldoc.LoadXml(xml);
 
             }
             catch
@@ -196,100 +196,100 @@ namespace VelmeTro.Framework.Ultility
                     return false;
                 }
 
-                XmlNode node1 = childNodes[0];
-                if (node1.Name != "entries")
+                XmlNode entries = childNodes[0];
+                if (entries.Name != "entries")
                 {
                     return false;
                 }
 
-                if (node1.Attributes == null)
+                if (entries.Attributes == null)
                 {
                     return false;
                 }
                 // Attribute counts and positions are both checked, so the same attributes in
                 // another order are rejected.
-                if (node1.Attributes.Count != 4)
+                if (entries.Attributes.Count != 4)
                 {
                     return false;
                 }
-                if (node1.Attributes[0].Name != "ext")
-                {
-                    return false;
-                }
-
-                if (node1.Attributes[1].Name != "extxmlversion")
+                if (entries.Attributes[0].Name != "ext")
                 {
                     return false;
                 }
 
-                if (node1.Attributes[2].Name != "type")
+                if (entries.Attributes[1].Name != "extxmlversion")
                 {
                     return false;
                 }
 
-                if (node1.Attributes[3].Name != "encrypt")
+                if (entries.Attributes[2].Name != "type")
+                {
+                    return false;
+                }
+
+                if (entries.Attributes[3].Name != "encrypt")
                 {
                     return false;
                 }
 
                 // An entries element with no entry children is rejected.
-                if (node1.ChildNodes == null || node1.ChildNodes.Count <= 0)
+                if (entries.ChildNodes == null || entries.ChildNodes.Count <= 0)
                 {
                     return false;
                 }
 
-                foreach (XmlNode node2 in node1.ChildNodes)
+                foreach (XmlNode entry in entries.ChildNodes)
                 {
-                    if (node2.Name != "entry")
+                    if (entry.Name != "entry")
                     {
                         return false;
                     }
-                    if (node2.Attributes == null)
+                    if (entry.Attributes == null)
                     {
                         return false;
                     }
-                    if (node2.Attributes.Count != 7)
+                    if (entry.Attributes.Count != 7)
                     {
                         return false;
                     }
-                    if (node2.Attributes[0].Name != "host")
-                    {
-                        return false;
-                    }
-
-                    if (node2.Attributes[1].Name != "user")
+                    if (entry.Attributes[0].Name != "host")
                     {
                         return false;
                     }
 
-                    if (node2.Attributes[2].Name != "password")
+                    if (entry.Attributes[1].Name != "user")
                     {
                         return false;
                     }
 
-                    if (node2.Attributes[3].Name != "formSubmitURL")
+                    if (entry.Attributes[2].Name != "password")
                     {
                         return false;
                     }
 
-                    if (node2.Attributes[4].Name != "httpRealm")
+                    if (entry.Attributes[3].Name != "formSubmitURL")
                     {
                         return false;
                     }
 
-                    if (node2.Attributes[5].Name != "userFieldName")
+                    if (entry.Attributes[4].Name != "httpRealm")
                     {
                         return false;
                     }
-                    if (node2.Attributes[6].Name != "passFieldName")
+
+                    if (entry.Attributes[5].Name != "userFieldName")
+                    {
+                        return false;
+                    }
+                    if (entry.Attributes[6].Name != "passFieldName")
                     {
                         return false;
                     }
 
                     // Each entry must carry all its data in its seven attributes and have no child
                     // nodes.
-                    if (node2.ChildNodes != null
-                        && node2.ChildNodes.Count > 0)
+                    if (entry.ChildNodes != null
+                        && entry.ChildNodes.Count > 0)
                     {
                         return false;
                     }
@@ -310,37 +310,37 @@ namespace VelmeTro.Framework.Ultility
                 }
                 if (!isRead)
                 {
-                    string strnew = sr.ReadToEnd();
+                    string text = sr.ReadToEnd();
                     sr.Close();
-                    if (string.IsNullOrEmpty(strnew))
+                    if (string.IsNullOrEmpty(text))
                     {
                         return false;
                     }
                     // Splits on line feed only; a trailing carriage return stays on each line and
                     // is trimmed from column values below.
-                    string[] dataRow = strnew.Split('\n');
+                    string[] dataRow = text.Split('\n');
                     if (dataRow == null || dataRow.Length <= 1)
                     {
                         return false;
                     }
                     #region validate info
-                    string str1 = dataRow[0];
-                    if (string.IsNullOrEmpty(str1))
+                    string firstLine = dataRow[0];
+                    if (string.IsNullOrEmpty(firstLine))
                     {
                         return false;
                     }
                     // The first line must be a comment line starting with '#'.
-                    if (str1[0] != '#')
+                    if (firstLine[0] != '#')
                     {
                         return false;
                     }
 
-                    string str2 = dataRow[1];
-                    if (string.IsNullOrEmpty(str2))
+                    string headerLine = dataRow[1];
+                    if (string.IsNullOrEmpty(headerLine))
                     {
                         return false;
                     }
-                    string[] dataCol = str2.Split(',');
+                    string[] dataCol = headerLine.Split(',');
                     // Header columns are matched by position after removing carriage returns and
                     // double quotes.
                     if (dataCol == null || dataCol.Length != 7)
