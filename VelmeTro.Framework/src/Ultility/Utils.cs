@@ -72,12 +72,11 @@ namespace VelmeTro.Framework.Ultility
                 string possibleExtension = url.Substring(length);
                 if (tldWildcards.Any(a => a.Equals(possibleExtension)))
                 {
-                    string tld = possibleExtension;
                     string unparsedDomain = url.Substring(0, length);
                     var parts = unparsedDomain.Split(new[] { '.', '/' }, StringSplitOptions.RemoveEmptyEntries);
                     if (parts.Length > 0)
                     {
-                        url = parts.Last() + tld;
+                        url = parts.Last() + possibleExtension;
                         break;
                     }
                 }
@@ -118,18 +117,18 @@ namespace VelmeTro.Framework.Ultility
                     // read sees the new value; all errors are ignored.
                     xml.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
                     
-                    foreach(System.Xml.XmlElement root in xml.DocumentElement)
+                    foreach(System.Xml.XmlElement section in xml.DocumentElement)
                     {
-                        if(root.Name.Equals("appSettings"))
+                        if(section.Name.Equals("appSettings"))
                         {
-                            foreach(System.Xml.XmlNode itm in root.ChildNodes)
+                            foreach(System.Xml.XmlNode setting in section.ChildNodes)
                             {
                               // Assumes each appSettings child is an element whose first attribute
                               // is the key and second is the value; a comment node has no
                               // attributes and throws, and that is swallowed.
-                              if(itm.Attributes[0].Value.Equals("LockEnabled"))
+                              if(setting.Attributes[0].Value.Equals("LockEnabled"))
                                 {
-                                itm.Attributes[1].Value=value;
+                                setting.Attributes[1].Value=value;
                                 break;
                               }
                             }
@@ -176,16 +175,14 @@ namespace VelmeTro.Framework.Ultility
             byte[] data = Convert.FromBase64String(base64);
             MemoryStream stream = new MemoryStream(data);
             // The stream is not disposed because GDI+ needs it open for the life of the Image.
-            Image img = Image.FromStream(stream);
-            return img;
+            return Image.FromStream(stream);
         }
         public static Image BytesToImage(byte[] bytes)
         {
             if (bytes == null)
                 return null;
             MemoryStream ms = new MemoryStream(bytes);
-            Image im = Image.FromStream(ms);
-            return im;
+            return Image.FromStream(ms);
         }
         public static byte[] ImageToBytes(Image i)
         {
@@ -248,10 +245,10 @@ namespace VelmeTro.Framework.Ultility
             try
             {
                 string result = string.Empty;
-                using (MemoryStream ms1 = new MemoryStream())
+                using (MemoryStream stream = new MemoryStream())
                 {
-                    i.Save(ms1, ImageFormat.Jpeg);
-                    result = Convert.ToBase64String(ms1.ToArray());
+                    i.Save(stream, ImageFormat.Jpeg);
+                    result = Convert.ToBase64String(stream.ToArray());
                 }
                 return result;
             }
@@ -340,7 +337,7 @@ namespace VelmeTro.Framework.Ultility
             // Index of the last non-processed group.
             int lastLeftGroupsOrderIdx = leftGroupsOrder.Length - 1;
             // Generate password characters one at a time.
-            for (int i2 = 0; i2 < password.Length; i2++)
+            for (int passwordIdx = 0; passwordIdx < password.Length; passwordIdx++)
             {
                 // If only one character group remained unprocessed, process it;
                 // otherwise, pick a random character group from the unprocessed
@@ -364,7 +361,7 @@ namespace VelmeTro.Framework.Ultility
                 else
                     nextCharIdx = NextRandom(rng, 0, lastCharIdx + 1);
                 // Add this character to the password.
-                password[i2] = charGroups[nextGroupIdx][nextCharIdx];
+                password[passwordIdx] = charGroups[nextGroupIdx][nextCharIdx];
                 // If we processed the last character in this group, start over.
                 if (lastCharIdx == 0)
                     charsLeftInGroup[nextGroupIdx] =
@@ -451,9 +448,9 @@ namespace VelmeTro.Framework.Ultility
                 return Constant.DefaultMappingRightURL[0];
             //check default mapping
             bool isFound = false;
-            foreach(string lurl in Constant.DefaultMappingLeftURL)
+            foreach(string leftName in Constant.DefaultMappingLeftURL)
             {
-                if(leftFieldName==lurl)
+                if(leftFieldName==leftName)
                 {
                     isFound = true;
                     break;
@@ -463,11 +460,11 @@ namespace VelmeTro.Framework.Ultility
             {
                 // The order of the default right-hand lists decides which candidate wins, not the
                 // order of rightFieldNameList.
-                foreach (string rurl in Constant.DefaultMappingRightURL)
+                foreach (string rightName in Constant.DefaultMappingRightURL)
                 {
                     foreach (string key in rightFieldNameList)
                     {
-                        if (rurl == key)
+                        if (rightName == key)
                         {
                             return key;
                         }
@@ -477,9 +474,9 @@ namespace VelmeTro.Framework.Ultility
                 return Constant.DefaultMappingRightURL[0];
             }
 
-            foreach (string lurl in Constant.DefaultMappingLeftUsername)
+            foreach (string leftName in Constant.DefaultMappingLeftUsername)
             {
-                if (leftFieldName == lurl)
+                if (leftFieldName == leftName)
                 {
                     isFound = true;
                     break;
@@ -487,11 +484,11 @@ namespace VelmeTro.Framework.Ultility
             }
             if (isFound)
             {
-                foreach (string rurl in Constant.DefaultMappingRightUsername)
+                foreach (string rightName in Constant.DefaultMappingRightUsername)
                 {
                     foreach (string key in rightFieldNameList)
                     {
-                        if (rurl == key)
+                        if (rightName == key)
                         {
                             return key;
                         }
@@ -500,9 +497,9 @@ namespace VelmeTro.Framework.Ultility
 
                 return Constant.DefaultMappingRightUsername[0];
             }
-            foreach (string lurl in Constant.DefaultMappingLeftPassword)
+            foreach (string leftName in Constant.DefaultMappingLeftPassword)
             {
-                if (leftFieldName == lurl)
+                if (leftFieldName == leftName)
                 {
                     isFound = true;
                     break;
@@ -510,11 +507,11 @@ namespace VelmeTro.Framework.Ultility
             }
             if (isFound)
             {
-                foreach (string rurl in Constant.DefaultMappingRightPassword)
+                foreach (string rightName in Constant.DefaultMappingRightPassword)
                 {
                     foreach (string key in rightFieldNameList)
                     {
-                        if (rurl == key)
+                        if (rightName == key)
                         {
                             return key;
                         }
@@ -532,19 +529,19 @@ namespace VelmeTro.Framework.Ultility
             {
                 if (!string.IsNullOrEmpty(head))
                 {
-                    string htm = head.Replace("\r\n", " ").Replace("\n", " ");
-                    if (htm == "?")
+                    string text = head.Replace("\r\n", " ").Replace("\n", " ");
+                    if (text == "?")
                         return String.Empty;
-                    if (htm.Length < length)
+                    if (text.Length < length)
                     {
-                        return htm;
+                        return text;
                     }
-                    htm = htm.Substring(0, length);
+                    text = text.Substring(0, length);
                     // Cuts back to the last space so no word is split; with no space, LastIndexOf
                     // returns -1 and the catch returns a hard cut of length characters.
-                    htm = htm.Substring(0, htm.LastIndexOf(" "));
-                    htm = htm + "...";
-                    return htm;
+                    text = text.Substring(0, text.LastIndexOf(" "));
+                    text = text + "...";
+                    return text;
                 }
                 else
                 {
