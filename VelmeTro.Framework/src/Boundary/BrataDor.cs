@@ -208,9 +208,9 @@ namespace VelmeTro.Framework.Boundary
             mobile = string.IsNullOrEmpty(mobile) ? "" : mobile;
             promoCode = string.IsNullOrEmpty(promoCode) ? "" : promoCode;
 
-            String hashRequestBase64 = loginId + password + email + mobile + promoCode + ShaSalt;
+            String hashInput = loginId + password + email + mobile + promoCode + ShaSalt;
             SHA1 sha = SHA1.Create();   // create sha1 object
-            byte[] hashByte = sha.ComputeHash(System.Text.Encoding.ASCII.GetBytes(hashRequestBase64));
+            byte[] hashByte = sha.ComputeHash(System.Text.Encoding.ASCII.GetBytes(hashInput));
             String hashRequest = Convert.ToBase64String(hashByte);
 
             String sPassword = string.IsNullOrEmpty(password) ? string.Empty : "<Password>" + XmlText(password) + "</Password>";
@@ -266,15 +266,15 @@ namespace VelmeTro.Framework.Boundary
         {
             sMessage = string.Empty;
             sCertificate = string.Empty;
-            var nAttribute = string.IsNullOrEmpty(sRequestAttribute) ? string.Empty : "<sRequestAttribute>" + XmlText(sRequestAttribute) + "</sRequestAttribute>";
-            var tAttribute = string.IsNullOrEmpty(sSubjectAttribute) ? string.Empty : "<sSubjectAttribute>" + XmlText(sSubjectAttribute) + "</sSubjectAttribute>";
+            var requestAttributeXml = string.IsNullOrEmpty(sRequestAttribute) ? string.Empty : "<sRequestAttribute>" + XmlText(sRequestAttribute) + "</sRequestAttribute>";
+            var subjectAttributeXml = string.IsNullOrEmpty(sSubjectAttribute) ? string.Empty : "<sSubjectAttribute>" + XmlText(sSubjectAttribute) + "</sSubjectAttribute>";
             var sComand = @"<SubmitRequest xmlns='https://secure.bratador.com/bratador/CIDWebServices/'><sToken>" +
                 @"" + XmlText(sToken) + @"</sToken><sRequestBase64>" +
                 @"" + XmlText(sRequestBase64) + @"</sRequestBase64><sHashed>" +
                 @"" + XmlText(sHashed) + @"</sHashed>" +
                 @"<nTemplateId>" + nTemplateId + @"</nTemplateId>" +
-                @"" + nAttribute + @"" +
-                @"" + tAttribute + @"" +
+                @"" + requestAttributeXml + @"" +
+                @"" + subjectAttributeXml + @"" +
                 @"</SubmitRequest>";
             XmlDocument xmlSoapEnvelope = this.CreateSoapEnvelope(sComand);
 
@@ -336,7 +336,6 @@ namespace VelmeTro.Framework.Boundary
             string sToken;
             this.HashedUsernamePasswordAuthentication(userName, password, salt, out sToken);
 
-            String request = csr;
             SHA1 sha = SHA1.Create();   // create sha1 object
             byte[] hashByte = sha.ComputeHash(System.Text.Encoding.ASCII.GetBytes(this._nonce + sToken));
             String hash = BitConverter.ToString(hashByte).Replace("-", "").ToUpper();
@@ -345,7 +344,7 @@ namespace VelmeTro.Framework.Boundary
             String sRequestAttribute = string.Empty;
             String sSubjectAttribute = string.Empty;
             String sCertificate;
-            this.SubmitRequest(sToken, request, hash, nTemplateId, sRequestAttribute, sSubjectAttribute, out sCertificate, out sMessage);
+            this.SubmitRequest(sToken, csr, hash, nTemplateId, sRequestAttribute, sSubjectAttribute, out sCertificate, out sMessage);
 
             return sCertificate;
         }

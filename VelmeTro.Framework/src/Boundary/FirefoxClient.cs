@@ -68,8 +68,7 @@ namespace VelmeTro.Framework.Boundary
                 using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
                 using (StreamReader reader = new StreamReader(fs))
                 {
-                    string tempt = reader.ReadToEnd();
-                    xmlDoc.LoadXml(tempt);
+                    xmlDoc.LoadXml(reader.ReadToEnd());
                 }
             }
             catch

@@ -35,9 +35,9 @@ namespace VelmeTro.Framework.Log
                 }
                 // Append mode creates the file when it is missing and keeps earlier entries.
                 FileStream fs = new FileStream(Config.Default.DbFolder + LogFileName, FileMode.Append, FileAccess.Write);
-                StreamWriter m_streamWriter = new StreamWriter(fs);                
-                m_streamWriter.WriteLine(msg);
-                m_streamWriter.Close();
+                StreamWriter writer = new StreamWriter(fs);                
+                writer.WriteLine(msg);
+                writer.Close();
                 fs.Close();
             }
             catch

@@ -92,7 +92,7 @@ namespace VelmeTro.Framework.Ultility
 
                 Marshal.Copy(pfxBuffer, 0, pfxBlob.pbData, pfxBuffer.Length);
 
-                bool r = PFXIsPFXBlob(ref pfxBlob);
+                PFXIsPFXBlob(ref pfxBlob);
 
                 // No CRYPT_EXPORTABLE to prevent others from using the private key
                 hStorePkeyMy = PFXImportCertStore(ref pfxBlob, password, CryptUserKeyset);

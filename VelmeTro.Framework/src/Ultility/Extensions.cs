@@ -19,34 +19,34 @@ namespace VelmeTro.Framework.Ultility
         public static void Save(this MailMessage message, string fileName)
         {
             Assembly assembly = typeof(SmtpClient).Assembly;
-            Type _mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
+            Type mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
 
-            using (var _fileStream = new FileStream(fileName, System.IO.FileMode.Create))
+            using (var fileStream = new FileStream(fileName, System.IO.FileMode.Create))
             {
-                var _mailWriterContructor = _mailWriterType.GetConstructor(
+                var mailWriterConstructor = mailWriterType.GetConstructor(
                     BindingFlags.Instance | BindingFlags.NonPublic, null,
                     new[] { typeof(System.IO.Stream) }, null);
 
-                var _mailWriter = _mailWriterContructor.Invoke(new object[] { _fileStream });
+                var mailWriter = mailWriterConstructor.Invoke(new object[] { fileStream });
 
-                var _sendMethod = typeof(MailMessage).GetMethod(
+                var sendMethod = typeof(MailMessage).GetMethod(
                     "Send",
                     BindingFlags.Instance | BindingFlags.NonPublic);
 
                 // The argument list must match the internal Send signature exactly, or Invoke
                 // throws.
-                _sendMethod.Invoke(message,
+                sendMethod.Invoke(message,
                     BindingFlags.Instance | BindingFlags.NonPublic, null,
-                    new object[] { _mailWriter, true },
+                    new object[] { mailWriter, true },
                     null);
 
                 // Close runs inside the using block so the writer flushes its last output before
                 // the file stream is disposed.
-                var _closeMethod = _mailWriter.GetType().GetMethod(
+                var closeMethod = mailWriter.GetType().GetMethod(
                     "Close",
                     BindingFlags.Instance | BindingFlags.NonPublic);
 
-                _closeMethod.Invoke(_mailWriter,
+                closeMethod.Invoke(mailWriter,
                     BindingFlags.Instance | BindingFlags.NonPublic, null,
                     new object[] { }, null);
             }
