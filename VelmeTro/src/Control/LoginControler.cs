@@ -85,15 +85,15 @@ namespace VelmeTro.Control
                 // fresh store.
                 if (loginDialogResult == DialogResult.Yes)
                 {
-                    DialogResult confirmBox = ConfirmBox.Show(
+                    DialogResult confirmResult = ConfirmBox.Show(
                         "Are you sure that you want to delete this Database?",
                         string.Empty,
                         W.Language.Default.LoadText(
                             W.Language.Default.ConfirmBoxOk),
-                        W.Language.Default.LoadText(W.Language.Default.ConfirmBoxCancel), 7);
+                        W.Language.Default.LoadText(W.Language.Default.ConfirmBoxCancel), (int)DialogResult.No);
 
                     // Declining the confirmation shows the login dialog again.
-                    if (confirmBox != DialogResult.OK)
+                    if (confirmResult != DialogResult.OK)
                         continue;
 
                     //remove old account
@@ -160,10 +160,10 @@ namespace VelmeTro.Control
 
             // go to MainForm
 
-            ThreadStart startupScreenThread = null;
-            if (startupScreenThread == null)
+            ThreadStart showMainScreen = null;
+            if (showMainScreen == null)
             {
-                startupScreenThread = delegate
+                showMainScreen = delegate
                 {
                     try
                     {
@@ -245,10 +245,10 @@ namespace VelmeTro.Control
 
             // The main screen runs its own message loop on a new STA thread, as Windows Forms
             // requires. Join keeps this method from returning until that loop ends.
-            Thread startupScreenThread2 = new Thread(startupScreenThread);
-            startupScreenThread2.SetApartmentState(ApartmentState.STA);
-            startupScreenThread2.Start();
-            startupScreenThread2.Join();
+            Thread startupScreenThread = new Thread(showMainScreen);
+            startupScreenThread.SetApartmentState(ApartmentState.STA);
+            startupScreenThread.Start();
+            startupScreenThread.Join();
 
             return;
             }
@@ -258,12 +258,12 @@ namespace VelmeTro.Control
         /// </summary>
         private void ShowCategoryItems()
         {
-            int deletedCatetoryCount;
-            string currentCategoryId = _startupScreen.CurrentCategory(out deletedCatetoryCount);
+            int categoryIndex;
+            string currentCategoryId = _startupScreen.CurrentCategory(out categoryIndex);
             // With no current category nothing is listed.
             if (string.IsNullOrEmpty(currentCategoryId)) return;
 
-            // "CAT_0" is the "All" entry added at 184, so it loads every item rather
+            // "CAT_0" is the "All" entry added in ShowLoginDlg, so it loads every item rather
             // than one category.
             List<I.Item> currentItems = currentCategoryId == "CAT_0"
                 ? ItemDao.GetAllItem("", true, "N")
@@ -272,7 +272,7 @@ namespace VelmeTro.Control
             // The total is the full item count even when fewer items are listed below.
             _startupScreen.SetTotalCount = currentItems.Count.ToString();
 
-            if (deletedCatetoryCount > 0)
+            if (categoryIndex > 0)
                 _startupScreen.ShowDeletedCategoryButton = true;
             else
                 _startupScreen.ShowDeletedCategoryButton = false;
@@ -281,11 +281,11 @@ namespace VelmeTro.Control
             {
                 _startupScreen.ShowListboxItem(true);
                 _startupScreen.ShowEmptyItemReport(false);
-                List<I.CardType> cardTypes2 = CardTypeDao.GetAllCardType();
+                List<I.CardType> cardTypes = CardTypeDao.GetAllCardType();
                 int i = 0;
 
                 // Sorting is turned off while items are appended and turned on again
-                // at 270 after the first item is selected.
+                // after the first item is selected.
                 _startupScreen.UnSort();
                 foreach (I.Item item in currentItems)
                 {
@@ -299,10 +299,10 @@ namespace VelmeTro.Control
 
 
                     string itemName = item.Name;
-                    I.Image cardImage = item.Image;
+                    I.Image itemImage = item.Image;
                     string image = string.Empty;
                     // An item without image bytes gets an empty image string.
-                    if (cardImage.Value != null) image = Convert.ToBase64String((byte[])cardImage.Value);
+                    if (itemImage.Value != null) image = Convert.ToBase64String((byte[])itemImage.Value);
                     string subTitle = item.SubTitle;
 
                     // CreditCard
@@ -316,16 +316,14 @@ namespace VelmeTro.Control
                         // card field counts; a value of no known type keeps the subtitle.
                         if (field.FieldTypeId == I.FieldType.CreditCard)
                         {
-                            List<I.CardType> cardTypeList = cardTypes2;
-
-                            I.CardType cardType = cardTypeList.Where(c => c.Value == ConvertUtility.ConvertToInt32(field.Value)).FirstOrDefault();
+                            I.CardType cardType = cardTypes.Where(c => c.Value == ConvertUtility.ConvertToInt32(field.Value)).FirstOrDefault();
                             if (cardType != null) subTitle = cardType.Name;
                             break;
                         }
                     }
 
                     // List names are cut to 40 characters. The detail view keeps the
-                    // full name as well (336).
+                    // full name as well.
                     itemName = Utils.CutString(itemName, 40);
                     _startupScreen.AppendItem(item.Id, itemName, subTitle, image);
                 }
@@ -475,7 +473,7 @@ namespace VelmeTro.Control
                 ? W.Language.Default.LoadText(W.Language.CategoryConfirmNotEmptyDelete)
                 : W.Language.Default.LoadText(W.Language.Default.CategoryConfirmEmptyDelete);
             if (ConfirmBox.Show(message, string.Empty, W.Language.Default.LoadText(W.Language.Default.ConfirmBoxOk),
-                W.Language.Default.LoadText(W.Language.Default.ConfirmBoxCancel), 7) != DialogResult.OK)
+                W.Language.Default.LoadText(W.Language.Default.ConfirmBoxCancel), (int)DialogResult.No) != DialogResult.OK)
                 return;
 
             CategoryDao.DeleteCategory(categoryId);
@@ -510,9 +508,7 @@ namespace VelmeTro.Control
                 }
 
                 //Set Title.
-                string itemName = currentItem.Name;
-                itemName = Utils.CutString(itemName, 40);
-                _startupScreen.LabelItemDetail = itemName;
+                _startupScreen.LabelItemDetail = Utils.CutString(currentItem.Name, 40);
                 _startupScreen.CurrentItemDetailName = currentItem.Name;
 
                 if (currentItem.CategoryId != "CAT_9")
