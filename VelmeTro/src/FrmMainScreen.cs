@@ -163,7 +163,7 @@ namespace VelmeTro
             _locking = true;
             try
             {
-                AuthenticateControler.ApplicationIdleIdle(sender, e);
+                AuthenticateControler.ApplicationIdle(sender, e);
             }
             finally
             {
@@ -655,7 +655,7 @@ namespace VelmeTro
             ToolStripMenuItem menuFile = new ToolStripMenuItem(Language.Default.LoadText(Language.MainWindowFileMenu));
             menuFile.DropDownItems.Add(Language.Default.LoadText(Language.MainWindowChangePassMenuItem), null, ChangeMasterPasswordControler.Default.ShowDialog);
             menuFile.DropDownItems.Add("Lock options...", null, LockOptionControler.Default.ShowLockOptionDlg);
-            menuFile.DropDownItems.Add("Face recognition threshold...", null, FaceSettingControler.Default.ShowLockOptionDlg);
+            menuFile.DropDownItems.Add("Face recognition threshold...", null, FaceSettingControler.Default.ShowFaceSettingDlg);
             menuFile.DropDownItems.Add(Language.Default.LoadText(Language.MainWindowDigitalText) + "...", null, DigitalIdControler.Default.ShowDigitalIdDlg);
             menuFile.DropDownItems.Add("Sync", null, LoginControler.Default.Sync);
             menuFile.DropDownItems.Add(new ToolStripSeparator());

@@ -168,7 +168,7 @@ namespace VelmeTro.Tests
                         Fill(f, "textBoxThreshold", "0.5");
                         Ui.Find<Button>(f, "buttonOk").PerformClick();
                     })
-                    .Run(() => FaceSettingControler.Default.ShowLockOptionDlg(null, null));
+                    .Run(() => FaceSettingControler.Default.ShowFaceSettingDlg(null, null));
                 Assert.Equal(0.5f, Config.Default.Threshold);
                 Assert.Equal("0.5", Saved("ConfigFace.cfg", "Threshold"));
             }

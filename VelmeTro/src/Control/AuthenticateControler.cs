@@ -15,7 +15,7 @@ namespace VelmeTro.Control
         /// password is accepted or the user cancels. Utils.LockEnabledShow is the guard that stops
         /// a second dialog from opening while one is already up.
         /// </summary>
-        public static void ApplicationIdleIdle(Object sender, EventArgs e)
+        public static void ApplicationIdle(Object sender, EventArgs e)
         {
             // A new local each call, so the null checks below always pass and a fresh dialog is
             // built every time; it is disposed before the call returns.
@@ -57,8 +57,7 @@ namespace VelmeTro.Control
                             dlg.Exit();
                             break;
                         }
-                        var pass = dlg.Password;
-                        check = DbAccess.Default.Login(pass);
+                        check = DbAccess.Default.Login(dlg.Password);
                         // The typed password is cleared straight after the login attempt, whether
                         // it succeeds or fails.
                         dlg.Password = string.Empty;//reset the password
@@ -122,8 +121,7 @@ namespace VelmeTro.Control
                             dlg.Exit();
                             break;
                         }
-                        var pass = dlg.Password;
-                        check = DbAccess.Default.Login(pass);
+                        check = DbAccess.Default.Login(dlg.Password);
                         dlg.Password = string.Empty;//reset the password
                         if (check)
                         {

@@ -36,7 +36,7 @@ namespace VelmeTro.Control
 
             Config.Default.SetInterval(interval);
 
-            if (_lockOptionDlg.SetCheck)
+            if (_lockOptionDlg.LockChecked)
             {
                 Utils.LockEnabled = "1";
             }
@@ -99,60 +99,60 @@ namespace VelmeTro.Control
     internal class FaceSettingControler
     {
         static private FaceSettingControler _default;
-        private FrmFaceSeting _lockOptionDlg;
+        private FrmFaceSeting _faceSettingDlg;
         public static FaceSettingControler Default
         {
             get { return _default ?? (_default = new FaceSettingControler()); }
         }
-        private void LockOptionOk(object sender, EventArgs e)
+        private void FaceSettingOk(object sender, EventArgs e)
         {
-            string strInterval = _lockOptionDlg.Interval;
+            string strThreshold = _faceSettingDlg.Threshold;
 
-            float interval;
+            float threshold;
 
             // Unparseable text is refused like a value outside 0 to 1.
-            if (!float.TryParse(strInterval, out interval) || interval < 0 || interval > 1)
+            if (!float.TryParse(strThreshold, out threshold) || threshold < 0 || threshold > 1)
             {
                 MsgBox.Show("The value must be greater than or equal to 0.0, and less than or equal to 1.", Language.Default.LoadText(Language.MessageBoxClose));
 
                 return;
             }
 
-            Config.Default.SetThreshold(interval);
+            Config.Default.SetThreshold(threshold);
 
 
-            _lockOptionDlg.Close();
-            _lockOptionDlg = null;
+            _faceSettingDlg.Close();
+            _faceSettingDlg = null;
         }
 
-        public void ShowLockOptionDlg(object sender, EventArgs e)
+        public void ShowFaceSettingDlg(object sender, EventArgs e)
         {
             try
             {
                 // Clamped to 0..1 so the dialog opens with a value the OK check would accept.
-                double interval = Config.Default.Threshold;
+                double threshold = Config.Default.Threshold;
 
-                if (interval < 0)
+                if (threshold < 0)
                 {
-                    interval = 0;
+                    threshold = 0;
                 }
-                else if (interval > 1)
+                else if (threshold > 1)
                 {
-                    interval = 1;
+                    threshold = 1;
                 }
 
-                _lockOptionDlg = new FrmFaceSeting();
+                _faceSettingDlg = new FrmFaceSeting();
 
-                _lockOptionDlg.DialogLoginButtonText = "OK";
-                _lockOptionDlg.DialogCancelText = "Cancel";
-                _lockOptionDlg.Interval = interval.ToString();
+                _faceSettingDlg.DialogLoginButtonText = "OK";
+                _faceSettingDlg.DialogCancelText = "Cancel";
+                _faceSettingDlg.Threshold = threshold.ToString();
 
-                _lockOptionDlg.MapEventOkClick(LockOptionOk);
+                _faceSettingDlg.MapEventOkClick(FaceSettingOk);
 
                 // Disposed once it closes, though the OK handler may have cleared the field by then.
-                using (_lockOptionDlg)
+                using (_faceSettingDlg)
                 {
-                    _lockOptionDlg.ShowDialog(Program.MainForm);
+                    _faceSettingDlg.ShowDialog(Program.MainForm);
                 }
             }
             catch (Exception ex)

@@ -36,7 +36,7 @@ namespace VelmeTro.UI
         /// <summary>
         /// Threshold, as typed.
         /// </summary>
-        public string Interval
+        public string Threshold
         {
             get { return textBoxThreshold.Text; }
             set { textBoxThreshold.Text = value; }

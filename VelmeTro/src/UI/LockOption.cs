@@ -49,7 +49,7 @@ namespace VelmeTro.UI
         /// <summary>
         /// True when the lock is switched on.
         /// </summary>
-        public bool SetCheck
+        public bool LockChecked
         {
             get { return checkBoxLock.Checked; }
         }
