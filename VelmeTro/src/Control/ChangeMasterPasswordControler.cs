@@ -56,8 +56,7 @@ namespace VelmeTro.Control
         {
             // A 10-character generated password lands exactly on the top strength level of
             // ChangePassTextChanged.
-            var strPassWord = Utils.Generate(10);
-            _changePasswordDlg.NewPassword = strPassWord;
+            _changePasswordDlg.NewPassword = Utils.Generate(10);
             _changePasswordDlg.ShowPass();
             _changePasswordDlg.ShowRetypePass();
             _changePasswordDlg.SetFocus();
@@ -105,7 +104,7 @@ namespace VelmeTro.Control
                     Language.Default.LoadText(Language.MessageBoxClose));
                 return;
             }
-            var result = ConfirmBox.Show("Your data will be accessible to anyone who opens VelmeTro.", string.Empty, Language.Default.LoadText(Language.Default.ConfirmBoxOk), Language.Default.LoadText(Language.Default.ConfirmBoxCancel), 7);
+            var result = ConfirmBox.Show("Your data will be accessible to anyone who opens VelmeTro.", string.Empty, Language.Default.LoadText(Language.Default.ConfirmBoxOk), Language.Default.LoadText(Language.Default.ConfirmBoxCancel), (int)DialogResult.No);
 
             if (result != DialogResult.OK)
                 return;

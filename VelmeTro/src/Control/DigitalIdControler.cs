@@ -32,9 +32,6 @@ namespace VelmeTro.Control
                 digitalIdDlg.DialogUntrusted = Language.Default.LoadText(Language.DigitalIdDialogStatusUntrusted);
                 digitalIdDlg.DialogTrusted = Language.Default.LoadText(Language.DigitalIdDialogStatusTrusted);
 
-                Registration registrationDlg = new Registration();
-                CreateBrataDorAccount createBrataDorAccountDlg = new CreateBrataDorAccount();
-
                 string user = Config.Default.GetUserLogin();
                 string password = Config.Default.GetPasswordLogin();
                 string certificate = Config.Default.GetCertificate();

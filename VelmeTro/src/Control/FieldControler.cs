@@ -182,8 +182,7 @@ namespace VelmeTro.Control
 
             // Names must be unique among the fields already on the main form. A duplicate also
             // leaves the dialog open.
-            bool isExisted = Program.MainForm.FieldIsExisted(newFieldName);
-            if (isExisted)
+            if (Program.MainForm.FieldIsExisted(newFieldName))
             {
                 MsgBox.Show(Language.Default.LoadText("ITEM_FIELD_EXISTED_ERROR"), Language.Default.LoadText(Language.MessageBoxClose));
                 return;
