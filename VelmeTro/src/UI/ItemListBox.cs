@@ -13,9 +13,9 @@ namespace VelmeTro.UI
     internal class ItemListBox : ListBox
     {
         /// <summary>
-        /// Holds a light blue, despite its name; it is used as the fill for a selected row.
+        /// A light blue, the fill for a selected row.
         /// </summary>
-        private static Color D4D4D4 = ColorTranslator.FromHtml("#a7cdf0");
+        private static Color SelectedRowColor = ColorTranslator.FromHtml("#a7cdf0");
         private SortOrder _sortValue;
 
         public ItemListBox()
@@ -184,7 +184,7 @@ namespace VelmeTro.UI
             if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
                 {
                 e.Graphics.FillRectangle(Brushes.WhiteSmoke, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height);
-                    using (SolidBrush brush = new SolidBrush(D4D4D4))
+                    using (SolidBrush brush = new SolidBrush(SelectedRowColor))
                         e.Graphics.FillRectangle(brush, e.Bounds.Left, e.Bounds.Top, e.Bounds.Width,
                                                  e.Bounds.Height - 2);
                 }
@@ -262,10 +262,9 @@ namespace VelmeTro.UI
                     }
                     else
                     {
-                        string title = item.Title;
                         // Without an icon the title is shortened with Utils.CutString and drawn at
                         // a fixed x of 20 rather than relative to rect.Left.
-                        title = Utils.CutString(item.Title, 50);
+                        string title = Utils.CutString(item.Title, 50);
                         Font titleFont = new Font(e.Font, FontStyle.Bold);
                         e.Graphics.DrawString(title, titleFont, Brushes.Black, 20,
                                               rect.Top + 10);

@@ -17,7 +17,7 @@ namespace VelmeTro.UI
         /// Shared by every row's combo box as its DataSource, so changing its rows changes the
         /// choices in all of them at once.
         /// </summary>
-        DataTable right_filed_table;
+        DataTable rightFieldTable;
         protected override void WndProc(ref Message m)
         {
             // The list scrolls its own pixels, so it is repainted to make OnDrawItem move the
@@ -37,8 +37,8 @@ namespace VelmeTro.UI
         public MapFieldListBox()
         {
             this.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
-            right_filed_table = new DataTable();
-            right_filed_table.Columns.Add("right_field_name");
+            rightFieldTable = new DataTable();
+            rightFieldTable.Columns.Add("right_field_name");
 
         }
 
@@ -53,15 +53,15 @@ namespace VelmeTro.UI
             if (rightFieldList == null || rightFieldList.Count <= 0)
                 return;
 
-            DataRow dr = right_filed_table.NewRow();
+            DataRow dr = rightFieldTable.NewRow();
             // The empty first row lets a left field be left unmapped.
             dr["right_field_name"] = string.Empty;
-            right_filed_table.Rows.Add(dr);
+            rightFieldTable.Rows.Add(dr);
             foreach (string rightField in rightFieldList)
             {
-                dr = right_filed_table.NewRow();
+                dr = rightFieldTable.NewRow();
                 dr["right_field_name"] = rightField;
-                right_filed_table.Rows.Add(dr);
+                rightFieldTable.Rows.Add(dr);
             }
 
         }
@@ -76,25 +76,25 @@ namespace VelmeTro.UI
             Items.Add(new { left_field_name = leftFieldName, typeId = typeId });
 
 
-            ComboBox twoColList = new ComboBox();
-            twoColList.DisplayMember = "right_field_name";
-            twoColList.ValueMember = "right_field_name";
-            twoColList.DataSource = right_filed_table;
+            ComboBox rightFieldComboBox = new ComboBox();
+            rightFieldComboBox.DisplayMember = "right_field_name";
+            rightFieldComboBox.ValueMember = "right_field_name";
+            rightFieldComboBox.DataSource = rightFieldTable;
             // Each combo box gets its own BindingContext; with the form's shared one, all boxes
             // bound to the same table would move to the same selected row together.
-            twoColList.BindingContext = new BindingContext();
+            rightFieldComboBox.BindingContext = new BindingContext();
 
             // The left field name is the key used to find this box again in Controls, so left
             // field names should be unique per list.
-            twoColList.Name = leftFieldName;
+            rightFieldComboBox.Name = leftFieldName;
 
-            twoColList.Visible = false;
+            rightFieldComboBox.Visible = false;
 
             // FindStringExact returns -1 when the default name is absent, which leaves the box
             // with no selection.
-            twoColList.SelectedIndex = twoColList.FindStringExact(defaultRightFieldName);
+            rightFieldComboBox.SelectedIndex = rightFieldComboBox.FindStringExact(defaultRightFieldName);
 
-            this.Controls.Add(twoColList);
+            this.Controls.Add(rightFieldComboBox);
         }
         public string GetMapping(string leftFieldName)
         {
@@ -111,7 +111,7 @@ namespace VelmeTro.UI
 
         public void ClearRightFieldTable()
         {
-            right_filed_table.Rows.Clear();
+            rightFieldTable.Rows.Clear();
         }
 
         public void GetLeftFields(out List<string> leftFields, out List<string> leftTypeIds)
@@ -124,9 +124,9 @@ namespace VelmeTro.UI
                 Type t = obj.GetType();
                 // Items are anonymous objects, so their fields are read by reflection using the
                 // property names given in AddMapping.
-                string srclyrfldnm = (string)t.GetProperty("left_field_name").GetValue(obj, null);
+                string leftFieldName = (string)t.GetProperty("left_field_name").GetValue(obj, null);
                 string typeId = (string)t.GetProperty("typeId").GetValue(obj, null);
-                leftFields.Add(srclyrfldnm);
+                leftFields.Add(leftFieldName);
                 leftTypeIds.Add(typeId);
 
             }
@@ -156,23 +156,19 @@ namespace VelmeTro.UI
                 StringFormat format1 = new StringFormat(StringFormatFlags.NoClip);
                 format1.LineAlignment = StringAlignment.Center;
                 format1.Alignment = StringAlignment.Near;
-                StringFormat format2 = new StringFormat(StringFormatFlags.NoClip);
-                format2.LineAlignment = StringAlignment.Center;
-                format2.Alignment = StringAlignment.Near;
                 Font font = new Font(e.Font, FontStyle.Bold);
 
-                Type tit = item.GetType();
-                string srclyrfldnm = (string)tit.GetProperty("left_field_name").GetValue(item, null);
-                e.Graphics.DrawString(srclyrfldnm, font, Brushes.Gray, rect1, format1);
+                Type itemType = item.GetType();
+                string leftFieldName = (string)itemType.GetProperty("left_field_name").GetValue(item, null);
+                e.Graphics.DrawString(leftFieldName, font, Brushes.Gray, rect1, format1);
                 font.Dispose();
                 format1.Dispose();
-                format2.Dispose();
                 // Each draw moves the row's combo box onto the right half of the item's bounds;
                 // boxes stay hidden until their row is first drawn.
-                this.Controls[srclyrfldnm].Visible = true;
-                this.Controls[srclyrfldnm].Height = this.ItemHeight;
-                this.Controls[srclyrfldnm].Width = rect2.Width;
-                this.Controls[srclyrfldnm].Location = new System.Drawing.Point(rect2.Left, rect2.Top + 5);
+                this.Controls[leftFieldName].Visible = true;
+                this.Controls[leftFieldName].Height = this.ItemHeight;
+                this.Controls[leftFieldName].Width = rect2.Width;
+                this.Controls[leftFieldName].Location = new System.Drawing.Point(rect2.Left, rect2.Top + 5);
                 // Rows scrolled out of view are not drawn, so their boxes are hidden here; the
                 // boxes follow the items' order.
                 for (int i = 0; i < this.Items.Count; i++)

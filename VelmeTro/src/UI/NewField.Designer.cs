@@ -20,7 +20,7 @@ namespace VelmeTro.UI
         private RadioButton radioButton1;
         private RadioButton radioButton2;
         private Button buttonOK;
-        private Button buttonlear;
+        private Button buttonClear;
         private Button buttonCancel;
         private string _fieldType;
         private DataTable _fieldTypeList;
@@ -30,13 +30,13 @@ namespace VelmeTro.UI
         private Control _valueControl;
         private TextBox _picEditText;
         private Panel _picButton;
-        private Button _buttonIcon1;
+        private Button _loadButton;
         private Panel _browseButton;
         private Label _imageUrl;
 
         private int orgHeight;
-        private const int NodePadding = 200;
-        private const int PhotoPadding = NodePadding - 52;
+        private const int NotePadding = 200;
+        private const int PhotoPadding = NotePadding - 52;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -67,7 +67,7 @@ namespace VelmeTro.UI
             textFieldName = new TextBox();
             lookUpEditFieldType = new ComboBox();
             buttonOK = new Button();
-            buttonlear = new Button();
+            buttonClear = new Button();
             buttonCancel = new Button();
             SuspendLayout();
             // 
@@ -149,15 +149,15 @@ namespace VelmeTro.UI
             buttonOK.Text = "OK";
             buttonOK.UseVisualStyleBackColor = true;
             // 
-            // buttonlear
+            // buttonClear
             // 
-            buttonlear.Location = new Point(262, 119);
-            buttonlear.Name = "buttonlear";
-            buttonlear.Size = new Size(70, 23);
-            buttonlear.TabIndex = 36;
-            buttonlear.Text = "Clear";
-            buttonlear.UseVisualStyleBackColor = true;
-            buttonlear.Click += ClearClick;
+            buttonClear.Location = new Point(262, 119);
+            buttonClear.Name = "buttonClear";
+            buttonClear.Size = new Size(70, 23);
+            buttonClear.TabIndex = 36;
+            buttonClear.Text = "Clear";
+            buttonClear.UseVisualStyleBackColor = true;
+            buttonClear.Click += ClearClick;
             // 
             // buttonCancel
             // 
@@ -177,7 +177,7 @@ namespace VelmeTro.UI
             BackgroundImageLayout = ImageLayout.Stretch;
             ClientSize = new Size(355, 160);
             Controls.Add(buttonCancel);
-            Controls.Add(buttonlear);
+            Controls.Add(buttonClear);
             Controls.Add(buttonOK);
             Controls.Add(radioButton1);
             Controls.Add(radioButton2);
@@ -211,7 +211,7 @@ namespace VelmeTro.UI
 
         public void CreateValueControl(string fieldType)
         {
-            buttonlear.Visible = radioButton1.Visible = radioButton2.Visible = false;
+            buttonClear.Visible = radioButton1.Visible = radioButton2.Visible = false;
             // A photo field starts again on the local image.
             radioButton1.Checked = true;
             if (_valueControl != null)
@@ -236,7 +236,7 @@ namespace VelmeTro.UI
             _fieldType = fieldType;
             if(fieldType == FieldType.Photo)
             {
-                buttonlear.Visible = radioButton1.Visible = radioButton2.Visible = true;
+                buttonClear.Visible = radioButton1.Visible = radioButton2.Visible = true;
 
                 _valueControl = new PictureBox()
                                 {
@@ -276,13 +276,13 @@ namespace VelmeTro.UI
                                  Dock = DockStyle.None,
                                  Location = new Point(_picEditText.Location.X + _picEditText.Width + 1, _picEditText.Location.Y)
                              };
-                _buttonIcon1 = new Button
+                _loadButton = new Button
                                {
                                    Text = @"Load",
                                    Dock = DockStyle.Fill,
                                    Visible = false
                                };
-                _picButton.Controls.Add(_buttonIcon1);
+                _picButton.Controls.Add(_loadButton);
                 _picButton.Visible = false;
                 Controls.Add(_picButton);
 
@@ -306,11 +306,11 @@ namespace VelmeTro.UI
 
                 buttonOK.Location = new Point(buttonOK.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
                 buttonCancel.Location = new Point(buttonCancel.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
-                buttonlear.Location = new Point(buttonlear.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
+                buttonClear.Location = new Point(buttonClear.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
 
                 buttonOK.TabIndex = 5;
                 buttonCancel.TabIndex = 6;
-                buttonlear.TabIndex = 7;
+                buttonClear.TabIndex = 7;
 
                 MaximumSize = new Size(Width, Height + PhotoPadding);
                 Size = new Size(Width, orgHeight + PhotoPadding);
@@ -328,8 +328,8 @@ namespace VelmeTro.UI
 
                 buttonOK.Location = new Point(buttonOK.Location.X, _valueControl.Location.Y + _valueControl.Height + 5);
                 buttonCancel.Location = new Point(buttonCancel.Location.X, _valueControl.Location.Y + _valueControl.Height + 5);
-                MaximumSize = new Size(Width, Height + NodePadding);
-                Size = new Size(Width, orgHeight + NodePadding);
+                MaximumSize = new Size(Width, Height + NotePadding);
+                Size = new Size(Width, orgHeight + NotePadding);
             }
             else if (fieldType == FieldType.Date)
             {
@@ -503,23 +503,23 @@ namespace VelmeTro.UI
             {
                 if (Controls["value"] != null)
                 {
-                    if (_fieldType != null && (_fieldType == "FIELD_TYPE_5"))
+                    if (_fieldType != null && (_fieldType == FieldType.Photo))
                     {
                         return _valueControl != null && _valueControl.BackgroundImage != null
                             ? Utils.ImageToString(_valueControl.BackgroundImage)
                             : string.Empty;
                     }
 
-                    if (_fieldType != null && _fieldType == "FIELD_TYPE_2")
+                    if (_fieldType != null && _fieldType == FieldType.Note)
                         return ((RichTextBox) Controls["value"]).Text;
 
-                    if (_fieldType != null && _fieldType == "FIELD_TYPE_7")
+                    if (_fieldType != null && _fieldType == FieldType.Date)
                         return ((DateTimePicker) Controls["value"]).Text;
 
-                    if (_fieldType != null && (_fieldType == "FIELD_TYPE_13" || _fieldType == "FIELD_TYPE_11" || _fieldType == "FIELD_TYPE_12"))
+                    if (_fieldType != null && (_fieldType == FieldType.Currency || _fieldType == FieldType.AccountType || _fieldType == FieldType.CreditCard))
                         return Convert.ToString(((ComboBox)Controls["value"]).SelectedValue);
 
-                    if (_fieldType != null && _fieldType == "FIELD_TYPE_6")
+                    if (_fieldType != null && _fieldType == FieldType.Password)
                         return ((TextBox) Controls["value"]).Text;
 
                     return ((TextBox)Controls["value"]).Text;
@@ -620,19 +620,19 @@ namespace VelmeTro.UI
 
         private void SetImageSource(bool fromUrl)
         {
-            _imageUrl.Visible = _picEditText.Visible = _picButton.Visible = _buttonIcon1.Visible = fromUrl;
+            _imageUrl.Visible = _picEditText.Visible = _picButton.Visible = _loadButton.Visible = fromUrl;
             _browseButton.Visible = !fromUrl;
             if (fromUrl)
             {
                 buttonOK.Location = new Point(buttonOK.Location.X, _picEditText.Location.Y + _picEditText.Height + 5);
                 buttonCancel.Location = new Point(buttonCancel.Location.X, _picEditText.Location.Y + _picEditText.Height + 5);
-                buttonlear.Location = new Point(buttonlear.Location.X, _picEditText.Location.Y + _picEditText.Height + 5);
+                buttonClear.Location = new Point(buttonClear.Location.X, _picEditText.Location.Y + _picEditText.Height + 5);
             }
             else
             {
                 buttonOK.Location = new Point(buttonOK.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
                 buttonCancel.Location = new Point(buttonCancel.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
-                buttonlear.Location = new Point(buttonlear.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
+                buttonClear.Location = new Point(buttonClear.Location.X, _picEditText.Location.Y + _picEditText.Height - 10);
             }
         }
 

@@ -125,7 +125,7 @@ namespace VelmeTro.UI
                 // before drawing; it is disposed once the icon is drawn.
                 ImageList imgListSmall = new ImageList();
                 imgListSmall.ImageSize = new Size(24, 24);
-                Size m_ImageSizeSmall = imgListSmall.ImageSize;
+                Size imageSizeSmall = imgListSmall.ImageSize;
 
                 try
                 {
@@ -151,13 +151,13 @@ namespace VelmeTro.UI
                     // title is at 2 pixels down and the subtitle at 17, so rows need enough ItemHeight
                     // for both lines.
                     e.Graphics.DrawString(item.Title, fontTitle, Brushes.Black,
-                        rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 2);
+                        rect.Left + imageSizeSmall.Width + cbWidth + 15, rect.Top + 2);
                 }
 
                 using (Font fontSubTitle = new Font(e.Font, FontStyle.Regular))
                 {
                     e.Graphics.DrawString(item.Subtitle, fontSubTitle, Brushes.Gray,
-                        rect.Left + m_ImageSizeSmall.Width + cbWidth + 15, rect.Top + 17);
+                        rect.Left + imageSizeSmall.Width + cbWidth + 15, rect.Top + 17);
                 }
 
             }
